@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SawSetup : MonoBehaviour {
+
+    public GameObject m_diveSaw;
+    public GameObject m_floatSaw;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ObstacleBurstSink : FishCreature
+{
+    protected override void AddFishDataToCurrentGame()
+	{
+    }
+}

@@ -228,7 +228,7 @@ public class FishCreature : Creature
 		if (IsGoldFishContainCoin) {
 			GameDataManager.DataCurrentGame.AddGoldCurrentGame( m_value );
             MonoSingleton<AudioManager>.Instance.PlaySoundEffect( Audio.SFX_GOLD_FISH_COLLECT );
-		} else if (m_dieSFX != Audio.SFX_EMPTY) {
+		} else if (m_dieSFX != Audio.SFX_NONE) {
 			MonoSingleton<AudioManager>.Instance.PlaySoundEffect( m_dieSFX );
 		}
 		

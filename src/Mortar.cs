@@ -64,7 +64,7 @@ public class Mortar : PowerBase {
                 Destroy(m_repeat);
             }
 
-        } else if (mode ==GlobalDefination.PlayerPlayMode.DASH) {
+        } else if (mode ==GlobalDefination.PlayerPlayMode.DIVE) {
             if(m_burstMode) {
                 Init(mode, burstMode);
             }

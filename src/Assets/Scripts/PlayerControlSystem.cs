@@ -932,14 +932,14 @@ public class PlayerControlSystem : Singleton<PlayerControlSystem> {
                             if (GameSystem.Instance.CheckIsRecoverFeatureUnlock() && !m_isAskingRevive && m_reviveCount < GlobalDefination.REVIVE_MAX_COUNT)
                             {
                                 m_isAskingRevive = true;
-                                EffectSystem.instance.CreatePreTransformTorpedoEffect(m_transform.position);
+                                EffectSystem.Instance.CreatePreTransformTorpedoEffect(m_transform.position);
                                 AudioManager.Instance.PlaySoundEffect(Audio.SFX_HIT_REVIVE);
                                 GameSystem.setPause(false);
                                 StartCoroutine(showRevivePopUp(creature));   
                             }
                             if (!m_isAskingRevive)
                             {
-                                EffectSystem.instance.CreatePreTransformTorpedoEffect(m_transform.position);
+                                EffectSystem.Instance.CreatePreTransformTorpedoEffect(m_transform.position);
                                 SwitchToTorpedoMode(creature);
                             }
                         }
@@ -993,7 +993,7 @@ public class PlayerControlSystem : Singleton<PlayerControlSystem> {
                 RecoverBackFromStunned ();
             }
 
-        }, onAbandon: () => {
+        }, cancel: () => {
             m_isAskingRevive = false;
             SwitchToTorpedoMode (go);
         });
@@ -1226,7 +1226,7 @@ public class PlayerControlSystem : Singleton<PlayerControlSystem> {
                 m_burstTimeCounter.AddToCurrentTime(-3.0f);
             }
             UpdateBurstBar ();
-            EffectSystem.instance.CreateFuelConsumeEffect(_item.transform.position, InGameControl.Instance.m_burstBar.transform.position);
+            EffectSystem.Instance.CreateFuelConsumeEffect(_item.transform.position, InGameControl.Instance.m_burstBar.transform.position);
                 break;
             case GlobalDefination.GameMap.HAZARD:
 
@@ -1245,7 +1245,7 @@ public class PlayerControlSystem : Singleton<PlayerControlSystem> {
                     m_frozenArmSpawn.transform.parent = m_minePowerContainer.transform;
                     m_frozenArmSpawn.setDiveMode();
                 }
-                if (m_burstMode && GameSystem.Instance.TinyMineLevel != GlobalDefination.PowerLevel.LOCKED)
+                if (m_burstMode && GameSystem.Instance.TinyMineLevel != GlobalDefination.BoostLayer.NONE)
                 {
                     m_frozenArmSpawn.transform.localScale = Vector3.one;
                 }
@@ -1368,7 +1368,7 @@ public class PlayerControlSystem : Singleton<PlayerControlSystem> {
     }
 
     void UpdateTinyMine() {
-        if (GameSystem.Instance.TinyMineLevel != GlobalDefination.PowerLevel.LOCKED) {
+        if (GameSystem.Instance.TinyMineLevel != GlobalDefination.BoostLayer.NONE) {
             if (m_burstMode) {
                 GetCurrentSprite.GetComponent<MineSetup>().SetTweenScale(m_mine.transform.localScale.x, 1.0f, 0.5f);
                 if (m_frozenArmSpawn.m_isArmOpening)
@@ -1386,7 +1386,7 @@ public class PlayerControlSystem : Singleton<PlayerControlSystem> {
     }
 
     void UpdateMineUltimate() {
-        if (GameSystem.Instance.MineUltimateLevel != GlobalDefination.PowerLevel.LOCKED) {
+        if (GameSystem.Instance.MineUltimateLevel != GlobalDefination.BoostLayer.NONE) {
             AudioManager.Instance.PlaySoundEffect(Audio.SFX_BOOST_BLASTER);
             m_blasterWave.startBlaster (GameSystem.Instance.GetMineUltimateLevel, this.m_transform.position, false);
         }
@@ -1448,7 +1448,7 @@ public class PlayerControlSystem : Singleton<PlayerControlSystem> {
             }
             else if (!GameSystem.IsPaused)
             {
-                InGameControl.instance.Restart();
+                InGameControl.Instance.Restart();
             }
         }
     }

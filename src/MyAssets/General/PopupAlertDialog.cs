@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Holoville.HOTween;
-using P31RestKit;
 
 public class PopupAlertDialog : PopupBase
 {

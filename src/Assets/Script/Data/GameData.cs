@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using GlobalDefination;
+using static GlobalDefination;
 
 public class FreeGoldData
 {

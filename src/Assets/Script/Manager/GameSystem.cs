@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Holoville.HOTween;
-using GlobalDefination;
+using static GlobalDefination;
 using FBPrime31Wrapper;
 
 /// <summary>
@@ -474,22 +474,22 @@ public class GameSystem : MonoBehaviour
     {
         switch (_type)
         {
-            case BoostType.SHIELD:
+            case GlobalDefination.BoostType.SHIELD:
                 if (var == 4) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
                 else if (var == 8) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
                 break;
 
-            case BoostType.BLASTER:
+            case GlobalDefination.BoostType.BLASTER:
                 if (var == 1) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
                 else if (var == 3) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
                 break;
 
-            case BoostType.SPEED_BURST:
+            case GlobalDefination.BoostType.SPEED_BURST:
                 if (var == 2) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
                 else if (var == 4) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
                 break;
 
-            case BoostType.TINY_MINE:
+            case GlobalDefination.BoostType.TINY_MINE:
                 if (var == 2) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
                 else if (var == 4) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
                 break;
@@ -513,21 +513,21 @@ public class GameSystem : MonoBehaviour
     {
         switch (_type)
         {
-            case BoostType.TINY_MINE: 
+            case GlobalDefination.BoostType.TINY_MINE: 
                 if (_category == BoostCategory.SELECTED_1) return 3;
                 else if (_category == BoostCategory.SELECTED_2) return 2;
                 else break;
 
-            case BoostType.BLASTER: 
+            case GlobalDefination.BoostType.BLASTER: 
                 if (_category == BoostCategory.SELECTED_1) return 3;
                 else if (_category == BoostCategory.SELECTED_2) return 1;
                 else break;
-            case BoostType.SPEED_BURST: 
+            case GlobalDefination.BoostType.SPEED_BURST: 
                 if (_category == BoostCategory.SELECTED_1) return 3;
                 else if (_category == BoostCategory.SELECTED_2) return 2;
                 else break; 
 
-            case BoostType.SHIELD: 
+            case GlobalDefination.BoostType.SHIELD: 
                 if (_category == BoostCategory.SELECTED_1) return 8;
                 else if (_category == BoostCategory.SELECTED_2) return 4;;
                 break;
@@ -726,9 +726,9 @@ public class GameSystem : MonoBehaviour
     {        
         switch (shopItem)
         {            
-            case ShopUtility.ENGINE: CheckBoostUnlock(BoostType.SPEED_BURST, level); GameDataManager.EngineLevel = level; break;
-            case ShopUtility.BURST_TANK: CheckBoostUnlock(BoostType.BLASTER, level); GameDataManager.BurstTankLevel = level; break;
-            case ShopUtility.FLASH_LIGHT: CheckBoostUnlock(BoostType.TINY_MINE, level); GameDataManager.FlashLightLevel = level; break;
+            case ShopUtility.ENGINE: CheckBoostUnlock(GlobalDefination.BoostType.SPEED_BURST, level); GameDataManager.EngineLevel = level; break;
+            case ShopUtility.BURST_TANK: CheckBoostUnlock(GlobalDefination.BoostType.BLASTER, level); GameDataManager.BurstTankLevel = level; break;
+            case ShopUtility.FLASH_LIGHT: CheckBoostUnlock(GlobalDefination.BoostType.TINY_MINE, level); GameDataManager.FlashLightLevel = level; break;
             default:break;
         }
     }
@@ -791,19 +791,19 @@ public class GameSystem : MonoBehaviour
         int cost = 0;
         switch (type)
         {
-            case BoostType.BLASTER:
+            case GlobalDefination.BoostType.BLASTER:
                 if (layer == BoostLayer.LAYER_1)        cost = 400;
                 else if (layer == BoostLayer.LAYER_2)   cost = 800;   
                 break;
-            case BoostType.SHIELD:
+            case GlobalDefination.BoostType.SHIELD:
                 if (layer == BoostLayer.LAYER_1)        cost = 800;
                 else if (layer == BoostLayer.LAYER_2)   cost = 1600;
                 break;
-            case BoostType.SPEED_BURST:
+            case GlobalDefination.BoostType.SPEED_BURST:
                 if (layer == BoostLayer.LAYER_1)        cost = 600;
                 else if (layer == BoostLayer.LAYER_2)   cost = 1200;
                 break;
-            case BoostType.TINY_MINE:
+            case GlobalDefination.BoostType.TINY_MINE:
                 if (layer == BoostLayer.LAYER_1)        cost = 500;
                 else if (layer == BoostLayer.LAYER_2)   cost = 1000;
                 break;

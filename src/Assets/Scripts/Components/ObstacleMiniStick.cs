@@ -60,7 +60,7 @@ public class ObstacleMiniStick : ObstacleCreature
 
         if (playerCollider != null)
         {
-            if (Singleton<PlayerControlSystem>.Instance.m_playMode == GlobalDefination.PlayerPlayMode.GROUND &&
+            if (Singleton<PlayerControlSystem>.Instance.m_playMode == GlobalDefination.PlayerPlayMode.DIVE &&
                 !Singleton<PlayerControlSystem>.Instance.GetBurstMode &&
                 m_miniState == MiniState.NONE)
             {
@@ -74,7 +74,7 @@ public class ObstacleMiniStick : ObstacleCreature
             m_myTransform.SetLocalZ(0.0f);
         }
 
-        if (Singleton<PlayerControlSystem>.Instance.m_playMode != GlobalDefination.PlayerPlayMode.GROUND)
+        if (Singleton<PlayerControlSystem>.Instance.m_playMode != GlobalDefination.PlayerPlayMode.DIVE)
             m_miniState = MiniState.NONE;
 
         if (playerCollider != null)
@@ -155,7 +155,7 @@ public class ObstacleMiniStick : ObstacleCreature
         foreach (var collider in overlapSphere)
         {
             GameObjectIdentity goi = collider.GetComponent<GameObjectIdentity>();
-            if (goi != null && goi.Identity == GameObjectIdentity.Type.Player)
+            if (goi != null && goi.Identity == ObjectIdentity.PLAYER)
                 findCollider = collider;
         }
 

@@ -38,7 +38,7 @@ public class HazardBullet : MonoBehaviour
                 {
                     m_trigger = true;
                     Vector3 position = transform.position;
-                    Collider[] cols = Physics.OverlapSphere(position, 75 * LevelControlManager.CAMERA_ASPECT_SCALE_UNIT, (int)Singleton<LayerManager>.Instance.Creature | (int)Singleton<LayerManager>.Instance.ObstacleCreature);
+                    Collider[] cols = Physics.OverlapSphere(position, 75 / LevelControlManager.CAMERA_ASPECT_SCALE_UNIT, (int)Singleton<LayerManager>.Instance.Creature | (int)Singleton<LayerManager>.Instance.ObstacleCreature);
                     foreach (Collider col in cols)
                     {
                         if (col.GetComponent<FishCollider>() == null) continue;

@@ -1,7 +1,5 @@
 using System;
 
-using MiniJSON;
-using P31RestKit;
 using UnityEngine;
 
 public class Creature : MonoBehaviour

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using UnityEngine;
-using MiniJSON;
 
 public class FishBaby : FishCreature
 {
@@ -41,7 +40,7 @@ public class FishBaby : FishCreature
         Singleton<EffectSystem>.Instance.CreateFishDie(this.gameObject.transform.position, IsGoldFishContainCoin, m_size);
         Singleton<LevelControlManager>.Instance.Combo.AddCombo(m_point);
         
-        if (m_dieSFX != Audio.NONE_SOUND)
+        if (m_dieSFX != Audio.SFX_NONE)
             MonoSingleton<AudioManager>.Instance.PlaySoundEffect(m_dieSFX);
         Singleton<LevelControlManager>.Instance.Pooling.ReleaseElement(this.gameObject);
 

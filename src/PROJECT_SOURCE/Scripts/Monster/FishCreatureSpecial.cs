@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using Holoville.HOTween;
 using UnityEngine;
-using P31RestKit;
 
 public class BasicSwimAngle : MonoBehaviour
 {
@@ -317,7 +316,7 @@ public class FishAreaChase : MonoBehaviour
             GameObjectIdentity identity = c.GetComponent<GameObjectIdentity>();
             if (identity != null)
             {
-                if (identity.Identity == GlobalDefination.CACHE_ID.PLAYER)
+                if (identity.Identity == ObjectIdentity.PLAYER)
                 {
                     returnVal = c;
                 }
@@ -495,7 +494,7 @@ public class FishEnlarge : MonoBehaviour
             GameObjectIdentity identity = c.GetComponent<GameObjectIdentity>();
             if (identity != null)
             {
-                if(identity.Identity == GlobalDefination.CACHE_ID.PLAYER)
+                if(identity.Identity == ObjectIdentity.PLAYER)
                 {
                     returnVal = c;
                 }

@@ -31,6 +31,6 @@ public class ShopListPremiumConsumableItem : ShopListPremiumItemBase
 	public override void OnButtonActionClicked()
 	{
 		MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.SFX_BUTTON_CLICK);
-		MonoSingleton<ShopSystem>.Instance.startIAPProcess(ShopType.PREMIUM, m_data.identifier);
+		MonoSingleton<ShopSystem>.Instance.startIAPProcess(ShopType.PREMIUM, m_data.identifier, null);
 	}
 }

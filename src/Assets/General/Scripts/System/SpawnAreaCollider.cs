@@ -19,7 +19,7 @@ public class SpawnAreaCollider : MonoBehaviour {
 		}
 		
 		GameObjectIdentity g = collider.GetComponent<GameObjectIdentity>(); 
-		if (g && g.Identity.Equals(GlobalDefination.Identity.PLAYER)) {
+		if (g && g.Identity.Equals(ObjectIdentity.PLAYER)) {
 			if (m_OnPlayerEnter != null) {
 				m_OnPlayerEnter(this.collider);
 			}

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GlobalDefination;
+using static GlobalDefination;
 
 public class FishManager
 {

@@ -66,7 +66,7 @@ public class ShopListScrollItemBase : MonoBehaviour {
 	{
 		if(state == ItemState.CLOSED)
 			m_prevClickIndex = -1;
-		else if(state == ItemState.OPENED)
+		else if(state == ItemState.OPEN)
 		{
             if (m_prevClickIndex != -1)
             {
@@ -76,7 +76,7 @@ public class ShopListScrollItemBase : MonoBehaviour {
 		}
 		updateContent();
 
-		if(state == ItemState.OPENED && m_prevClickIndex == m_shopItem.Count - 1)
+		if(state == ItemState.OPEN && m_prevClickIndex == m_shopItem.Count - 1)
 		{
 			SetScrollPosition(1f);
 		}

@@ -51,7 +51,7 @@ public class WingPower : PowerBase
 			_gameObj.GetComponent<WingPowerSpawn> ().Begin ();
 			_gameObj.GetComponent<WingPowerSpawn> ().SetReloadSpeed (GetReloadSpeedByPowerType ());
 			_gameObj.GetComponent<WingPowerSpawn> ().SetFlySpeed (GetFlySpeedByPowerType ());
-			if (mode == GlobalDefination.PlayerPlayMode.GROUND) {
+			if (mode == GlobalDefination.PlayerPlayMode.DIVE) {
 				_gameObj.transform.localEulerAngles = new Vector3 (0, 0, 180);
 			}
 
@@ -91,7 +91,7 @@ public class WingPower : PowerBase
 				m_floatPower.GetComponent<WingPowerSpawn>().DestroyIt();
 			}
 		}
-		else if (mode == GlobalDefination.PlayerPlayMode.GROUND) {
+		else if (mode == GlobalDefination.PlayerPlayMode.DIVE) {
 			
 			if (burstMode) {
 				if (m_powerSpike != null) {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using Holoville.HOTween;
 
-using EvmeVan;
-using EvmeVan.Rest;
 
 
 public class EffectSystem : Singleton<EffectSystem>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using EvmeVan;
 using EvmeVanLitJson;
 
 public class GameSaveSystem : ScriptableObject

@@ -28,7 +28,7 @@ public class tk2dUIDimItemAuto : MonoBehaviour
         
         g.transform.SetLocalZ(m_itemZDepth);
     
-        tk2dUIDimItem n = g.AddComponent<tk2dUIDimItem>();
+        tk2dUIDimItemMobile n = g.AddComponent<tk2dUIDimItemMobile>();
         n.uiItem = m_uiItem;
     
         n.onDownScale =  m_onDownScaleColor;

@@ -19,6 +19,9 @@ public class LevelControlManager : Singleton<LevelControlManager>
 	void Start ()
 	{
 		m_areaLength = Mathf.CeilToInt((m_totalMeter + firstSectionMeter)/m_meterByArea);
+		m_spawnAreaColliderName = new string[m_areaLength];
+		for (int i = 0; i < m_areaLength; i++)
+			m_spawnAreaColliderName[i] = "SpawnArea" + i;
 		m_spawningList = new List<GameObject>();
 		CreateSpawnArea(0);
 		CreateBottomBackground();
@@ -63,6 +66,15 @@ public class LevelControlManager : Singleton<LevelControlManager>
 	private float m_maxLevelHeight = 0;
 	
 	public static float m_startPosY = -15;
+	
+	// spawn areas, named by index, as the zone managers read them
+	public static string[] m_spawnAreaColliderName = new string[0];
+	public const int START_SPAWN_AREA_COLLIDER = 4;	// entering area 0 spawns the init zones 0-3
+	public const int INIT_SPAWN_AREA_OFFSET = START_SPAWN_AREA_COLLIDER;
+	public const int INIT_SPAWN_AREA_FISH_NUM = 0;
+	public const int FISH_RECORD_OFFSET_AMOUNT = 2;	// an area's fish record is cleared two areas later
+	public const int RECORD_TO_REMOVED_FISH_NUM = 0;
+	public const int RECORD_CLEAR_FISH_NUM = 1;
 	
     public PoolingManager Pooling
     {
@@ -121,6 +133,7 @@ public class LevelControlManager : Singleton<LevelControlManager>
         // adjust width & height
         
         GameObject _spawnArea = Instantiate(m_spawningArea) as GameObject;
+        _spawnArea.name = m_spawnAreaColliderName[index];
         _spawnArea.GetComponent<BoxCollider>().size = new Vector3(m_gameBoundaryWidth * 3, GET_PIXEL_BY_METER(GetLevelMeterSection(index)), _spawnArea.transform.localScale.z);
         
         SpawnAreaCollider _sac = _spawnArea.GetComponent<SpawnAreaCollider>();

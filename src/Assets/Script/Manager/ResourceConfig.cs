@@ -1,0 +1,4 @@
+public static class ResourceConfig
+{
+	public const string GAME_SYSTEM = "Prefabs/GameSystem";
+}

@@ -1,0 +1,10 @@
+namespace FBPrime31Wrapper
+{
+	// The Facebook dialog FBManager is waiting on.
+	public enum FBDialogType
+	{
+		NONE,
+		FEED,
+		APP_REQUEST
+	}
+}

@@ -1,0 +1,5 @@
+public struct PriceStruct
+{
+	public GlobalDefination.MissionRewardType type;
+	public int amount;
+}

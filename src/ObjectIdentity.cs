@@ -1,0 +1,7 @@
+public enum ObjectIdentity
+{
+	PLAYER,
+	FISH,
+	ITEM,
+	OBSTACLE
+}

@@ -1,0 +1,147 @@
+// Stands in for the Unity engine: colliders, LayerMask and Physics (trigger enter/exit and OverlapSphere from world bounds).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+
+		// the world box
+		public Bounds bounds { get { return WorldBounds(); } }
+
+		internal virtual Bounds WorldBounds() { return new Bounds(transform.position, Vector3.zero); }
+
+		internal bool Live { get { return !m_destroyed && enabled && gameObject.activeInHierarchy; } }
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+
+		internal override Bounds WorldBounds()
+		{
+			Vector3 s = Vector3.Scale(size, transform.lossyScale);
+			return new Bounds(transform.TransformPoint(center), new Vector3(System.Math.Abs(s.x), System.Math.Abs(s.y), System.Math.Abs(s.z)));
+		}
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+
+		internal override Bounds WorldBounds()
+		{
+			Vector3 s = transform.lossyScale;
+			float d = 2f * radius * System.Math.Max(System.Math.Abs(s.x), System.Math.Max(System.Math.Abs(s.y), System.Math.Abs(s.z)));
+			return new Bounds(transform.TransformPoint(center), new Vector3(d, d, d));
+		}
+	}
+
+	public class Rigidbody : Component
+	{
+		public bool isKinematic { get; set; }
+	}
+
+	public class Collision
+	{
+	}
+
+	public struct LayerMask
+	{
+		static readonly List<string> s_names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+
+		int m_Mask;
+
+		public int value { get { return m_Mask; } set { m_Mask = value; } }
+
+		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+		public static implicit operator LayerMask(int mask) { return new LayerMask { m_Mask = mask }; }
+
+		// a new name gets the next layer from 8 up
+		public static int NameToLayer(string layerName)
+		{
+			int i = s_names.IndexOf(layerName);
+			if (i >= 0)
+				return i;
+			s_names.Add(layerName);
+			return s_names.Count - 1;
+		}
+	}
+
+	public static class Physics
+	{
+		static readonly HashSet<(Collider, Collider)> s_touching = new HashSet<(Collider, Collider)>();
+
+		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, -1); }
+
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
+		{
+			var hits = new List<Collider>();
+			foreach (Collider c in AllLive())
+			{
+				if ((layerMask & (1 << c.gameObject.layer)) == 0)
+					continue;
+				Bounds b = c.bounds;
+				Vector3 lo = b.min, hi = b.max;
+				float dx = Clamp(position.x, lo.x, hi.x) - position.x, dy = Clamp(position.y, lo.y, hi.y) - position.y, dz = Clamp(position.z, lo.z, hi.z) - position.z;
+				if (dx * dx + dy * dy + dz * dz <= radius * radius)
+					hits.Add(c);
+			}
+			return hits.ToArray();
+		}
+
+		static float Clamp(float v, float lo, float hi) { return v < lo ? lo : v > hi ? hi : v; }
+
+		static List<Collider> AllLive()
+		{
+			var list = new List<Collider>();
+			foreach (GameObject go in PlayerLoop.Objects())
+				if (go.activeInHierarchy)
+					foreach (Collider c in go.GetComponents<Collider>())
+						if (c.enabled)
+							list.Add(c);
+			return list;
+		}
+
+		// one fixed step: OnTriggerEnter for new overlaps, OnTriggerStay for lasting ones, OnTriggerExit for ended ones
+		internal static void Step()
+		{
+			List<Collider> all = AllLive();
+			Bounds[] bounds = all.ConvertAll(c => c.bounds).ToArray();
+			var now = new HashSet<(Collider, Collider)>();
+			for (int i = 0; i < all.Count; i++)
+				for (int j = i + 1; j < all.Count; j++)
+				{
+					Collider a = all[i], b = all[j];
+					if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && bounds[i].Intersects(bounds[j]))
+						now.Add((a, b));
+				}
+			foreach (var pair in new List<(Collider, Collider)>(s_touching))
+				if (!now.Contains(pair))
+				{
+					s_touching.Remove(pair);
+					if (pair.Item1.Live && pair.Item2.Live)
+						Send(pair, "OnTriggerExit");
+				}
+			foreach (var pair in now)
+			{
+				if (!pair.Item1.Live || !pair.Item2.Live)
+					continue;
+				Send(pair, s_touching.Add(pair) ? "OnTriggerEnter" : "OnTriggerStay");
+			}
+		}
+
+		static void Send((Collider, Collider) pair, string message)
+		{
+			PlayerLoop.SendToObject(pair.Item1.gameObject, message, pair.Item2);
+			if (pair.Item2.Live)
+				PlayerLoop.SendToObject(pair.Item2.gameObject, message, pair.Item1);
+		}
+
+		internal static void Reset() { s_touching.Clear(); }
+	}
+}

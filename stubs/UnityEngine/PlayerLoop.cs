@@ -1,0 +1,418 @@
+// Stands in for the Unity engine: the player loop that drives every MonoBehaviour (the public static driver for the player and the tests).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+
+namespace UnityEngine
+{
+	public static class PlayerLoop
+	{
+		static readonly List<GameObject> s_objects = new List<GameObject>();
+		static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
+		static List<MonoBehaviour> s_sorted;
+		static int s_seq;
+		static readonly List<Object> s_destroyQueue = new List<Object>();
+		static readonly List<KeyValuePair<Object, float>> s_timedDestroys = new List<KeyValuePair<Object, float>>();
+		static double s_fixedAccumulator;
+		static Dictionary<string, int> s_executionOrder;
+
+		internal static string[] s_scenes = new string[0];
+		internal static int s_pendingLevel = -1;
+
+		public static bool IsQuit { get; internal set; }
+
+		// the build settings: scene names by index
+		public static void SetScenes(params string[] names)
+		{
+			s_scenes = names ?? new string[0];
+			if (s_scenes.Length > 0 && Application.s_loadedLevelName == "")
+				Application.s_loadedLevelName = s_scenes[0];
+		}
+
+		// one frame: fixed steps (FixedUpdate, triggers), Start, Update, Invoke, coroutines, LateUpdate, OnGUI, then the end of the frame
+		public static void Step(float deltaTime)
+		{
+			Time.BeginFrame(deltaTime);
+			Input.BeginFrame();
+			s_fixedAccumulator += Time.deltaTime;
+			while (s_fixedAccumulator >= Time.fixedDeltaTime - 1e-6 && Time.fixedDeltaTime > 0f)
+			{
+				s_fixedAccumulator -= Time.fixedDeltaTime;
+				Time.BeginFixedStep();
+				RunStarts();
+				Broadcast("FixedUpdate");
+				Physics.Step();
+				RunCoroutines(true);
+				Time.EndFixedStep();
+			}
+			RunStarts();
+			Broadcast("Update");
+			RunInvokes();
+			RunCoroutines(false);
+			RunStarts();
+			Broadcast("LateUpdate");
+			Broadcast("OnGUI");
+			EndOfFrame();
+		}
+
+		public static void Run(float seconds, float deltaTime = 1f / 60f)
+		{
+			int frames = (int)Math.Ceiling(seconds / deltaTime - 1e-4);
+			for (int i = 0; i < frames && !IsQuit; i++)
+				Step(deltaTime);
+		}
+
+		// the application goes to the background (true) or comes back (false)
+		public static void Pause(bool paused)
+		{
+			foreach (MonoBehaviour mb in Sorted())
+				if (Live(mb) && mb.gameObject.activeInHierarchy)
+					Messages.Call(mb, "OnApplicationPause", paused);
+		}
+
+		// destroys everything (no messages), clears time, input and queued presses, reloads PlayerPrefs
+		public static void Reset()
+		{
+			foreach (GameObject go in s_objects.ToArray())
+				MarkDestroyed(go);
+			s_objects.Clear();
+			s_behaviours.Clear();
+			s_sorted = null;
+			s_destroyQueue.Clear();
+			s_timedDestroys.Clear();
+			s_fixedAccumulator = 0;
+			s_pendingLevel = -1;
+			IsQuit = false;
+			Application.s_loadedLevel = 0;
+			Application.s_loadedLevelName = s_scenes.Length > 0 ? s_scenes[0] : "";
+			Time.Reset();
+			Input.Reset();
+			GUILayout.Reset();
+			Physics.Reset();
+			PlayerPrefs.Load();
+		}
+
+		// ---- object registry ----
+
+		internal static void Register(GameObject go) { s_objects.Add(go); }
+
+		internal static List<GameObject> Objects() { return s_objects.FindAll(o => !o.m_destroyed); }
+
+		internal static void Added(MonoBehaviour mb)
+		{
+			Track(mb);
+			if (mb.gameObject.activeInHierarchy)
+				Wake(new List<MonoBehaviour> { mb });
+		}
+
+		// the components of a fresh copy made by Instantiate
+		internal static void Instantiated(GameObject root)
+		{
+			foreach (MonoBehaviour mb in root.GetComponentsInChildren<MonoBehaviour>(true))
+				Track(mb);
+			if (root.activeInHierarchy)
+				Wake(ActiveIn(root.transform));
+		}
+
+		static void Track(MonoBehaviour mb)
+		{
+			mb.m_seq = ++s_seq;
+			s_behaviours.Add(mb);
+			s_sorted = null;
+		}
+
+		// Awake (once) and OnEnable, one script after the other, in execution order
+		static void Wake(List<MonoBehaviour> list)
+		{
+			foreach (MonoBehaviour mb in Order(list))
+			{
+				if (!Live(mb) || !mb.gameObject.activeInHierarchy)
+					continue;
+				if (!mb.m_awake)
+				{
+					mb.m_awake = true;
+					Messages.Call(mb, "Awake");
+				}
+				if (mb.m_enabled && Live(mb) && mb.gameObject.activeInHierarchy)
+					Messages.Call(mb, "OnEnable");
+			}
+		}
+
+		// the behaviours under t that are active when t is
+		static List<MonoBehaviour> ActiveIn(Transform t)
+		{
+			var list = new List<MonoBehaviour>();
+			foreach (Component c in t.gameObject.m_components)
+				if (c is MonoBehaviour mb)
+					list.Add(mb);
+			foreach (Transform child in t.m_children)
+				if (child.gameObject.m_activeSelf)
+					list.AddRange(ActiveIn(child));
+			return list;
+		}
+
+		internal static void ActiveChanged(GameObject go, bool wasActive)
+		{
+			bool now = go.activeInHierarchy;
+			if (now == wasActive)
+				return;
+			if (now)
+			{
+				Wake(ActiveIn(go.transform));
+				return;
+			}
+			foreach (MonoBehaviour mb in ActiveIn(go.transform))
+			{
+				mb.StopAllCoroutines();
+				if (mb.m_awake && mb.m_enabled)
+					Messages.Call(mb, "OnDisable");
+			}
+		}
+
+		internal static void EnabledChanged(MonoBehaviour mb)
+		{
+			if (!mb.m_awake || !mb.gameObject.activeInHierarchy)
+				return;
+			Messages.Call(mb, mb.m_enabled ? "OnEnable" : "OnDisable");
+		}
+
+		// ---- destruction ----
+
+		internal static void QueueDestroy(Object obj, float delay)
+		{
+			if (delay > 0f)
+				s_timedDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+			else if (!s_destroyQueue.Contains(obj))
+				s_destroyQueue.Add(obj);
+		}
+
+		internal static void DestroyNow(Object obj)
+		{
+			if (obj.m_destroyed)
+				return;
+			if (obj is GameObject go)
+			{
+				bool active = go.activeInHierarchy;
+				var scripts = go.GetComponentsInChildren<MonoBehaviour>(true);
+				foreach (MonoBehaviour mb in scripts)
+					if (active && mb.gameObject.activeInHierarchy && mb.m_awake && mb.m_enabled)
+						Messages.Call(mb, "OnDisable");
+				foreach (MonoBehaviour mb in scripts)
+					if (mb.m_awake)
+						Messages.Call(mb, "OnDestroy");
+				go.transform.Detach();
+				MarkDestroyed(go);
+			}
+			else if (obj is Transform)
+				Debug.LogError("Destroying the transform component is not permitted.");
+			else if (obj is Component c)
+			{
+				if (c is MonoBehaviour mb && mb.m_awake)
+				{
+					if (mb.m_enabled && mb.gameObject.activeInHierarchy)
+						Messages.Call(mb, "OnDisable");
+					Messages.Call(mb, "OnDestroy");
+				}
+				c.gameObject.m_components.Remove(c);
+				MarkDestroyed(c);
+			}
+			else
+				obj.m_destroyed = true;
+		}
+
+		static void MarkDestroyed(Object obj)
+		{
+			obj.m_destroyed = true;
+			if (obj is MonoBehaviour mb)
+			{
+				mb.m_coroutines.Clear();
+				mb.m_invokes.Clear();
+				s_behaviours.Remove(mb);
+				s_sorted = null;
+			}
+			if (obj is GameObject go)
+			{
+				s_objects.Remove(go);
+				foreach (Component c in go.m_components)
+					MarkDestroyed(c);
+				foreach (Transform child in go.transform.m_children.ToArray())
+					MarkDestroyed(child.gameObject);
+			}
+		}
+
+		static void EndOfFrame()
+		{
+			float now = Time.time;
+			foreach (var d in s_timedDestroys.FindAll(d => d.Value <= now))
+			{
+				s_timedDestroys.Remove(d);
+				if (!s_destroyQueue.Contains(d.Key))
+					s_destroyQueue.Add(d.Key);
+			}
+			while (s_destroyQueue.Count > 0)
+			{
+				Object obj = s_destroyQueue[0];
+				s_destroyQueue.RemoveAt(0);
+				DestroyNow(obj);
+			}
+			if (s_pendingLevel >= 0)
+				LoadLevel(s_pendingLevel);
+			Input.EndFrame();
+		}
+
+		// everything not kept by DontDestroyOnLoad goes; the survivors hear OnLevelWasLoaded
+		static void LoadLevel(int index)
+		{
+			s_pendingLevel = -1;
+			foreach (GameObject go in Objects())
+				if (go.transform.m_parent == null && !go.m_keepOnLoad && !go.m_destroyed)
+					DestroyNow(go);
+			Application.s_loadedLevel = index;
+			Application.s_loadedLevelName = s_scenes[index];
+			foreach (MonoBehaviour mb in Sorted())
+				if (Live(mb) && mb.gameObject.activeInHierarchy)
+					Messages.Call(mb, "OnLevelWasLoaded", index);
+		}
+
+		// ---- per-frame passes ----
+
+		static bool Live(MonoBehaviour mb) { return !mb.m_destroyed; }
+
+		static bool Running(MonoBehaviour mb) { return Live(mb) && mb.m_enabled && mb.gameObject.activeInHierarchy; }
+
+		static List<MonoBehaviour> Sorted()
+		{
+			if (s_sorted == null)
+				s_sorted = Order(s_behaviours);
+			return new List<MonoBehaviour>(s_sorted);
+		}
+
+		static List<MonoBehaviour> Order(List<MonoBehaviour> list)
+		{
+			return list.OrderBy(mb => ExecutionOrder(mb.GetType())).ThenBy(mb => mb.m_seq).ToList();
+		}
+
+		// ScriptExecutionOrder.json beside the assembly: { "ClassName": order }, default 0, lower first
+		static int ExecutionOrder(Type type)
+		{
+			if (s_executionOrder == null)
+			{
+				string path = Path.Combine(AppContext.BaseDirectory, "ScriptExecutionOrder.json");
+				s_executionOrder = File.Exists(path)
+					? JsonConvert.DeserializeObject<Dictionary<string, int>>(File.ReadAllText(path)) ?? new Dictionary<string, int>()
+					: new Dictionary<string, int>();
+			}
+			return s_executionOrder.TryGetValue(type.Name, out int order) ? order : 0;
+		}
+
+		static void RunStarts()
+		{
+			foreach (MonoBehaviour mb in Sorted())
+			{
+				if (mb.m_started || !mb.m_awake || !Running(mb))
+					continue;
+				mb.m_started = true;
+				object result = Messages.Call(mb, "Start");
+				if (result is System.Collections.IEnumerator routine)
+					mb.StartCoroutine(routine);
+			}
+		}
+
+		static void Broadcast(string message)
+		{
+			foreach (MonoBehaviour mb in Sorted())
+				if (mb.m_started && Running(mb))
+					Messages.Call(mb, message);
+		}
+
+		static void RunInvokes()
+		{
+			float now = Time.time;
+			foreach (MonoBehaviour mb in Sorted())
+			{
+				if (mb.m_invokes.Count == 0)
+					continue;
+				foreach (var inv in mb.m_invokes.FindAll(i => i.Value <= now))
+				{
+					if (!Live(mb) || !mb.m_invokes.Remove(inv))
+						continue;
+					Messages.Call(mb, inv.Key);
+				}
+			}
+		}
+
+		static void RunCoroutines(bool fixedStep)
+		{
+			foreach (MonoBehaviour mb in Sorted())
+				foreach (Coroutine co in mb.m_coroutines.ToArray())
+					if (Live(mb) && co.Ready(fixedStep))
+						co.MoveNext();
+		}
+
+		// sends a message to every script on the object (disabled ones too), as the engine's physics does
+		internal static void SendToObject(GameObject go, string message, object arg)
+		{
+			foreach (Component c in go.m_components.ToArray())
+				if (c is MonoBehaviour mb && Live(mb))
+					Messages.Call(mb, message, arg);
+		}
+	}
+
+	// Finds message methods by name on a script and its bases, private ones too; an exception goes to the log.
+	static class Messages
+	{
+		static readonly Dictionary<(Type, string), MethodInfo[]> s_cache = new Dictionary<(Type, string), MethodInfo[]>();
+
+		static MethodInfo[] Find(Type type, string name)
+		{
+			if (s_cache.TryGetValue((type, name), out MethodInfo[] found))
+				return found;
+			var list = new List<MethodInfo>();
+			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition
+						&& !list.Exists(o => o.GetBaseDefinition() == m.GetBaseDefinition()))
+						list.Add(m);
+			return s_cache[(type, name)] = list.ToArray();
+		}
+
+		internal static object Call(MonoBehaviour mb, string name) { return Invoke(mb, name, false, null); }
+		internal static object Call(MonoBehaviour mb, string name, object arg) { return Invoke(mb, name, true, arg); }
+
+		internal static bool Send(MonoBehaviour mb, string name, object arg)
+		{
+			if (Find(mb.GetType(), name).Length == 0)
+				return false;
+			Invoke(mb, name, arg != null, arg);
+			return true;
+		}
+
+		static object Invoke(MonoBehaviour mb, string name, bool hasArg, object arg)
+		{
+			MethodInfo[] methods = Find(mb.GetType(), name);
+			if (methods.Length == 0)
+				return null;
+			MethodInfo m = Array.Find(methods, x => x.GetParameters().Length == (hasArg ? 1 : 0)) ?? methods[0];
+			ParameterInfo[] ps = m.GetParameters();
+			object[] args = ps.Length == 0 ? null : new[] { hasArg ? arg : DefaultOf(ps[0].ParameterType) };
+			try
+			{
+				return m.Invoke(mb, args);
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogException(e.InnerException ?? e);
+			}
+			catch (ArgumentException e)
+			{
+				Debug.LogException(e);
+			}
+			return null;
+		}
+
+		static object DefaultOf(Type t) { return t.IsValueType ? Activator.CreateInstance(t) : null; }
+	}
+}

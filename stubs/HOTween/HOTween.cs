@@ -9,9 +9,11 @@ namespace Holoville.HOTween
 	{
 		static List<ABSTweenComponent> s_tweens = new List<ABSTweenComponent>();
 		static HOTweenTicker s_ticker;
+		static bool s_overwrite;
 
 		public static void Init(bool permanentInstance, bool renameInstanceToCountTweens, bool allowOverwriteManager) {
 			EnsureTicker();
+			s_overwrite = allowOverwriteManager;
 		}
 
 		public static Tweener To(object target, float duration, TweenParms parms) {
@@ -40,7 +42,7 @@ namespace Holoville.HOTween
 
 		public static int Kill(object target) {
 			int count = 0;
-			foreach (ABSTweenComponent tween in s_tweens)
+			foreach (ABSTweenComponent tween in s_tweens.ToArray())
 				if (!tween.m_killed)
 					count += tween.KillTarget(target);
 			return count;
@@ -64,15 +66,27 @@ namespace Holoville.HOTween
 			s_tweens.Add(tween);
 		}
 
+		// the overwrite manager: a tweener that starts takes its properties away from the running tweeners of its target
+		internal static void Overwrite(Tweener starting) {
+			if (!s_overwrite)
+				return;
+			foreach (ABSTweenComponent tween in s_tweens) {
+				Tweener other = tween as Tweener;
+				if (other != null && other != starting && other.m_started && !other.m_killed && other.m_target == starting.m_target)
+					other.GiveUp(starting);
+			}
+		}
+
 		internal static void Remove(ABSTweenComponent tween) {
 			s_tweens.Remove(tween);
 		}
 
-		// the ticker is gone after PlayerLoop.Reset: its tweens went with the world they moved
+		// the ticker is gone after PlayerLoop.Reset: its tweens and settings went with the world they moved
 		static void EnsureTicker() {
 			if (s_ticker != null)
 				return;
 			s_tweens.Clear();
+			s_overwrite = false;
 			GameObject holder = new GameObject("HOTween");
 			UnityEngine.Object.DontDestroyOnLoad(holder);
 			s_ticker = holder.AddComponent<HOTweenTicker>();

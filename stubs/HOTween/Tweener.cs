@@ -21,6 +21,7 @@ namespace Holoville.HOTween
 		internal bool m_started;
 		internal bool m_paused;
 		internal bool m_killed;
+		internal bool m_inSequence;
 		internal UpdateType m_updateType = UpdateType.Update;
 		internal TweenDelegate.TweenCallback m_onComplete;
 		internal TweenDelegate.TweenCallbackWParms m_onCompleteWParms;
@@ -127,6 +128,7 @@ namespace Holoville.HOTween
 					prop.start = prop.isRelative ? Add(prop.end, prop.value) : Convert(prop.value, prop.end);
 					Set(prop, prop.start);
 				}
+				HOTween.Overwrite(this);
 			}
 			HOTween.Add(this);
 		}
@@ -136,6 +138,15 @@ namespace Holoville.HOTween
 				prop.start = Get(prop);
 				prop.end = prop.isRelative ? Add(prop.start, prop.value) : Convert(prop.value, prop.start);
 			}
+			if (!m_inSequence)
+				HOTween.Overwrite(this);
+		}
+
+		// drops the properties the newer tweener moves; with none left it dies without its callbacks
+		internal void GiveUp(Tweener newer) {
+			m_props.RemoveAll(prop => newer.m_props.Exists(other => other.property == prop.property && other.field == prop.field));
+			if (m_props.Count == 0)
+				m_killed = true;
 		}
 
 		internal override void Apply(float position, bool backwards) {
@@ -228,6 +239,7 @@ namespace Holoville.HOTween
 		public float Append(IHOTweenComponent twMember) {
 			ABSTweenComponent tween = (ABSTweenComponent)twMember;
 			HOTween.Remove(tween);
+			tween.m_inSequence = true;
 			m_items.Add(new Item { tween = tween, start = m_duration });
 			m_duration += tween.FullDuration;
 			return m_duration;

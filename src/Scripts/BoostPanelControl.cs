@@ -154,7 +154,7 @@ public class BoostPanelControl : MonoBehaviour {
 		case GlobalDefination.BoostCategory.SELECTED_2:
 			if(isLocked) {
 				m_itemDescSubtitle.text=StringTable.GetString(73);
-				m_itemDescSubtitle.text=string.Format(StringTable.GetString(72),GameSystem.Instance.GetBoostUnlockLevel(GlobalDefination.BoostType.SHIELD,GlobalDefination.BoostCategory.NONE));
+				m_itemDescSubtitle.text=string.Format(StringTable.GetString(72),GameSystem.Instance.GetBoostUnlockLevel(GlobalDefination.BoostType.SHIELD,GlobalDefination.BoostCategory.SELECTED_1));
 			} else {
 				GameSystem.Instance.ShieldLevel=GlobalDefination.BoostLayer.LAYER_2;
 				m_itemDescSubtitle.text=StringTable.GetString(19);
@@ -193,7 +193,7 @@ public class BoostPanelControl : MonoBehaviour {
 			break;
 		case GlobalDefination.BoostCategory.SELECTED_2:
 			if(isLocked) {
-				m_itemDescSubtitle.text=string.Format(StringTable.GetString(74),GameSystem.Instance.GetBoostUnlockLevel(GlobalDefination.BoostType.SPEED_BURST,GlobalDefination.BoostCategory.NONE));
+				m_itemDescSubtitle.text=string.Format(StringTable.GetString(74),GameSystem.Instance.GetBoostUnlockLevel(GlobalDefination.BoostType.SPEED_BURST,GlobalDefination.BoostCategory.SELECTED_1));
 			} else {
 				m_itemDescSubtitle.text=string.Format(StringTable.GetString(21),GameSystem.Instance.getBoostValue(GlobalDefination.BoostLayer.LAYER_2).ToString("N0"));
 				GameSystem.Instance.BoostType=GlobalDefination.BoostLayer.LAYER_2;
@@ -233,7 +233,7 @@ public class BoostPanelControl : MonoBehaviour {
 			break;
 		case GlobalDefination.BoostCategory.SELECTED_2:
 			if(isLocked) {
-				m_itemDescSubtitle.text=string.Format(StringTable.GetString(73),GameSystem.Instance.GetBoostUnlockLevel(GlobalDefination.BoostType.BLASTER,GlobalDefination.BoostCategory.NONE));
+				m_itemDescSubtitle.text=string.Format(StringTable.GetString(73),GameSystem.Instance.GetBoostUnlockLevel(GlobalDefination.BoostType.BLASTER,GlobalDefination.BoostCategory.SELECTED_1));
 			} else {
 				GameSystem.Instance.MineUltimateLevel=GlobalDefination.BoostLayer.LAYER_2;
 				m_itemDescSubtitle.text=StringTable.GetString(25);
@@ -273,7 +273,7 @@ public class BoostPanelControl : MonoBehaviour {
 			break;
 		case GlobalDefination.BoostCategory.SELECTED_2:
 			if(isLocked) {
-				m_itemDescSubtitle.text=string.Format(StringTable.GetString(75),GameSystem.Instance.GetBoostUnlockLevel(GlobalDefination.BoostType.TINY_MINE,GlobalDefination.BoostCategory.NONE));
+				m_itemDescSubtitle.text=string.Format(StringTable.GetString(75),GameSystem.Instance.GetBoostUnlockLevel(GlobalDefination.BoostType.TINY_MINE,GlobalDefination.BoostCategory.SELECTED_1));
 			} else {
 				GameSystem.Instance.TinyMineLevel=GlobalDefination.BoostLayer.LAYER_2;
 				m_itemDescSubtitle.text=StringTable.GetString(41);

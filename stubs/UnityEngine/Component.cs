@@ -1,6 +1,4 @@
 // Stands in for the Unity engine: UnityEngine.Component and Behaviour (the shortcuts to the GameObject and its parts).
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -10,21 +8,16 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return m_gameObject; } }
 		public Transform transform { get { return m_transform; } }
-		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
+		public string tag { get { return m_gameObject.tag; } }
 		public Collider collider { get { return m_gameObject.GetComponent<Collider>(); } }
 		public Renderer renderer { get { return m_gameObject.GetComponent<Renderer>(); } }
-		public Camera camera { get { return m_gameObject.GetComponent<Camera>(); } }
 
 		public bool CompareTag(string tag) { return m_gameObject.tag == tag; }
 
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
 
 		// a copy made by Instantiate starts fresh: not awake, no coroutines, no invokes
 		internal virtual void ResetEngineState() { m_destroyed = false; m_keepOnLoad = false; }

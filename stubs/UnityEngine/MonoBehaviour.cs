@@ -80,6 +80,7 @@ namespace UnityEngine
 		internal int m_resumeFrame;
 		internal bool m_waitFixed;
 		internal Coroutine m_waitFor;
+		Coroutine m_waiter;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
@@ -144,11 +145,18 @@ namespace UnityEngine
 				else if (y is WaitForFixedUpdate)
 					m_waitFixed = true;
 				else if (y is Coroutine c && !c.m_done)
+				{
 					m_waitFor = c;
+					c.m_waiter = this;
+				}
 				return;
 			}
-			if (!m_done)
-				Stop();
+			if (m_done)
+				return;
+			Stop();
+			// the coroutine that waits for this one goes on at once
+			if (m_waiter != null && m_waiter.m_waitFor == this && !m_waiter.m_done)
+				m_waiter.MoveNext();
 		}
 	}
 }

@@ -21,10 +21,18 @@ namespace UnityEngine
 		public Vector3 center { get; set; }
 		public Vector3 size { get; set; } = Vector3.one;
 
+		// the world box around the eight corners
 		internal override Bounds WorldBounds()
 		{
-			Vector3 s = Vector3.Scale(size, transform.lossyScale);
-			return new Bounds(transform.TransformPoint(center), new Vector3(System.Math.Abs(s.x), System.Math.Abs(s.y), System.Math.Abs(s.z)));
+			Vector3 lo = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), hi = -lo;
+			for (int i = 0; i < 8; i++)
+			{
+				Vector3 corner = new Vector3(((i & 1) == 0 ? -0.5f : 0.5f) * size.x, ((i & 2) == 0 ? -0.5f : 0.5f) * size.y, ((i & 4) == 0 ? -0.5f : 0.5f) * size.z);
+				Vector3 p = transform.TransformPoint(center + corner);
+				lo = new Vector3(System.Math.Min(lo.x, p.x), System.Math.Min(lo.y, p.y), System.Math.Min(lo.z, p.z));
+				hi = new Vector3(System.Math.Max(hi.x, p.x), System.Math.Max(hi.y, p.y), System.Math.Max(hi.z, p.z));
+			}
+			return new Bounds((lo + hi) * 0.5f, hi - lo);
 		}
 	}
 

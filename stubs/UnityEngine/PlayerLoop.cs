@@ -24,12 +24,17 @@ namespace UnityEngine
 
 		public static bool IsQuit { get; internal set; }
 
+		// raised at the end of the frame that asked for a level, before it loads (a level is not loaded once the application quits)
+		public static event Action<int> LevelLoading;
+
+		// raised once the old scene is gone, before OnLevelWasLoaded: there are no scene files, so the new scene's objects are made here
+		public static event Action<int> LevelLoaded;
+
 		// the build settings: scene names by index
 		public static void SetScenes(params string[] names)
 		{
 			s_scenes = names ?? new string[0];
-			if (s_scenes.Length > 0 && Application.s_loadedLevelName == "")
-				Application.s_loadedLevelName = s_scenes[0];
+			Application.s_loadedLevelName = Application.s_loadedLevel < s_scenes.Length ? s_scenes[Application.s_loadedLevel] : "";
 		}
 
 		// one frame: fixed steps (FixedUpdate, triggers), Start, Update, Invoke, coroutines, LateUpdate, OnGUI, then the end of the frame
@@ -54,6 +59,7 @@ namespace UnityEngine
 			RunCoroutines(false);
 			RunStarts();
 			Broadcast("LateUpdate");
+			Visibility.Step();
 			Broadcast("OnGUI");
 			EndOfFrame();
 		}
@@ -92,6 +98,7 @@ namespace UnityEngine
 			Input.Reset();
 			GUILayout.Reset();
 			Physics.Reset();
+			Visibility.Reset();
 			PlayerPrefs.Load();
 		}
 
@@ -228,7 +235,7 @@ namespace UnityEngine
 			obj.m_destroyed = true;
 			if (obj is MonoBehaviour mb)
 			{
-				mb.m_coroutines.Clear();
+				mb.StopAllCoroutines();
 				mb.m_invokes.Clear();
 				s_behaviours.Remove(mb);
 				s_sorted = null;
@@ -258,7 +265,9 @@ namespace UnityEngine
 				s_destroyQueue.RemoveAt(0);
 				DestroyNow(obj);
 			}
-			if (s_pendingLevel >= 0)
+			if (s_pendingLevel >= 0 && LevelLoading != null)
+				LevelLoading(s_pendingLevel);
+			if (s_pendingLevel >= 0 && !IsQuit)
 				LoadLevel(s_pendingLevel);
 			Input.EndFrame();
 		}
@@ -272,6 +281,8 @@ namespace UnityEngine
 					DestroyNow(go);
 			Application.s_loadedLevel = index;
 			Application.s_loadedLevelName = s_scenes[index];
+			if (LevelLoaded != null)
+				LevelLoaded(index);
 			foreach (MonoBehaviour mb in Sorted())
 				if (Live(mb) && mb.gameObject.activeInHierarchy)
 					Messages.Call(mb, "OnLevelWasLoaded", index);
@@ -301,9 +312,16 @@ namespace UnityEngine
 			if (s_executionOrder == null)
 			{
 				string path = Path.Combine(AppContext.BaseDirectory, "ScriptExecutionOrder.json");
-				s_executionOrder = File.Exists(path)
-					? JsonConvert.DeserializeObject<Dictionary<string, int>>(File.ReadAllText(path)) ?? new Dictionary<string, int>()
-					: new Dictionary<string, int>();
+				s_executionOrder = new Dictionary<string, int>();
+				try
+				{
+					if (File.Exists(path))
+						s_executionOrder = JsonConvert.DeserializeObject<Dictionary<string, int>>(File.ReadAllText(path)) ?? s_executionOrder;
+				}
+				catch (JsonException e)
+				{
+					Debug.LogException(e);
+				}
 			}
 			return s_executionOrder.TryGetValue(type.Name, out int order) ? order : 0;
 		}

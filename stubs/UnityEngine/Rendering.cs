@@ -61,20 +61,15 @@ namespace UnityEngine
 	{
 		Material m_material;
 
-		public bool enabled { get; set; } = true;
 		public Material material { get { return m_material ?? (m_material = new Material()); } set { m_material = value; } }
 	}
 
 	public class Material : Object
 	{
 		public Vector2 mainTextureOffset { get; set; }
-		public Texture mainTexture { get; set; }
+		internal readonly System.Collections.Generic.Dictionary<string, Texture> m_textures = new System.Collections.Generic.Dictionary<string, Texture>();
 
-		public void SetTexture(string propertyName, Texture texture)
-		{
-			if (propertyName == "_MainTex")
-				mainTexture = texture;
-		}
+		public void SetTexture(string propertyName, Texture texture) { m_textures[propertyName] = texture; }
 	}
 
 	public class Texture : Object

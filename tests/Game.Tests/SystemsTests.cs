@@ -187,6 +187,9 @@ public class SystemsTests : GameTest
 		popups.m_missionFishKill.m_drawers = new MissionDrawerController[0];
 		PlayerGameInfoUI info = new GameObject("PlayerGameInfoUI").AddComponent<PlayerGameInfoUI>();
 		info.m_main = Child(info.gameObject, "Main");
+		info.m_mainBG = Child(info.gameObject, "MainBG");
+		info.m_gemUI = Child(info.gameObject, "Gem").AddComponent<tk2dUIItem>().transform;
+		info.m_coinUI = Child(info.gameObject, "Coin").AddComponent<tk2dUIItem>().transform;
 		PlayerControlSystem player = NewInGameScene(new GameObject("PowerSystem").AddComponent<PowerSystem>(), true);
 		PlayerLoop.Step(1f / 60f);
 
@@ -242,7 +245,8 @@ public class SystemsTests : GameTest
 		PlayerLoop.Step(1f / 60f);
 		PlayerLoop.Step(1f / 60f);
 
-		NinjaDart weapon = player.m_powerContainer.GetComponentInChildren<NinjaDart>();
+		Assert.Equal(1, player.m_powerContainer.transform.childCount);
+		NinjaDart weapon = player.m_powerContainer.transform.GetChild(0).GetComponent<NinjaDart>();
 		Assert.Equal(PowerLevel.LEVEL_5, weapon.GetPowerLevel);
 		Assert.Equal(3, weapon.m_spawner.m_numOfSpike);
 	}

@@ -212,8 +212,8 @@ public class MainMenuRingMine : MonoBehaviour {
 				newRotate1 = ((Mathf.Ceil(m_ring.transform.localEulerAngles.z / 30)) * 30) - m_ring.transform.localEulerAngles.z;
 				newRotate2 = ((Mathf.Floor(m_ring.transform.localEulerAngles.z / 30)) * 30) - m_ring.transform.localEulerAngles.z;
 
-				if(Mathf.Abs(Mathf.Abs(m_ring.transform.localEulerAngles.z) - Mathf.Abs((newRotate1)))
-				   > Mathf.Abs(Mathf.Abs(m_ring.transform.localEulerAngles.z) - Mathf.Abs(newRotate2))) {
+				if(Mathf.Abs(newRotate1)
+				   < Mathf.Abs(newRotate2)) {
 					m_dir.x = 1;
 					m_dist = newRotate1 - (newRotate1 / m_rotateSpeed);
 

@@ -971,7 +971,7 @@ public class GameSystem : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            if (GameSystem.Instance.m_transition.m_transitionObject.activeSelf)
+            if (GameSystem.Instance.m_transition != null && GameSystem.Instance.m_transition.m_transitionObject.activeSelf)
             {
                 return;
             }

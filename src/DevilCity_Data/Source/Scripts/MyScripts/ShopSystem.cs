@@ -445,7 +445,7 @@ public class ShopSystem : MonoSingleton<ShopSystem> {
 		}
 
 		if(_transactionId != string.Empty) {
-			GAAgent.Instance.sendEcommerceEvent(_transactionId, name, m_iAPList[_index].identifier, m_iAPList[_index].shopType.ToString(),  
+			GAAgent.Instance.sendEcommerceEvent(_transactionId, _product, m_iAPList[_index].identifier, m_iAPList[_index].shopType.ToString(),  
 		                                                         m_iAPList[_index].currencyCode, m_iAPList[_index].currencyAmount,
 		                                                         0, 0, m_iAPList[_index].currencyAmount);
 		}

@@ -510,7 +510,7 @@ public class PopupEndGame : PopupBase
         Util.Settk2dTextMesh(m_numKillText, m_numTotalKill.ToString());
         AchievementSystem.Instance.AddAchievement(AchievementType.MOBFISH_COUNT, m_numTotalKill, m_numTotalKill);
 
-        int _totalFishKill = (int)GameDataManager.getTotalFishKill();
+        int _totalFishKill = (int)GameDataManager.getTotalFishKill() + m_numTotalKill;
         AchievementSystem.Instance.AddAchievement(AchievementType.MOBFISH_COUNT_TOTAL, _totalFishKill, _totalFishKill);
 
         m_scrollableArea.ContentLength = m_scrollableArea.MeasureContentLength();

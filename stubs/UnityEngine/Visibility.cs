@@ -1,0 +1,42 @@
+// Stands in for the Unity engine: OnBecameVisible / OnBecameInvisible, sent to the scripts of an object whose renderer comes into or leaves the main camera's view.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	static class Visibility
+	{
+		static readonly HashSet<Renderer> s_visible = new HashSet<Renderer>();
+
+		// once a frame, after LateUpdate: a renderer on an active object is seen while its position is inside the main camera's view
+		internal static void Step()
+		{
+			Camera camera = Camera.main;
+			var seen = new HashSet<Renderer>();
+			if (camera != null)
+			{
+				Vector3 c = camera.transform.position;
+				float halfHeight = camera.orthographicSize, halfWidth = halfHeight * camera.aspect;
+				foreach (GameObject go in PlayerLoop.Objects())
+					if (go.activeInHierarchy)
+						foreach (Renderer r in go.GetComponents<Renderer>())
+						{
+							Vector3 p = r.transform.position;
+							if (System.Math.Abs(p.x - c.x) <= halfWidth && System.Math.Abs(p.y - c.y) <= halfHeight)
+								seen.Add(r);
+						}
+			}
+			foreach (Renderer r in new List<Renderer>(s_visible))
+				if (!seen.Contains(r))
+				{
+					s_visible.Remove(r);
+					if (!r.m_destroyed)
+						PlayerLoop.SendToObject(r.gameObject, "OnBecameInvisible", null);
+				}
+			foreach (Renderer r in seen)
+				if (s_visible.Add(r))
+					PlayerLoop.SendToObject(r.gameObject, "OnBecameVisible", null);
+		}
+
+		internal static void Reset() { s_visible.Clear(); }
+	}
+}

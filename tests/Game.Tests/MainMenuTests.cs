@@ -120,6 +120,7 @@ public class MainMenuTests : GameTest
 		PlayerLoop.Run(seconds);
 	}
 
+	// the GameSystem prefab's CameraTransition (its cover hidden between loads)
 	static void AddTransition(GameSystem gs)
 	{
 		gs.m_transition = gs.gameObject.AddComponent<CameraTransition>();
@@ -144,9 +145,8 @@ public class MainMenuTests : GameTest
 		public Dictionary<GameMap, tk2dUIItem> zoneButtons = new Dictionary<GameMap, tk2dUIItem>();
 		public BadgeManager shopBadge;
 		public MainMenuRingMine ring;
-		public MainMenuPlayChar playChar;
 		public BoostPanelControl boosts;
-		public BoostItemCategory shield, blaster, launcher, tinyMine;
+		public BoostItemCategory shield, blaster, launcher;
 		public LifeToolkit life;
 		public tk2dUIItem play, extra;
 
@@ -262,8 +262,7 @@ public class MainMenuTests : GameTest
 			Trigger(ringObj, "RecycleRight", -165f, "OnUpdateMineRingRight");
 			play = Button(control.m_boostUIBottom, "Play", ringObj, "Play");
 
-			GameObject playCharObj = Child(control.m_boostUIBottom, "PlayChar");
-			playChar = playCharObj.AddComponent<MainMenuPlayChar>();
+			MainMenuPlayChar playChar = Child(control.m_boostUIBottom, "PlayChar").AddComponent<MainMenuPlayChar>();
 			playChar.m_ringObj = ringObj;
 			playChar.m_ring = ring;
 			control.m_ringMine = ring;
@@ -294,7 +293,7 @@ public class MainMenuTests : GameTest
 			boosts.m_shieldBoostCategory = shield = Category(panel, "Shield");
 			boosts.m_blasterCategory = blaster = Category(panel, "Blaster");
 			boosts.m_item3Category = launcher = Category(panel, "Launcher");
-			boosts.m_item4Category = tinyMine = Category(panel, "TinyMine");
+			boosts.m_item4Category = Category(panel, "TinyMine");
 			ring.m_boostPanelControl = boosts;
 		}
 
@@ -709,8 +708,9 @@ public class MainMenuTests : GameTest
 		Assert.False(PlayerLoop.IsQuit);
 
 		Press(menu.extra.gameObject);
-		buttons = Shown<PopupSettings>().m_popMain;
-		Assert.Equal("OFF", Shown<PopupSettings>().m_textSoundToggle.text);
+		settings = Shown<PopupSettings>();
+		Assert.Equal("OFF", settings.m_textSoundToggle.text);
+		buttons = settings.m_popMain;
 		Press(buttons.transform.Find("Credit").gameObject);
 		RunUntilScene("Credit");
 		Assert.Equal(GameScene.CREDIT, GameSystem.Instance.CurrentScene);

@@ -330,7 +330,7 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour mb in Sorted())
 			{
-				if (mb.m_started || !mb.m_awake || !Running(mb))
+				if (mb.m_started || !mb.m_awake || !Running(mb) || s_destroyQueue.Contains(mb))
 					continue;
 				mb.m_started = true;
 				object result = Messages.Call(mb, "Start");

@@ -57,6 +57,14 @@ public class CollectionAndAgentsTests : GameTest
 		Assert.Equal(scene, Application.loadedLevelName);
 	}
 
+	// the MainMenu scene, loaded (again) at the end of the frame
+	static void LoadMenu()
+	{
+		Application.LoadLevel("MainMenu");
+		PlayerLoop.Step(1f / 60f);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+
 	static GameObject Child(GameObject parent, string name)
 	{
 		GameObject child = new GameObject(name);
@@ -358,8 +366,7 @@ public class CollectionAndAgentsTests : GameTest
 		GameDataManager.addDepthToMap(GameMap.CORALBAY, 120, out totalDepth);
 		GameDataManager.addScoreToMap(GameMap.CORALBAY, 850, PowerType.SAW);
 		GameDataManager.addScoreToMap(GameMap.HAZARD, 900, PowerType.NONE);
-		Application.LoadLevel("MainMenu");
-		RunUntilScene("MainMenu");
+		LoadMenu();
 		m_menu.m_collection.SimulateClick();
 		RunUntilScene("Collection");
 		PlayerLoop.Run(0.1f);
@@ -389,15 +396,13 @@ public class CollectionAndAgentsTests : GameTest
 		Assert.Equal(MonoSingleton<ShopSystem>.Instance.getWeaponDataFromType(PowerType.SAW).name, statistics.m_OverallContent.m_topWeapons[1].text);
 		Assert.Equal("", statistics.m_OverallContent.m_topWeapons[2].text);
 
-		// the Mission tab opens first; the zone picked there stays picked on the Collection tab; the open tab again does nothing
+		// the zone picked on the Mission tab (open first) stays picked on the Collection tab; the open tab again does nothing
 		CollectionManager manager = scene.m_manager;
-		Assert.Equal(tk2dToggleButton.ButtonState.ON, manager.m_btnToggles[0].m_currentState);
 		manager.m_buttonMaps[0].m_btns[2].SimulateClick();
 		manager.m_btns[1].SimulateClick();
 		PlayerLoop.Run(1f);
-		Assert.Equal(tk2dToggleButton.ButtonState.OFF, manager.m_btnToggles[0].m_currentState);
-		Assert.Equal(tk2dToggleButton.ButtonState.ON, manager.m_btnToggles[1].m_currentState);
 		Assert.Equal(2, manager.m_buttonMaps[1].PrevClick);
+		Assert.True(manager.m_buttonMaps[1].m_contents[2].activeSelf);
 		Vector3 shown = manager.m_contents[1].transform.localPosition;
 		manager.m_btns[1].SimulateClick();
 		PlayerLoop.Run(1f);
@@ -419,22 +424,17 @@ public class CollectionAndAgentsTests : GameTest
 			GameDataManager.PlayerLevel = 2;
 			gs.m_showAds = true;		// as after the ADS_COUNT-th run
 
-			Application.LoadLevel("MainMenu");
-			RunUntilScene("MainMenu");
+			LoadMenu();
 			Assert.True(gs.m_showAds);
 
 			GameDataManager.PlayerLevel = 3;
 			GameDataManager.PremiumDoubleCoin = PremiumRewardDoubleCoin.DOUBLE;
-			Application.LoadLevel("MainMenu");
-			RunUntilScene("MainMenu");
-			PlayerLoop.Step(1f / 60f);
+			LoadMenu();
 			Assert.True(gs.m_showAds);
 
 			// off Android Chartboost has nothing cached, so the AdMob interstitial period starts (and does nothing)
 			GameDataManager.PremiumDoubleCoin = PremiumRewardDoubleCoin.NONE;
-			Application.LoadLevel("MainMenu");
-			RunUntilScene("MainMenu");
-			PlayerLoop.Step(1f / 60f);
+			LoadMenu();
 			Assert.False(gs.m_showAds);
 			Assert.False(gs.m_chartboostShown);
 

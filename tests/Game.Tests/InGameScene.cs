@@ -9,8 +9,9 @@ using static GlobalDefination;
 // Prefabs sit under an inactive holder: active themselves, so their copies come out active, but never running.
 //
 // Use: InGameScene.Boot() (GameSystem and its data), set the run's choices (engine, boosts, weapon, map), then
-// new InGameScene() and Run(). Weapons: set prefabs on m_powers before the constructor activates the scene (pass
-// a callback). The player's tutorials are marked done by Boot, so the mine is thrown at Start.
+// new InGameScene(beforeLoad) and Run(). beforeLoad sets what a test adds before the load: weapon prefabs on m_powers
+// (made with Prefab), fish in the zones (empty, so only the fish a test places with Spawn swim). Boot marks the
+// tutorials done, so the mine is thrown at Start and dives; m_touch presses for the player (burst: SimulateDown).
 public class InGameScene
 {
 	public const float DIVE_SPEED = -2f;	// inspector speeds, times m_speedMul (m/s)
@@ -114,7 +115,8 @@ public class InGameScene
 		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 	}
 
-	GameObject Prefab(string name)
+	// a prefab: active, under the inactive holder
+	public GameObject Prefab(string name)
 	{
 		return Child(m_prefabs, name);
 	}
@@ -242,8 +244,7 @@ public class InGameScene
 			m_pooling.m_fishPoolingList.Add(new FishPooling { m_fish = prefab, m_numToPool = 5 });
 		m_level.m_poolingManager = m_pooling;
 
-		// zones 0-3 are the ones entering the first area spawns, 4 the next area's; fish type 1: the two fish.
-		// The zones are empty, so that only the fish a test places swim: a test fills them in its beforeLoad.
+		// zones 0-3 are the ones entering the first area spawns, 4 the next area's; fish type 1: the two fish
 		m_zone = Add<ZoneControlManager>(scene, "ZoneControlManager");
 		m_zone.m_typeFishes = new List<FishCreatureList> { new FishCreatureList { m_fishCreature = new List<Creature> {
 			m_fishPrefabs[0].GetComponent<Creature>(), m_fishPrefabs[1].GetComponent<Creature>() } } };

@@ -14,13 +14,10 @@ public class InGameTests : GameTest
 		gs.ShieldLevel = BoostLayer.LAYER_2;
 		gs.PowerType = PowerType.SPIKE;
 		gs.m_fishMap = GameMap.HAZARD;
-		GameObject spike = null;
-
+		Assert.Equal(GameMapLevel.LOCKED, GameDataManager.getMapLevel(GameMap.HAZARD));
 		InGameScene scene = new InGameScene(s => {
-			spike = new GameObject("mine_01");
-			spike.transform.parent = s.m_prefabs.transform;
-			spike.AddComponent<PowerSpike>();
-			s.m_powers.m_spike = spike;
+			s.m_powers.m_spike = s.Prefab("mine_01");
+			s.m_powers.m_spike.AddComponent<PowerSpike>();
 		});
 		scene.Run(0.1f);
 
@@ -71,7 +68,7 @@ public class InGameTests : GameTest
 		return scene;
 	}
 
-	FishCreature FishBelow(InGameScene scene, float distance, int prefab = 0)
+	static FishCreature FishBelow(InGameScene scene, float distance, int prefab = 0)
 	{
 		return scene.Spawn<FishCreature>(scene.m_fishPrefabs[prefab], scene.MinePosition + new Vector3(0, -distance, 0));
 	}
@@ -168,17 +165,15 @@ public class InGameTests : GameTest
 			s.m_zone.m_level[4].m_zoneDataList.Add(new ZoneFishData { type = 1, amount = 2 });
 			s.m_zone.m_level[4].m_goldFishNum = 1;
 		});
-		Assert.True(scene.RunUntil(() => scene.m_player.m_playMode == PlayerPlayMode.DIVE, 2f));
-		scene.Run(1f);
+		Transform level = scene.m_level.transform;
+		Assert.True(scene.RunUntil(() => level.Find(LevelControlManager.m_spawnAreaColliderName[2]) != null, 3f));
 
-		Transform area1 = scene.m_level.transform.Find(LevelControlManager.m_spawnAreaColliderName[1]);
-		Assert.NotNull(area1);
+		Transform area1 = level.Find(LevelControlManager.m_spawnAreaColliderName[1]);
 		Bounds bounds = area1.GetComponent<BoxCollider>().bounds;
 		FishCreature[] fishes = scene.m_zone.GetComponentsInChildren<FishCreature>(false);
 		Assert.Equal(2, fishes.Length);		// zone 4: two fish of type 1
 		Assert.All(fishes, f => Assert.InRange(f.transform.position.y, bounds.min.y, bounds.max.y));
 		Assert.Single(fishes, f => f.IsGoldFishContainCoin);
-		Assert.NotNull(scene.m_level.transform.Find(LevelControlManager.m_spawnAreaColliderName[2]));
 	}
 
 	[Fact]

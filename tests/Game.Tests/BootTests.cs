@@ -12,26 +12,7 @@ public class BootTests : GameTest
 
 	public BootTests()
 	{
-		PlayerLoop.SetScenes("SplashScreen", "MainMenu", "Shop", "LoadingScene", "InGameZone_CoralBay", "InGameZone_Hazard",
-			"InGameZone_Frozen", "InGameZone_BlueHole", "Collection", "Credit");
-		PlayerLoop.Reset();
-	}
-
-	// the SplashScreen scene's GameSystem, run until its data is loaded
-	static GameSystem Boot()
-	{
-		GameSystem gs = new GameObject("GameSystem").AddComponent<GameSystem>();
-		for (int i = 0; i < 600 && !gs.m_isDataLoaded; i++)
-			PlayerLoop.Step(1f / 60f);
-		Assert.True(gs.m_isDataLoaded);
-		return gs;
-	}
-
-	static void RunUntilScene(string scene)
-	{
-		for (int i = 0; i < 600 && Application.loadedLevelName != scene; i++)
-			PlayerLoop.Step(1f / 60f);
-		Assert.Equal(scene, Application.loadedLevelName);
+		UseScenes();
 	}
 
 	static Dictionary<string, string> SavedData()
@@ -146,10 +127,7 @@ public class BootTests : GameTest
 	public void LoadScene_WithATransition_CoversTheScreenLoadsTheSceneAndUncoversIt()
 	{
 		GameSystem gs = Boot();
-		gs.m_transition = gs.gameObject.AddComponent<CameraTransition>();
-		gs.m_transition.m_transitionObject = new GameObject("Cover");
-		gs.m_transition.m_transitionObject.transform.parent = gs.transform;
-		gs.m_transition.m_transitionObject.SetActive(false);
+		AddTransition(gs);
 
 		gs.LoadScene(GameScene.SHOP);
 		PlayerLoop.Step(1f / 60f);
@@ -167,13 +145,9 @@ public class BootTests : GameTest
 		GameDataManager.addGold(500);
 		GameDataManager.PlayerLevel = 7;
 		gs.GameSave.SaveGame();
-		gs.m_transition = gs.gameObject.AddComponent<CameraTransition>();
-		gs.m_transition.m_transitionObject = new GameObject("Cover");
-		gs.m_transition.m_transitionObject.transform.parent = gs.transform;
+		AddTransition(gs);
 
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
+		NewMainCamera();
 		GameObject menu = new GameObject("MainMenu");
 		menu.SetActive(false);
 		MainMenuControl control = menu.AddComponent<MainMenuControl>();

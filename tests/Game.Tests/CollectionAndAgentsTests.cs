@@ -10,20 +10,11 @@ using static GlobalDefination;
 public class CollectionAndAgentsTests : GameTest
 {
 	CollectionScene m_collection;
-	Menu m_menu;
+	MainMenuScene m_menu;
 
 	public CollectionAndAgentsTests()
 	{
-		PlayerLoop.SetScenes("SplashScreen", "MainMenu", "Shop", "LoadingScene", "InGameZone_CoralBay", "InGameZone_Hazard",
-			"InGameZone_Frozen", "InGameZone_BlueHole", "Collection", "Credit");
-		PlayerLoop.Reset();
-		PlayerLoop.LevelLoaded += OnLevelLoaded;
-	}
-
-	public override void Dispose()
-	{
-		PlayerLoop.LevelLoaded -= OnLevelLoaded;
-		base.Dispose();
+		UseScenes(OnLevelLoaded);
 	}
 
 	#region scene helpers
@@ -34,27 +25,17 @@ public class CollectionAndAgentsTests : GameTest
 		switch (Application.loadedLevelName)
 		{
 			case "Collection": m_collection = NewCollectionScene(); break;
-			case "MainMenu": m_menu = NewMenu(); break;
+			case "MainMenu": m_menu = new MainMenuScene(); break;
 		}
 	}
 
-	static GameSystem Boot()
+	// booted past the first-run tutorial, with the GameSystem prefab's fish sprite collections and CameraTransition
+	static GameSystem BootWithTransition()
 	{
-		GameSystem gs = new GameObject("GameSystem").AddComponent<GameSystem>();
-		for (int i = 0; i < 600 && !gs.m_isDataLoaded; i++)
-			PlayerLoop.Step(1f / 60f);
-		Assert.True(gs.m_isDataLoaded);
+		GameSystem gs = MainMenuScene.Boot();
 		gs.m_fishZoneDatas = new tk2dSpriteCollectionData[4];
-		gs.m_transition = gs.gameObject.AddComponent<CameraTransition>();
-		gs.m_transition.m_transitionObject = Child(gs.gameObject, "Cover");
+		AddTransition(gs);
 		return gs;
-	}
-
-	static void RunUntilScene(string scene)
-	{
-		for (int i = 0; i < 600 && Application.loadedLevelName != scene; i++)
-			PlayerLoop.Step(1f / 60f);
-		Assert.Equal(scene, Application.loadedLevelName);
 	}
 
 	// the MainMenu scene, loaded (again) at the end of the frame
@@ -63,18 +44,6 @@ public class CollectionAndAgentsTests : GameTest
 		Application.LoadLevel("MainMenu");
 		PlayerLoop.Step(1f / 60f);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.parent = parent.transform;
-		return child;
-	}
-
-	static tk2dTextMesh Text(GameObject parent, string name)
-	{
-		return Child(parent, name).AddComponent<tk2dTextMesh>();
 	}
 
 	static tk2dTextMesh[] Texts(GameObject parent, string name, int count)
@@ -248,66 +217,6 @@ public class CollectionAndAgentsTests : GameTest
 		return scene;
 	}
 
-	class Menu
-	{
-		public MainMenuControl m_control;
-		public BackgroundMenuControl m_background;
-		public tk2dUIItem m_collection;
-	}
-
-	// The MainMenu scene's map screen, as far as its start-up and its map state use it.
-	static Menu NewMenu()
-	{
-		Menu menu = new Menu();
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
-		GameObject root = new GameObject("MainMenu");
-		root.SetActive(false);
-		MainMenuControl control = menu.m_control = root.AddComponent<MainMenuControl>();
-		control.m_inputReceiver = Child(root, "InputReceiver");
-		control.m_inputReceiver.AddComponent<BoxCollider>();
-		control.m_boostUITop = Child(root, "BoostTop");
-		control.m_boostUIBottom = Child(root, "BoostBottom");
-		control.m_mapUITop = Child(root, "MapTop");
-		control.m_mapUIBottom = Child(root, "MapBottom");
-		control.m_weaponSelectionBg = Child(root, "WeaponSelectionBg").AddComponent<tk2dSprite>();
-
-		GameObject map = Child(control.m_mapUIBottom, "Map");
-		BackgroundMenuControl background = control.m_bgController = menu.m_background = map.AddComponent<BackgroundMenuControl>();
-		background.m_mainMenuControl = root;
-		background.m_inputBlockCollider = Child(map, "InputBlock").AddComponent<BoxCollider>();
-		background.m_mapChar = Child(map, "MapChar").AddComponent<tk2dSprite>();
-		background.m_tutorialArrow = Child(map, "TutorialArrow");
-		background.m_dailyMissionButton = Child(map, "DailyMission");
-		background.m_shopBadge = Child(map, "ShopBadge").AddComponent<BadgeManager>();
-		background.m_shopBadge.m_badgeObj = Child(background.m_shopBadge.gameObject, "Badge");
-		background.m_shopBadge.m_badgeText = Text(background.m_shopBadge.m_badgeObj, "Count");
-		background.m_shopBadge.m_shineObj = Child(background.m_shopBadge.gameObject, "Shine");
-		background.m_coralBayZone = Zone(map, GameMap.CORALBAY);
-		background.m_hazardSeaZone = Zone(map, GameMap.HAZARD);
-		background.m_frozenSeaZone = Zone(map, GameMap.FROZEN);
-		background.m_blueHoleZone = Zone(map, GameMap.BLUEHOLE);
-		menu.m_collection = Child(map, "Collection").AddComponent<tk2dUIItem>();
-		menu.m_collection.sendMessageTarget = map;
-		menu.m_collection.SendMessageOnClickMethodName = "LoadCollection";
-		root.SetActive(true);
-		return menu;
-	}
-
-	static ZoneButton Zone(GameObject map, GameMap id)
-	{
-		ZoneButton zone = Child(map, "Zone" + id).AddComponent<ZoneButton>();
-		zone.m_mapId = id;
-		zone.m_mapflag = Child(zone.gameObject, "Flag").AddComponent<tk2dSprite>();
-		zone.m_mapName = Text(zone.gameObject, "Name");
-		zone.m_newflag = Child(zone.gameObject, "New");
-		zone.m_mapCharPoint = Child(zone.gameObject, "CharPoint");
-		zone.m_zoneTriggerCollider = zone.gameObject.AddComponent<BoxCollider>();
-		zone.m_bestDepthMeter = Text(zone.gameObject, "BestDepth");
-		return zone;
-	}
-
 	static CollectionListItem Card(CollectionScrollListItem list, int row, int card)
 	{
 		return list.m_itemParent.transform.GetChild(row).GetComponent<CollectionListRowItem>().GetCardAt(card);
@@ -318,29 +227,18 @@ public class CollectionAndAgentsTests : GameTest
 		return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
 	}
 
-	// what the game logs as an error or exception while `run` runs (the loop logs and goes on, as Unity does)
-	static string ErrorsDuring(Action run)
-	{
-		TextWriter console = Console.Error;
-		StringWriter errors = new StringWriter();
-		Console.SetError(errors);
-		try { run(); }
-		finally { Console.SetError(console); }
-		return errors.ToString();
-	}
-
 	// presses each label (a queued GUILayout press, one frame each) and gives what `answer` reads after each; nothing is logged as an error
-	static List<string> Press(Func<string> answer, params string[] labels)
+	List<string> Press(Func<string> answer, params string[] labels)
 	{
 		List<string> answers = new List<string>();
-		Assert.Equal("", ErrorsDuring(() => {
-			foreach (string label in labels)
-			{
-				GUILayout.QueuePress(label);
-				PlayerLoop.Step(1f / 60f);
-				answers.Add(answer());
-			}
-		}));
+		CaptureErrors();
+		foreach (string label in labels)
+		{
+			GUILayout.QueuePress(label);
+			PlayerLoop.Step(1f / 60f);
+			answers.Add(answer());
+		}
+		Assert.Equal("", Errors);
 		return answers;
 	}
 
@@ -352,13 +250,19 @@ public class CollectionAndAgentsTests : GameTest
 		return demo;
 	}
 
+	// a demo script started, each label pressed, and what its message `field` reads after each
+	List<string> Answers<T>(string field, params string[] labels) where T : MonoBehaviour
+	{
+		T demo = Demo<T>();
+		return Press(() => (string)Field(demo, field), labels);
+	}
+
 	#endregion
 
 	[Fact]
 	public void Collection_ShowsKnownSpeciesFirst_MissionsAndStatistics_SwitchesTabs_AndGoesHome()
 	{
-		GameSystem gs = Boot();
-		TutorialSystem.SetTutorialStep(TutorialSystem.TutorialStep.MAIN_MENU_ARROW, true);
+		GameSystem gs = BootWithTransition();
 		GameDataManager.AddFishKillData(GameMap.CORALBAY, "coral_fish_09", 3);	// Giant Grouper, special
 		GameDataManager.AddFishKillData(GameMap.CORALBAY, "coral_fish_02", 5);	// Blue Tang, common
 		GameDataManager.addPlayCount(GameMap.CORALBAY);
@@ -367,7 +271,7 @@ public class CollectionAndAgentsTests : GameTest
 		GameDataManager.addScoreToMap(GameMap.CORALBAY, 850, PowerType.SAW);
 		GameDataManager.addScoreToMap(GameMap.HAZARD, 900, PowerType.NONE);
 		LoadMenu();
-		m_menu.m_collection.SimulateClick();
+		m_menu.collection.SimulateClick();
 		RunUntilScene("Collection");
 		PlayerLoop.Run(0.1f);
 		CollectionScene scene = m_collection;
@@ -412,37 +316,35 @@ public class CollectionAndAgentsTests : GameTest
 		RunUntilScene("MainMenu");
 		Assert.Equal(MainMenuState.MAP, gs.MenuState);
 		Assert.Equal(GameScene.COLLECTION, gs.PreviousScene);
-		Assert.True(m_menu.m_control.m_mapUIBottom.activeSelf);
+		Assert.True(m_menu.control.m_mapUIBottom.activeSelf);
 	}
 
 	[Fact]
 	public void Ads_ComeOnlyFromLevel3WithoutPremium_AndPauseAndResumeTalkToTheNotificationAgent()
 	{
-		string errors = ErrorsDuring(() => {
-			GameSystem gs = Boot();
-			TutorialSystem.SetTutorialStep(TutorialSystem.TutorialStep.MAIN_MENU_ARROW, true);
-			GameDataManager.PlayerLevel = 2;
-			gs.m_showAds = true;		// as after the ADS_COUNT-th run
+		CaptureErrors();
+		GameSystem gs = BootWithTransition();
+		GameDataManager.PlayerLevel = 2;
+		gs.m_showAds = true;		// as after the ADS_COUNT-th run
 
-			LoadMenu();
-			Assert.True(gs.m_showAds);
+		LoadMenu();
+		Assert.True(gs.m_showAds);
 
-			GameDataManager.PlayerLevel = 3;
-			GameDataManager.PremiumDoubleCoin = PremiumRewardDoubleCoin.DOUBLE;
-			LoadMenu();
-			Assert.True(gs.m_showAds);
+		GameDataManager.PlayerLevel = 3;
+		GameDataManager.PremiumDoubleCoin = PremiumRewardDoubleCoin.DOUBLE;
+		LoadMenu();
+		Assert.True(gs.m_showAds);
 
-			// off Android Chartboost has nothing cached, so the AdMob interstitial period starts (and does nothing)
-			GameDataManager.PremiumDoubleCoin = PremiumRewardDoubleCoin.NONE;
-			LoadMenu();
-			Assert.False(gs.m_showAds);
-			Assert.False(gs.m_chartboostShown);
+		// off Android Chartboost has nothing cached, so the AdMob interstitial period starts (and does nothing)
+		GameDataManager.PremiumDoubleCoin = PremiumRewardDoubleCoin.NONE;
+		LoadMenu();
+		Assert.False(gs.m_showAds);
+		Assert.False(gs.m_chartboostShown);
 
-			PlayerLoop.Pause(true);
-			PlayerLoop.Pause(false);
-			PlayerLoop.Run(0.5f);
-		});
-		Assert.Equal("", errors);
+		PlayerLoop.Pause(true);
+		PlayerLoop.Pause(false);
+		PlayerLoop.Run(0.5f);
+		Assert.Equal("", Errors);
 	}
 
 	[Fact]
@@ -461,9 +363,7 @@ public class CollectionAndAgentsTests : GameTest
 	[Fact]
 	public void EllaniaDemo_ShowsThePluginUnavailableAnswers()
 	{
-		EllaniaDemoScript demo = Demo<EllaniaDemoScript>();
-
-		List<string> answers = Press(() => (string)Field(demo, "m_msg"),
+		List<string> answers = Answers<EllaniaDemoScript>("m_msg",
 			"create Single DialogBox", "create Dual DialogBox", "Has Notification?", "createNotification", "Quit");
 
 		Assert.Equal(new[] { "Single Coming back!", "Dual Coming back: False", "Result: False", "Result: False", "Result: False" }, answers);
@@ -473,17 +373,10 @@ public class CollectionAndAgentsTests : GameTest
 	[Fact]
 	public void IAPDemo_InitQueryAndRestoreFail_SoThereIsNothingToBuy()
 	{
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		List<string> answers;
-		try
-		{
-			Demo<IAPDemo>();
-			answers = Press(() => { string said = log.ToString().Trim(); log.GetStringBuilder().Clear(); return said; },
-				"query Inventory", "Buy", "Restore Purchases", "Quit");
-		}
-		finally { Console.SetOut(console); }
+		StringWriter log = CaptureOutput();
+		Demo<IAPDemo>();
+		List<string> answers = Press(() => { string said = log.ToString().Trim(); log.GetStringBuilder().Clear(); return said; },
+			"query Inventory", "Buy", "Restore Purchases", "Quit");
 
 		Assert.Equal(new[] {
 			"IAP Status: False , Message: In-app purchase is not available.\nQuery Result: False , Message: In-app purchase is not available.",
@@ -496,9 +389,7 @@ public class CollectionAndAgentsTests : GameTest
 	[Fact]
 	public void ChartboostDemo_HasNothingCached()
 	{
-		chartboostdemoscript demo = Demo<chartboostdemoscript>();
-
-		List<string> answers = Press(() => (string)Field(demo, "m_msg"),
+		List<string> answers = Answers<chartboostdemoscript>("m_msg",
 			"init Banner", "has cached interstitials", "show interstitials", "show moregames", "Quit");
 
 		Assert.Equal(new[] { "", "is Cached: False", "is Cached: False", "is Cached: False", "is Cached: False" }, answers);

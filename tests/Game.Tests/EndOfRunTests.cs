@@ -12,87 +12,36 @@ using static GlobalDefination;
 // The zone spawns nothing of its own: the run meets only the fish a test puts in its way.
 public class EndOfRunTests : GameTest
 {
-	readonly TextWriter m_stderr = Console.Error;
-	readonly StringWriter m_log = new StringWriter();
-
 	UnlockSystem m_unlocks;
 
 	public EndOfRunTests()
 	{
-		Console.SetError(m_log);		// an exception the loop logs and goes past fails the test
-	}
-
-	public override void Dispose()
-	{
-		Console.SetError(m_stderr);
-		base.Dispose();
-		Assert.DoesNotContain("Exception", m_log.ToString());
+		CaptureErrors("Exception");		// an exception the loop logs and goes past fails the test
 	}
 
 	#region scene
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.parent = parent.transform;
-		return child;
-	}
-
-	static T Add<T>(GameObject parent, string name) where T : Component
-	{
-		return Child(parent, name).AddComponent<T>();
-	}
-
-	static tk2dUIItem Button(GameObject parent, string name, GameObject target, string method)
-	{
-		tk2dUIItem button = Add<tk2dUIItem>(parent, name);
-		button.sendMessageTarget = target;
-		button.SendMessageOnClickMethodName = method;
-		return button;
-	}
-
-	static T Window<T>(InGameScene scene, string name) where T : PopupBase
-	{
-		T window = Add<T>(scene.m_prefabs, name);
-		window.m_popBg = Child(window.gameObject, "Bg");
-		window.m_popBlackBg = Add<tk2dSprite>(window.gameObject, "BlackBg");
-		window.m_popMain = Child(window.gameObject, "Main");
-		return window;
-	}
-
-	static ComboSpriteNumber Number(GameObject parent, string name)
-	{
-		ComboSpriteNumber number = Add<ComboSpriteNumber>(parent, name);
-		number.m_digitAt1 = Add<tk2dSprite>(number.gameObject, "Digit1");
-		number.m_digitAt2 = Add<tk2dSprite>(number.gameObject, "Digit2");
-		number.m_digitAt3 = Add<tk2dSprite>(number.gameObject, "Digit3");
-		number.m_comboSprite = Add<tk2dSprite>(number.gameObject, "Combo");
-		number.m_main = number.gameObject;
-		number.m_shine = Add<tk2dSprite>(number.gameObject, "Shine");
-		return number;
-	}
 
 	// The unlock and mission windows, and the lives the level-up refills, which the zone scene also holds
 	void AddWindows(InGameScene scene)
 	{
 		GameObject root = scene.m_popups.transform.parent.gameObject;
 		m_unlocks = root.GetComponentsInChildren<UnlockSystem>(true)[0];
-		m_unlocks.m_unlockRankUp = Window<UnlockRankUp>(scene, "UnlockRankUp");
-		m_unlocks.m_unlockRankUp.m_rankNumber = Number(m_unlocks.m_unlockRankUp.m_popMain, "Rank");
-		m_unlocks.m_unlockWeapon = Window<UnlockWeapon>(scene, "UnlockWeapon");
+		m_unlocks.m_unlockRankUp = scene.Popup<UnlockRankUp>("UnlockRankUp");
+		m_unlocks.m_unlockRankUp.m_rankNumber = InGameScene.SpriteNumber(m_unlocks.m_unlockRankUp.m_popMain, "Rank");
+		m_unlocks.m_unlockWeapon = scene.Popup<UnlockWeapon>("UnlockWeapon");
 		m_unlocks.m_unlockWeapon.m_itemName = Add<tk2dTextMesh>(m_unlocks.m_unlockWeapon.m_popMain, "Name");
 		m_unlocks.m_unlockWeapon.m_itemSprite = Add<tk2dSprite>(m_unlocks.m_unlockWeapon.m_popMain, "Sprite");
-		m_unlocks.m_unlockZone = Window<UnlockZone>(scene, "UnlockZone");
+		m_unlocks.m_unlockZone = scene.Popup<UnlockZone>("UnlockZone");
 		m_unlocks.m_unlockZone.m_zoneName = Add<tk2dTextMesh>(m_unlocks.m_unlockZone.m_popMain, "Name");
 		m_unlocks.m_unlockZone.m_zoneSprite = Add<tk2dSprite>(m_unlocks.m_unlockZone.m_popMain, "Sprite");
-		m_unlocks.m_unlockZoneComplete = Window<UnlockZoneComplete>(scene, "UnlockZoneComplete");
+		m_unlocks.m_unlockZoneComplete = scene.Popup<UnlockZoneComplete>("UnlockZoneComplete");
 		m_unlocks.m_unlockZoneComplete.m_itemName = Add<tk2dTextMesh>(m_unlocks.m_unlockZoneComplete.m_popMain, "Name");
 		m_unlocks.m_unlockZoneComplete.m_itemDesc = Add<tk2dTextMesh>(m_unlocks.m_unlockZoneComplete.m_popMain, "Desc");
 		m_unlocks.m_unlockZoneComplete.m_itemAnimator = Add<tk2dSpriteAnimator>(m_unlocks.m_unlockZoneComplete.m_popMain, "Anim");
-		m_unlocks.m_unlockIAPMoney = Window<UnlockIAP>(scene, "UnlockIAPMoney");
+		m_unlocks.m_unlockIAPMoney = scene.Popup<UnlockIAP>("UnlockIAPMoney");
 		m_unlocks.m_unlockIAPMoney.m_text = Add<tk2dTextMesh>(m_unlocks.m_unlockIAPMoney.m_popMain, "Text");
 
-		MissionFishKill mission = Window<MissionFishKill>(scene, "MissionFishKill");
+		MissionFishKill mission = scene.Popup<MissionFishKill>("MissionFishKill");
 		MissionFishCard card = Add<MissionFishCard>(mission.m_popMain, "Card");
 		card.m_fishSprite = card.gameObject.AddComponent<tk2dSprite>();
 		mission.m_fishCards = new[] { card };
@@ -151,6 +100,14 @@ public class EndOfRunTests : GameTest
 		for (int i = 0; i < count; i++)
 			fish[i] = scene.Spawn<FishCreature>(prefab, scene.MinePosition + Vector3.up * (8 + 2.5f * i));
 		return fish;
+	}
+
+	// A whole run: the dive, fish of the second kind in the torpedo's way up, back on the boat
+	static void DiveAndSurface(InGameScene scene, int fishOnTheWayUp)
+	{
+		Dive(scene);
+		InTheWayUp(scene, scene.m_fishPrefabs[1], fishOnTheWayUp);
+		Surface(scene);
 	}
 
 	// The boat takes the mine back: the run is over, its results open 0.3 s later
@@ -240,8 +197,7 @@ public class EndOfRunTests : GameTest
 	{
 		GameSystem gs = InGameScene.Boot();
 		InGameScene zone = Scene();
-		Dive(zone);
-		Surface(zone);
+		DiveAndSurface(zone, 0);
 		PopupEndGame end = Results(zone);
 
 		(button == "Play" ? end.m_buttonPlay : button == "Home" ? end.m_buttonHome : end.m_buttonStore).SimulateClick();
@@ -262,9 +218,7 @@ public class EndOfRunTests : GameTest
 		FishMissionRecord mission = GameDataManager.Mission.CoralBayMission.Find(m => m.m_rarity == FishRarity.SPECIAL);
 		Assert.Equal(new[] { "coral_fish_09" }, mission.m_fishName);
 
-		Dive(scene);
-		InTheWayUp(scene, scene.m_fishPrefabs[1], mission.m_killAmount[0]);
-		Surface(scene);
+		DiveAndSurface(scene, mission.m_killAmount[0]);
 		scene.Run(1f);
 
 		Assert.Null(Shown<PopupEndGame>());		// the results wait for the mission window
@@ -296,9 +250,7 @@ public class EndOfRunTests : GameTest
 			m_type = DailyMissionType.FISH, m_fishTypeForFishMission = "coral_fish_02", m_fishMapForFishMission = GameMap.CORALBAY,
 			m_killAmount = 3, m_missionMaxTime = MissionSystem.DAILY_MISSION_TIME, m_missionStartTime = DateTime.UtcNow.ToBinary().ToString() };
 		InGameScene scene = Scene();
-		Dive(scene);
-		InTheWayUp(scene, scene.m_fishPrefabs[1], 2);
-		Surface(scene);
+		DiveAndSurface(scene, 2);
 		Results(scene);
 		Assert.Equal(2, GameDataManager.Mission.GetDailyMission().m_killCount);
 		Assert.Equal(0, GameDataManager.QuestCount);
@@ -309,9 +261,7 @@ public class EndOfRunTests : GameTest
 		List<string> achievements = Reported(out scores);
 		int bank = GameDataManager.GoldEarnBank;
 		scene = Scene();
-		Dive(scene);
-		InTheWayUp(scene, scene.m_fishPrefabs[1], 2);
-		Surface(scene);
+		DiveAndSurface(scene, 2);
 		Assert.True(scene.RunUntil(() => m_unlocks.HasAnyPopAppear(), 1f));
 		Assert.Equal(MissionSystem.DAILY_MISSION_REWARD.ToString("N0"), Shown<UnlockIAP>().m_text.text);
 		m_unlocks.CloseFirstPopUp();
@@ -330,9 +280,7 @@ public class EndOfRunTests : GameTest
 		GameDataManager.PlayerGameLife.NumberOfLife = 2;
 		int bank = GameDataManager.GoldEarnBank;
 		InGameScene scene = Scene(s => s.m_fishPrefabs[1].GetComponent<FishCreature>().m_exp = 1000);
-		Dive(scene);
-		InTheWayUp(scene, scene.m_fishPrefabs[1], 3);		// 3005 exp: level 1 to 4
-		Surface(scene);
+		DiveAndSurface(scene, 3);		// 3005 exp: level 1 to 4
 		Assert.True(scene.RunUntil(() => m_unlocks.HasAnyPopAppear(), 3f));
 		scene.Run(3f);			// the exp bar fills up level after level
 
@@ -366,9 +314,7 @@ public class EndOfRunTests : GameTest
 		List<string> scores;
 		List<string> achievements = Reported(out scores);
 		InGameScene scene = Scene();
-		Dive(scene);
-		InTheWayUp(scene, scene.m_fishPrefabs[1], 1);
-		Surface(scene);
+		DiveAndSurface(scene, 1);
 		int score = GameDataManager.DataCurrentGame.GameScoreCurrentGame, depth = GameDataManager.DataCurrentGame.DepthMeterReachCurrentGame;
 		Assert.True(scene.RunUntil(() => Shown<UnlockZoneComplete>() != null, 3f));
 		Assert.Equal(FishManager.Instance.getPowerItemDataFromMap(GameMap.CORALBAY).name, Shown<UnlockZoneComplete>().m_itemName.text);
@@ -401,9 +347,7 @@ public class EndOfRunTests : GameTest
 			buttons = new[] { Button(fb, "Top3", fb, "OnButtonNo1").gameObject, Button(fb, "Login", fb, "OnButtonFBLogging").gameObject,
 				Button(fb, "Share", fb, "OnButtonShare").gameObject, Button(fb, "Invite", fb, "OnButtonInvite").gameObject };
 		});
-		Dive(scene);
-		InTheWayUp(scene, scene.m_fishPrefabs[1], 1);
-		Surface(scene);
+		DiveAndSurface(scene, 1);
 		FacebookPlayerPanel panel = Results(scene).m_fbPlayerPanel;
 		int bank = GameDataManager.GoldEarnBank;
 		List<string> answers = new List<string>();
@@ -413,19 +357,10 @@ public class EndOfRunTests : GameTest
 		FBManager.OnFBLoggedIn += onLogin;
 		FBManager.OnFBReauthorizationCompleted += onPermission;
 		FBManager.OnFBDialogCompleted += onDialog;
-		try
+		foreach (GameObject button in buttons)		// top 3 (nothing without scores), login, share (asks the permission), invite
 		{
-			foreach (GameObject button in buttons)		// top 3 (nothing without scores), login, share (asks the permission), invite
-			{
-				panel.transform.Find(button.name).GetComponent<tk2dUIItem>().SimulateClick();
-				scene.Run(0.2f);
-			}
-		}
-		finally
-		{
-			FBManager.OnFBLoggedIn -= onLogin;
-			FBManager.OnFBReauthorizationCompleted -= onPermission;
-			FBManager.OnFBDialogCompleted -= onDialog;
+			panel.transform.Find(button.name).GetComponent<tk2dUIItem>().SimulateClick();
+			scene.Run(0.2f);
 		}
 		Assert.Equal(new[] { "login False", "permission False", "dialog False" }, answers.Distinct());
 		Assert.False(panel.m_fbLoggedInItem.activeSelf);
@@ -455,17 +390,9 @@ public class EndOfRunTests : GameTest
 			spike.AddComponent<PowerSpike>().m_spikeLvl1 = Child(s.m_prefabs, "spike_lvl1");
 			s.m_powers.m_spike = spike;
 		});
-		TextWriter stdout = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try
-		{
-			Dive(scene);
-			InTheWayUp(scene, scene.m_fishPrefabs[1], 1);
-			Surface(scene);
-			Results(scene);
-		}
-		finally { Console.SetOut(stdout); }
+		StringWriter log = CaptureOutput();
+		DiveAndSurface(scene, 1);
+		Results(scene);
 
 		Assert.True(GameDataManager.DataCurrentGame.BestScoreAchieved);
 		Assert.Equal(askedAfter, PlayerPrefs.GetInt(RATE_US_PREF_KEY, 0));

@@ -6,6 +6,16 @@ using Xunit;
 // The game's small framework scripts (timers, repeaters, self-destroying holders, trigger forwarding) on the player loop.
 public class FrameworkTests : GameTest
 {
+	int m_calls;
+
+	// a RepeatCoroutine counting its callbacks in m_calls
+	RepeatCoroutine CountingRepeat()
+	{
+		RepeatCoroutine repeat = new GameObject("Repeat").AddComponent<RepeatCoroutine>();
+		repeat.m_onCallback = () => m_calls++;
+		return repeat;
+	}
+
 	[Fact]
 	public void TimerCountDown_ReportsTheTimeLeft_AndCallsBackWhenTheRoundIsOver()
 	{
@@ -29,40 +39,34 @@ public class FrameworkTests : GameTest
 	[Fact]
 	public void RepeatCoroutine_CallsBackEachLoop_ButNotWhileTheGameIsPaused()
 	{
-		int calls = 0;
-		RepeatCoroutine repeat = new GameObject("Repeat").AddComponent<RepeatCoroutine>();
-		repeat.m_onCallback = () => calls++;
-		repeat.Init(1f);
+		CountingRepeat().Init(1f);
 
 		PlayerLoop.Run(2.75f, 0.25f);
-		Assert.Equal(3, calls);
+		Assert.Equal(3, m_calls);
 
 		try
 		{
 			GameSystem.setPause(false);
 			PlayerLoop.Run(2f, 0.25f);
-			Assert.Equal(3, calls);
+			Assert.Equal(3, m_calls);
 		}
 		finally
 		{
 			GameSystem.setResume();
 		}
 		PlayerLoop.Run(1.25f, 0.25f);
-		Assert.Equal(4, calls);
+		Assert.Equal(4, m_calls);
 	}
 
 	[Fact]
 	public void RepeatCoroutine_WaitsOutTheDelayBeforeTheFirstCall()
 	{
-		int calls = 0;
-		RepeatCoroutine repeat = new GameObject("Repeat").AddComponent<RepeatCoroutine>();
-		repeat.m_onCallback = () => calls++;
-		repeat.Init(1f, 0.5f);
+		CountingRepeat().Init(1f, 0.5f);
 
 		PlayerLoop.Run(0.5f, 0.25f);
-		Assert.Equal(0, calls);
+		Assert.Equal(0, m_calls);
 		PlayerLoop.Run(0.25f, 0.25f);
-		Assert.Equal(1, calls);
+		Assert.Equal(1, m_calls);
 	}
 
 	[Fact]

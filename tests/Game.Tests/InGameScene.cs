@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static GameTest;
 using static GlobalDefination;
 
 // An InGameZone scene as Unity would load it (jobs.md section 5): the objects are made inactive with their inspector
@@ -41,10 +41,7 @@ public class InGameScene
 	public static GameSystem Boot()
 	{
 		PlayerLoop.SetScenes("SplashScreen", "MainMenu", "LoadingScene", "InGameZone_CoralBay");
-		GameSystem gs = new GameObject("GameSystem").AddComponent<GameSystem>();
-		for (int i = 0; i < 600 && !gs.m_isDataLoaded; i++)
-			PlayerLoop.Step(1f / 60f);
-		Assert.True(gs.m_isDataLoaded);
+		GameSystem gs = GameTest.Boot();
 		gs.m_fishZoneDatas = new tk2dSpriteCollectionData[4];
 		TutorialSystem.InitTutorialData(true);
 		return gs;
@@ -98,23 +95,6 @@ public class InGameScene
 	public Vector3 MinePosition { get { return m_player.m_transform.position; } }
 
 	#region building
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.parent = parent.transform;
-		return child;
-	}
-
-	static T Add<T>(GameObject parent, string name) where T : Component
-	{
-		return Child(parent, name).AddComponent<T>();
-	}
-
-	public static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-	}
-
 	// a prefab: active, under the inactive holder
 	public GameObject Prefab(string name)
 	{
@@ -130,7 +110,7 @@ public class InGameScene
 		return button;
 	}
 
-	static ComboSpriteNumber SpriteNumber(GameObject parent, string name)
+	public static ComboSpriteNumber SpriteNumber(GameObject parent, string name)
 	{
 		ComboSpriteNumber number = Add<ComboSpriteNumber>(parent, name);
 		number.m_digitAt1 = Add<tk2dSprite>(number.gameObject, "Digit1");
@@ -376,7 +356,8 @@ public class InGameScene
 		m_touch.SendMessageOnReleaseMethodName = "OnRelease";
 	}
 
-	T Popup<T>(string name) where T : PopupBase
+	// a popup prefab: its background, black background and main part
+	public T Popup<T>(string name) where T : PopupBase
 	{
 		GameObject go = Prefab(name);
 		T popup = go.AddComponent<T>();

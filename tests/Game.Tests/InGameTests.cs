@@ -68,6 +68,16 @@ public class InGameTests : GameTest
 		return scene;
 	}
 
+	// the revive unlocked (Engine level 2), the diving mine runs into a fish: the revive window opens
+	static InGameScene HitWithReviveUnlocked()
+	{
+		GameDataManager.EngineLevel = PowerLevel.LEVEL_2;
+		InGameScene scene = Diving();
+		FishBelow(scene, 4);
+		scene.Run(1f);
+		return scene;
+	}
+
 	static FishCreature FishBelow(InGameScene scene, float distance, int prefab = 0)
 	{
 		return scene.Spawn<FishCreature>(scene.m_fishPrefabs[prefab], scene.MinePosition + new Vector3(0, -distance, 0));
@@ -237,10 +247,7 @@ public class InGameTests : GameTest
 	public void AHitWithReviveUnlocked_AsksForGems_AndRevivingGoesOnDiving()
 	{
 		InGameScene.Boot();
-		GameDataManager.EngineLevel = PowerLevel.LEVEL_2;
-		InGameScene scene = Diving();
-		FishBelow(scene, 4);
-		scene.Run(1f);
+		InGameScene scene = HitWithReviveUnlocked();
 
 		PopupRevive revive = Object.FindObjectOfType(typeof(PopupRevive)) as PopupRevive;
 		Assert.NotNull(revive);
@@ -261,11 +268,8 @@ public class InGameTests : GameTest
 	public void Reviving_WithoutTheGems_OffersTheGemShop_AndTheReviveWaits()
 	{
 		InGameScene.Boot();
-		GameDataManager.EngineLevel = PowerLevel.LEVEL_2;
 		GameDataManager.addGem(-GameDataManager.getGemBankSaveData());
-		InGameScene scene = Diving();
-		FishBelow(scene, 4);
-		scene.Run(1f);
+		InGameScene scene = HitWithReviveUnlocked();
 
 		PopupRevive revive = Object.FindObjectOfType(typeof(PopupRevive)) as PopupRevive;
 		revive.m_reviveButton.SimulateClick();
@@ -283,10 +287,7 @@ public class InGameTests : GameTest
 	public void AReviveNotTakenInTime_SwitchesToTheTorpedo()
 	{
 		InGameScene.Boot();
-		GameDataManager.EngineLevel = PowerLevel.LEVEL_2;
-		InGameScene scene = Diving();
-		FishBelow(scene, 4);
-		scene.Run(1f);
+		InGameScene scene = HitWithReviveUnlocked();
 		Assert.True(GameSystem.IsPaused);
 
 		scene.Run(4.5f);		// the bar empties in 200 frames, then the window closes

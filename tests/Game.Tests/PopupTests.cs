@@ -10,36 +10,14 @@ public class PopupTests : GameTest
 
 	public PopupTests()
 	{
-		GameObject _mainCamera = new GameObject("Main Camera");
-		_mainCamera.tag = "MainCamera";
-		_mainCamera.AddComponent<Camera>();
-
+		NewMainCamera();
 		m_uiCamera = new GameObject("UI Camera");
 		m_uiCamera.tag = LayerManager.tk2dUICameraTag;
 	}
 
-	// A popup prefab: kept inactive, as a prefab is not part of the running scene
-	private static T Prefab<T>() where T : PopupBase
-	{
-		GameObject _go = new GameObject(typeof(T).Name);
-		_go.SetActive(false);
-		T _pop = _go.AddComponent<T>();
-		_pop.m_popBg = Child(_go, "bg");
-		_pop.m_popMain = Child(_go, "main");
-		_pop.m_popBlackBg = Child(_go, "black").AddComponent<tk2dSprite>();
-		return _pop;
-	}
-
-	private static GameObject Child(GameObject _parent, string _name)
-	{
-		GameObject _child = new GameObject(_name);
-		_child.transform.parent = _parent.transform;
-		return _child;
-	}
-
 	private static UnlockIAP UnlockIAPPrefab()
 	{
-		UnlockIAP _pop = Prefab<UnlockIAP>();
+		UnlockIAP _pop = PopupPrefab<UnlockIAP>(null);
 		_pop.m_text = Child(_pop.m_popMain, "text").AddComponent<tk2dTextMesh>();
 		return _pop;
 	}
@@ -48,7 +26,7 @@ public class PopupTests : GameTest
 	public void BuyingWithoutEnoughCoinsOpensTheNotEnoughPopup()
 	{
 		PopupSystem _popupSystem = new GameObject("PopupSystem").AddComponent<PopupSystem>();
-		_popupSystem.m_popupBuyCoin = Prefab<PopUpNoEnough>();
+		_popupSystem.m_popupBuyCoin = PopupPrefab<PopUpNoEnough>(null);
 		_popupSystem.m_popupBuyCoin.m_consumableButtons = new List<tk2dUIItem>();
 		GameDataManager.initGoldBank(100);
 
@@ -105,7 +83,7 @@ public class PopupTests : GameTest
 		for (int i = 0; i < 4; i++)
 			_gameSystem.m_fishZoneDatas[i] = new GameObject("FishZoneData").AddComponent<tk2dSpriteCollectionData>();
 
-		MissionFishKill _prefab = Prefab<MissionFishKill>();
+		MissionFishKill _prefab = PopupPrefab<MissionFishKill>(null);
 		GameObject _main = _prefab.m_popMain;
 		_prefab.m_fishCards = new MissionFishCard[] { Child(_main, "card").AddComponent<MissionFishCard>() };
 		_prefab.m_fishCards[0].m_fishSprite = _prefab.m_fishCards[0].gameObject.AddComponent<tk2dSprite>();

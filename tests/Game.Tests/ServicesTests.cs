@@ -13,11 +13,7 @@ public class ServicesTests : GameTest
 		FBManager.Instance.SetAppId(GlobalDefination.FB_APP_ID);
 		FBManager.Instance.InitFB(false);
 		FBManager.OnFBLoggedIn += onLoggedIn;
-		try {
-			FBManager.Instance.Login();
-		} finally {
-			FBManager.OnFBLoggedIn -= onLoggedIn;
-		}
+		FBManager.Instance.Login();
 
 		Assert.NotEmpty(reports);
 		Assert.All(reports, r => { Assert.False(r.success); Assert.NotNull(r.error); });

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -9,9 +8,6 @@ using static GlobalDefination;
 // each with the objects its scene holds, built by hand after the boot.
 public class ShopTests : GameTest
 {
-	readonly TextWriter m_stderr = Console.Error;
-	readonly StringWriter m_log = new StringWriter();
-
 	GameSystem m_gameSystem;
 	PopupSystem m_popups;
 	tk2dTextMesh m_goldText;
@@ -21,32 +17,11 @@ public class ShopTests : GameTest
 	{
 		PlayerLoop.SetScenes("SplashScreen", "MainMenu", "Shop", "LoadingScene");
 		PlayerLoop.Reset();
-		Console.SetError(m_log);		// an exception the loop logs and goes past fails the test
+		CaptureErrors("Exception", "no receiver");		// an exception the loop logs and goes past fails the test
 		GameSystem.ShopSelectionPaging = ShopSelectionPage.NONE;
 	}
 
-	public override void Dispose()
-	{
-		Console.SetError(m_stderr);
-		base.Dispose();
-		Assert.DoesNotContain("Exception", m_log.ToString());
-		Assert.DoesNotContain("no receiver", m_log.ToString());
-	}
-
 	#region scene
-
-	static GameObject Child(GameObject _parent, string _name)
-	{
-		GameObject _go = new GameObject(_name);
-		if (_parent != null)
-			_go.transform.parent = _parent.transform;
-		return _go;
-	}
-
-	static T Add<T>(GameObject _parent, string _name) where T : Component
-	{
-		return Child(_parent, _name).AddComponent<T>();
-	}
 
 	static tk2dUIItem Button(GameObject _go, GameObject _target, string _method)
 	{
@@ -62,15 +37,6 @@ public class ShopTests : GameTest
 		GameObject _go = new GameObject(_name);
 		_go.SetActive(false);
 		return _go;
-	}
-
-	static T Popup<T>(GameObject _go) where T : PopupBase
-	{
-		T _pop = _go.AddComponent<T>();
-		_pop.m_popBg = Child(_go, "bg");
-		_pop.m_popMain = Child(_go, "main");
-		_pop.m_popBlackBg = Add<tk2dSprite>(_go, "black");
-		return _pop;
 	}
 
 	// a shop row; its action button sends OnButtonActionClicked to it, an extending row's body OnClickedItem
@@ -146,7 +112,7 @@ public class ShopTests : GameTest
 	// lists one pack; the popup listens to the pack's button itself
 	static PopUpNoEnough NoEnough(string _name, ShopPremiumType _pack)
 	{
-		PopUpNoEnough _pop = Popup<PopUpNoEnough>(Prefab(_name));
+		PopUpNoEnough _pop = PopupPrefab<PopUpNoEnough>(null, _name);
 		_pop.m_consumableType = new[] { _pack };
 		_pop.m_consumableItems = new[] { Row<ShopListPremiumConsumableItem>(Child(_pop.m_popMain, "pack")) };
 		tk2dUIItem _button = _pop.m_consumableItems[0].m_actionButtonObj.GetComponent<tk2dUIItem>();
@@ -157,8 +123,7 @@ public class ShopTests : GameTest
 
 	static T InstantUnlock<T>() where T : PopupInstantUnlockBasic
 	{
-		GameObject _go = Prefab(typeof(T).Name);
-		T _pop = Popup<T>(_go);
+		T _pop = PopupPrefab<T>(null);
 		_pop.m_description = Add<tk2dTextMesh>(_pop.m_popMain, "desc");
 		_pop.m_levelNumber = Add<ComboSpriteNumber>(_pop.m_popMain, "level");
 		_pop.m_levelNumber.m_digitAt1 = Add<tk2dSprite>(_pop.m_levelNumber.gameObject, "d1");
@@ -167,19 +132,10 @@ public class ShopTests : GameTest
 		PopupInstantUnlock _iap = _pop as PopupInstantUnlock;
 		if (_iap != null)
 		{
-			_iap.m_buttonInstantUnlock = Button(Child(_pop.m_popMain, "unlock"), _go, "OnClickInstantUnlock");
+			_iap.m_buttonInstantUnlock = Button(Child(_pop.m_popMain, "unlock"), _pop.gameObject, "OnClickInstantUnlock");
 			_iap.m_buttonInstantUnlockText = Add<tk2dTextMesh>(_iap.m_buttonInstantUnlock.gameObject, "price");
 		}
 		return _pop;
-	}
-
-	static GameSystem Boot()
-	{
-		GameSystem _gs = new GameObject("GameSystem").AddComponent<GameSystem>();
-		for (int i = 0; i < 600 && !_gs.m_isDataLoaded; i++)
-			PlayerLoop.Step(1f / 60f);
-		Assert.True(_gs.m_isDataLoaded);
-		return _gs;
 	}
 
 	// what every menu scene holds: cameras, the popup and unlock systems with their prefabs, the UI block layer and the toolkits
@@ -187,9 +143,7 @@ public class ShopTests : GameTest
 	{
 		if (m_gameSystem == null)
 			m_gameSystem = Boot();
-		GameObject _camera = new GameObject("Main Camera");
-		_camera.tag = "MainCamera";
-		_camera.AddComponent<Camera>();
+		NewMainCamera();
 		GameObject _uiCamera = new GameObject("UI Camera");
 		_uiCamera.tag = LayerManager.tk2dUICameraTag;
 		_uiCamera.AddComponent<tk2dCamera>();
@@ -201,12 +155,12 @@ public class ShopTests : GameTest
 		m_popups.m_popupInstantUnlock = InstantUnlock<PopupInstantUnlock>();
 		m_popups.m_popupInstantUnlockBasic = InstantUnlock<PopupInstantUnlockBasic>();
 
-		m_popups.m_popupBuyEnergy = Popup<PopupBuyEnergy>(Prefab("PopupBuyEnergy"));
+		m_popups.m_popupBuyEnergy = PopupPrefab<PopupBuyEnergy>(null, "PopupBuyEnergy");
 		m_popups.m_popupBuyEnergy.m_buyEnergyText = Add<tk2dTextMesh>(m_popups.m_popupBuyEnergy.m_popMain, "cost");
 		m_popups.m_popupBuyEnergy.m_energyCapItem = Row<ShopListPremiumNonConsumableItem>(Child(m_popups.m_popupBuyEnergy.m_popMain, "cap"));
 
 		UnlockSystem _unlock = new GameObject("UnlockSystem").AddComponent<UnlockSystem>();
-		UnlockIAP _money = Popup<UnlockIAP>(Prefab("UnlockIAPMoney"));
+		UnlockIAP _money = PopupPrefab<UnlockIAP>(null, "UnlockIAPMoney");
 		_money.m_text = Add<tk2dTextMesh>(_money.m_popMain, "text");
 		_unlock.m_unlockIAPMoney = _money;
 
@@ -218,6 +172,14 @@ public class ShopTests : GameTest
 		_gem.tag = "GemUIToolkit";
 		m_gemText = Add<tk2dTextMesh>(_gem, "text");
 		_gem.AddComponent<GemToolkit>().m_text = m_gemText;
+	}
+
+	// the game closed and started again on its save, with the menu scene's objects
+	void Restart()
+	{
+		PlayerLoop.Reset();
+		m_gameSystem = null;
+		Scene();
 	}
 
 	// the Shop scene: three tab buttons with their lamps, the three lists with their row prefabs
@@ -471,8 +433,7 @@ public class ShopTests : GameTest
 	public void NotEnoughGems_OpensTheGemPopup_WhosePackGoesToTheStore_AndTheGemToolkitLeadsToTheShopsGemPage()
 	{
 		Scene();
-		m_gameSystem.m_transition = m_gameSystem.gameObject.AddComponent<CameraTransition>();
-		m_gameSystem.m_transition.m_transitionObject = Child(m_gameSystem.gameObject, "Cover");
+		AddTransition(m_gameSystem);
 		GameDataManager.initGemBank(2);
 
 		PopupBase _energy = m_popups.OpenPop(PopupSystem.PopupWindowType.BUY_ENERGY, PopInsertType.QUEUE, PopUpMethod.MOVE_TOP_CENTER);
@@ -533,14 +494,12 @@ public class ShopTests : GameTest
 		GameDataManager.PlayerGameLife.LastTimerRecord = Ago(LIFE_REGENERATION_TIME_IN_SECONDS * 40);
 		Assert.Equal("5/5", Lives().m_lifeNumberText.text);
 
-		PlayerLoop.Reset();
-		m_gameSystem = null;
-		Scene();
+		Restart();
 		GameDataManager.PlayerGameLife.NumberOfLife = 2;
 		GameDataManager.PlayerGameLife.LastTimerRecord = "not a clock";
 		LifeToolkit _lives = Lives();
 		Assert.Equal("2/5", _lives.m_lifeNumberText.text);
-		Assert.Contains("time tick load failed", m_log.ToString());
+		Assert.Contains("time tick load failed", Errors);
 		long _record = Convert.ToInt64(GameDataManager.PlayerGameLife.LastTimerRecord);
 		Assert.InRange((DateTime.UtcNow - DateTime.FromBinary(_record)).TotalSeconds, 0, 5);
 	}
@@ -557,9 +516,7 @@ public class ShopTests : GameTest
 		Assert.Equal("18", m_gemText.text);
 		m_gameSystem.GameSave.SaveGame();
 
-		PlayerLoop.Reset();
-		m_gameSystem = null;
-		Scene();
+		Restart();
 		PlayerLoop.Step(1f / 60f);
 		Assert.Equal("3,234", m_goldText.text);
 		Assert.Equal("18", m_gemText.text);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static GlobalDefination;
@@ -8,34 +7,6 @@ using static GlobalDefination;
 public class SystemsTests : GameTest
 {
 	#region scene helpers
-
-	static GameSystem Boot()
-	{
-		GameSystem gs = new GameObject("GameSystem").AddComponent<GameSystem>();
-		for (int i = 0; i < 600 && !gs.m_isDataLoaded; i++)
-			PlayerLoop.Step(1f / 60f);
-		Assert.True(gs.m_isDataLoaded);
-		return gs;
-	}
-
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.parent = parent.transform;
-		return child;
-	}
-
-	static void NewCamera()
-	{
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
-	}
 
 	// The in-game HUD; its burst tank slides in, then asks for the burst tutorial.
 	static InGameControl NewHud()
@@ -66,6 +37,19 @@ public class SystemsTests : GameTest
 		return tutorial;
 	}
 
+	// a new player with a burst tank, the HUD and the tutorial overlay; the burst step done or not
+	static TutorialSystem NewBurstTutorialScene(bool burstStepDone)
+	{
+		TutorialSystem.InitTutorialData(false);
+		TutorialSystem.SetTutorialStep(TutorialSystem.TutorialStep.PRESS_HOLD_USE_BURST_POWER_MINE, burstStepDone);
+		GameDataManager.Reset();
+		GameDataManager.BurstTankLevel = PowerLevel.LEVEL_1;
+		TutorialSystem tutorial = NewTutorialSystem();
+		NewMainCamera();
+		NewHud();
+		return tutorial;
+	}
+
 	static GameObject NewMine(GameObject player, string name)
 	{
 		GameObject mine = Child(player, name);
@@ -88,7 +72,7 @@ public class SystemsTests : GameTest
 	// The in-game scene's objects PlayerControlSystem's Start needs; m_debug keeps it from throwing at once.
 	static PlayerControlSystem NewInGameScene(PowerSystem powers, bool debug)
 	{
-		NewCamera();
+		NewMainCamera();
 		LevelControlManager level = new GameObject("LevelControlManager").AddComponent<LevelControlManager>();
 		level.m_burstAllowLimitLine = new GameObject("BurstLimit");
 		NewHud();
@@ -128,12 +112,7 @@ public class SystemsTests : GameTest
 	[Fact]
 	public void TutorialStepNotDone_PausesThePlay_UntilTheTouch_ThenGoesOn()
 	{
-		TutorialSystem.InitTutorialData(false);
-		GameDataManager.Reset();
-		GameDataManager.BurstTankLevel = PowerLevel.LEVEL_1;
-		TutorialSystem tutorial = NewTutorialSystem();
-		NewCamera();
-		NewHud();
+		TutorialSystem tutorial = NewBurstTutorialScene(false);
 
 		PlayerLoop.Run(2f);
 		Assert.True(tutorial.m_isTutorialRunning);
@@ -152,13 +131,7 @@ public class SystemsTests : GameTest
 	[Fact]
 	public void TutorialStepDone_GoesOnAtOnce()
 	{
-		TutorialSystem.InitTutorialData(false);
-		TutorialSystem.SetTutorialStep(TutorialSystem.TutorialStep.PRESS_HOLD_USE_BURST_POWER_MINE, true);
-		GameDataManager.Reset();
-		GameDataManager.BurstTankLevel = PowerLevel.LEVEL_1;
-		TutorialSystem tutorial = NewTutorialSystem();
-		NewCamera();
-		NewHud();
+		TutorialSystem tutorial = NewBurstTutorialScene(true);
 		PlayerLoop.Run(0.5f);
 		GameSystem.setPause(false);		// paused without time: only the step's start callback resumes
 

@@ -52,8 +52,7 @@ public class TutorialRunTests : GameTest
 		// the end of the run saves; the next start loads the steps done and the next run goes on without them
 		Assert.True(scene.RunUntil(() => PlayerPrefs.GetString(SAVE_KEY, "") != "", 60f));
 		PlayerLoop.Reset();
-		gs = new GameObject("GameSystem").AddComponent<GameSystem>();
-		Assert.True(scene.RunUntil(() => gs.m_isDataLoaded, 10f));
+		gs = Boot();
 		gs.m_fishZoneDatas = new tk2dSpriteCollectionData[4];
 		Assert.False(TutorialSystem.CheckTutorialStepIsLocked(TutorialSystem.TutorialStep.MAIN_MENU_ARROW));
 		Assert.False(TutorialSystem.CheckTutorialStepIsLocked(TutorialSystem.TutorialStep.REACH_LIMIT));

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static GlobalDefination;
@@ -13,23 +12,6 @@ public class WeaponTests : GameTest
 	#region run helpers
 
 	int m_fishCount;
-
-	// FishManager is a plain static singleton: a collection completed here must not outlive the test
-	public WeaponTests()
-	{
-		ForgetFishManager();
-	}
-
-	public override void Dispose()
-	{
-		ForgetFishManager();
-		base.Dispose();
-	}
-
-	static void ForgetFishManager()
-	{
-		typeof(FishManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-	}
 
 	// a new player with a full burst tank and the weapon at the level; the mine is thrown and dives
 	static InGameScene Dive(PowerType type, PowerLevel level, Action<InGameScene> wire)
@@ -75,13 +57,6 @@ public class WeaponTests : GameTest
 	#endregion
 
 	#region prefab builders
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.parent = parent.transform;
-		return child;
-	}
 
 	// a trigger box that kills the fish it touches
 	static GameObject Damage(GameObject parent, string name, float width, float height)

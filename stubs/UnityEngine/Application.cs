@@ -6,7 +6,6 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		WindowsPlayer = 2,
 		Android = 11,
 		LinuxPlayer = 13
 	}
@@ -19,7 +18,6 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static bool isEditor { get { return false; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static int loadedLevel { get { return s_loadedLevel; } }
 		public static string loadedLevelName { get { return s_loadedLevelName; } }
 		public static bool isLoadingLevel { get { return PlayerLoop.s_pendingLevel >= 0; } }
 

@@ -138,26 +138,6 @@ public class GameAgent : MonoBehaviour {
 		m_pluginObject.Call("loadCloudData", _slotId);
 	}
 
-	/// call back (from the plug-in, fields split by '|')
-	private void onLoginResult(string _msg) {
-		onLoginReturn(_msg == "1");
-	}
-
-	private void onScoreResult(string _msg) {
-		string[] _parts	= _msg.Split('|');
-		onScoreReturn(_parts[0] == "1", _parts[1], long.Parse(_parts[2]));
-	}
-
-	private void onAchievementResult(string _msg) {
-		string[] _parts	= _msg.Split('|');
-		onAchievementReturn(_parts[0] == "1", _parts[1]);
-	}
-
-	private void onCloudResult(string _msg) {
-		string[] _parts	= _msg.Split(new char[] {'|'}, 3);
-		onCloudReturn(_parts[0] == "1", int.Parse(_parts[1]), _parts.Length > 2 ? _parts[2] : null);
-	}
-
 	private void onLoginReturn(bool _success) {
 		if(m_loginCallback != null) {
 			m_loginCallback(_success);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using EvmeVanLitJson;
 
 public class IAPAgent : MonoBehaviour {
 	private const string			UNAVAILABLE		= "In-app purchase is not available.";
@@ -19,16 +18,6 @@ public class IAPAgent : MonoBehaviour {
 	protected Action<bool, string, List<IAPProduct>>	m_queryCallback;
 	protected Action<bool, string, string, string>		m_purchaseCallback;
 	protected Action<bool, string, List<string>>		m_restoreCallback;
-
-	//what the plug-in answers, as JSON
-	private class IAPResult {
-		public bool					success;
-		public string				error;
-		public string				productId;
-		public string				transactionId;
-		public List<IAPProduct>		products;
-		public List<string>			purchases;
-	}
 
 	public static IAPAgent Instance {
 		get {
@@ -114,27 +103,6 @@ public class IAPAgent : MonoBehaviour {
 			return;
 		}
 		m_pluginObject.Call("restorePurchases");
-	}
-
-	/// call back (from the plug-in, an IAPResult as JSON)
-	private void onInitResult(string _json) {
-		IAPResult _result	= JsonMapper.ToObject<IAPResult>(_json);
-		onInitReturn(_result.success, _result.error);
-	}
-
-	private void onQueryResult(string _json) {
-		IAPResult _result	= JsonMapper.ToObject<IAPResult>(_json);
-		onQueryReturn(_result.success, _result.error, _result.products);
-	}
-
-	private void onPurchaseResult(string _json) {
-		IAPResult _result	= JsonMapper.ToObject<IAPResult>(_json);
-		onPurchaseReturn(_result.success, _result.error, _result.productId, _result.transactionId);
-	}
-
-	private void onRestoreResult(string _json) {
-		IAPResult _result	= JsonMapper.ToObject<IAPResult>(_json);
-		onRestoreReturn(_result.success, _result.error, _result.purchases);
 	}
 
 	private void onInitReturn(bool _success, string _error) {

@@ -7,9 +7,6 @@ public class PluginAgent : MonoBehaviour {
 	protected bool					m_runnable		= false;
 	protected AndroidJavaObject		m_pluginObject	= null;
 
-	protected Action				m_singleCallback;
-	protected Action<bool>			m_dualCallback;
-
 	public static PluginAgent Instance {
 		get {
 			if(m_instance == null) {
@@ -58,7 +55,6 @@ public class PluginAgent : MonoBehaviour {
 			}
 			return;
 		}
-		m_singleCallback	= _onDone;
 		m_pluginObject.Call("callSingleDialogBox", _title, _message, _ok, _cancelable);
 	}
 
@@ -70,7 +66,6 @@ public class PluginAgent : MonoBehaviour {
 			}
 			return;
 		}
-		m_dualCallback		= _onDone;
 		m_pluginObject.Call("callDualDialogBox", _title, _message, _ok, _cancel, _cancelable);
 	}
 
@@ -95,22 +90,5 @@ public class PluginAgent : MonoBehaviour {
 			return false;
 		}
 		return m_pluginObject.Call<bool>("hasNotificationAction", _actionKey);
-	}
-
-	/// call back
-	private void onSingleDialogReturn() {
-		Action _callback	= m_singleCallback;
-		m_singleCallback	= null;
-		if(_callback != null) {
-			_callback();
-		}
-	}
-
-	private void onDualDialogReturn(string _yes) {
-		Action<bool> _callback	= m_dualCallback;
-		m_dualCallback			= null;
-		if(_callback != null) {
-			_callback(_yes == "1");
-		}
 	}
 }

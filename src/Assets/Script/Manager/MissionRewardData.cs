@@ -4,10 +4,6 @@ public class MissionRewardData
 	public GlobalDefination.MissionRewardType type;
 	public int amount;
 
-	public MissionRewardData()
-	{
-	}
-
 	public MissionRewardData(GlobalDefination.MissionRewardType _type, int _amount)
 	{
 		type = _type;

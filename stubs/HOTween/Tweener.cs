@@ -107,10 +107,10 @@ namespace Holoville.HOTween
 			m_onComplete = parms.m_onComplete;
 			m_onCompleteWParms = parms.m_onCompleteWParms;
 			m_onCompleteParms = parms.m_onCompleteParms;
+			Type type = target.GetType();
+			BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 			foreach (TweenParms.PropParm parm in parms.m_props) {
 				PropTween prop = new PropTween { value = parm.value, isRelative = parm.isRelative };
-				Type type = target.GetType();
-				BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 				prop.property = type.GetProperty(parm.name, flags);
 				if (prop.property == null)
 					prop.field = type.GetField(parm.name, flags);
@@ -177,10 +177,7 @@ namespace Holoville.HOTween
 		}
 
 		internal override bool TargetDestroyed {
-			get {
-				UnityEngine.Object unityObject = m_target as UnityEngine.Object;
-				return ReferenceEquals(m_target, null) || (!ReferenceEquals(unityObject, null) && unityObject == null);
-			}
+			get { return m_target == null || m_target is UnityEngine.Object unityObject && unityObject == null; }
 		}
 
 		object Get(PropTween prop) {

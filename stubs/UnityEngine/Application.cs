@@ -13,12 +13,11 @@ namespace UnityEngine
 	public static class Application
 	{
 		internal static int s_loadedLevel;
-		internal static string s_loadedLevelName = "";
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static bool isEditor { get { return false; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static string loadedLevelName { get { return s_loadedLevelName; } }
+		public static string loadedLevelName { get { return s_loadedLevel < PlayerLoop.s_scenes.Length ? PlayerLoop.s_scenes[s_loadedLevel] : ""; } }
 		public static bool isLoadingLevel { get { return PlayerLoop.s_pendingLevel >= 0; } }
 
 		// UNITY_PERSISTENT_DATA_PATH, else a folder under the home directory

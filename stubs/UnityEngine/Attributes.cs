@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: the inspector and editor attributes (markers only).
+// Stands in for the Unity engine: the inspector and editor attributes (markers only) and SendMessageOptions.
 using System;
 
 namespace UnityEngine

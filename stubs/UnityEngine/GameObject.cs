@@ -120,19 +120,27 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			var list = new List<T>();
-			Collect(m_transform, includeInactive, list);
+			if (includeInactive || activeInHierarchy)
+				Collect(m_transform, includeInactive, list);
 			return list.ToArray();
+		}
+
+		// the components of this object and its children, the inactive children skipped unless includeInactive
+		internal List<T> InTree<T>(bool includeInactive)
+		{
+			var list = new List<T>();
+			Collect(m_transform, includeInactive, list);
+			return list;
 		}
 
 		static void Collect<T>(Transform t, bool includeInactive, List<T> list)
 		{
-			if (!includeInactive && !t.gameObject.activeInHierarchy)
-				return;
 			foreach (Component c in t.gameObject.m_components)
 				if (c is T x && !c.m_destroyed)
 					list.Add(x);
 			foreach (Transform child in t.m_children)
-				Collect(child, includeInactive, list);
+				if (includeInactive || child.gameObject.m_activeSelf)
+					Collect(child, includeInactive, list);
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -141,14 +149,18 @@ namespace UnityEngine
 		// to every script (disabled ones too) of an active object
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			if (!activeInHierarchy)
-				return;
+			if (activeInHierarchy && !SendToScripts(methodName, value) && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+
+		// to every script (disabled ones too), as SendMessage and the engine's physics and visibility do; true when one has the method
+		internal bool SendToScripts(string methodName, object value)
+		{
 			bool received = false;
 			foreach (Component c in m_components.ToArray())
 				if (c is MonoBehaviour mb && !mb.m_destroyed)
 					received |= Messages.Send(mb, methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			return received;
 		}
 
 		public static GameObject Find(string name)
@@ -165,20 +177,11 @@ namespace UnityEngine
 					}
 				return null;
 			}
-			foreach (GameObject go in PlayerLoop.Objects())
-				if (go.name == name && go.activeInHierarchy)
-					return go;
-			return null;
+			return PlayerLoop.FindActive(go => go.name == name);
 		}
 
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in PlayerLoop.Objects())
-				if (go.m_tag == tag && go.activeInHierarchy)
-					return go;
-			return null;
-		}
+		public static GameObject FindGameObjectWithTag(string tag) { return PlayerLoop.FindActive(go => go.m_tag == tag); }
 	}
 }

@@ -52,7 +52,6 @@ namespace UnityEngine
 			m_awake = m_started = false;
 			m_coroutines = new List<Coroutine>();
 			m_invokes = new List<KeyValuePair<string, float>>();
-			m_seq = 0;
 		}
 	}
 
@@ -138,10 +137,7 @@ namespace UnityEngine
 					continue;
 				}
 				if (y is WaitForSeconds w)
-				{
 					m_resumeTime = Time.time + w.m_seconds;
-					m_resumeFrame = Time.frameCount;
-				}
 				else if (y is WaitForFixedUpdate)
 					m_waitFixed = true;
 				else if (y is Coroutine c && !c.m_done)

@@ -71,15 +71,8 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(Type type)
 		{
-			foreach (GameObject go in PlayerLoop.Objects())
-			{
-				if (!go.activeInHierarchy)
-					continue;
-				Component c = go.GetComponent(type);
-				if (c != null)
-					return c;
-			}
-			return null;
+			GameObject go = PlayerLoop.FindActive(o => o.GetComponent(type) != null);
+			return go == null ? null : go.GetComponent(type);
 		}
 
 		public static Object Instantiate(Object original) { return Instantiate(original, null, null); }

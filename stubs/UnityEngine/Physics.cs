@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: colliders, LayerMask and Physics (trigger enter/exit and OverlapSphere from world bounds).
+// Stands in for the Unity engine: colliders, Rigidbody, Collision, LayerMask and Physics (trigger enter/exit and OverlapSphere from world bounds).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -104,16 +104,7 @@ namespace UnityEngine
 
 		static float Clamp(float v, float lo, float hi) { return v < lo ? lo : v > hi ? hi : v; }
 
-		static List<Collider> AllLive()
-		{
-			var list = new List<Collider>();
-			foreach (GameObject go in PlayerLoop.Objects())
-				if (go.activeInHierarchy)
-					foreach (Collider c in go.GetComponents<Collider>())
-						if (c.enabled)
-							list.Add(c);
-			return list;
-		}
+		static List<Collider> AllLive() { return PlayerLoop.ActiveComponents<Collider>().FindAll(c => c.enabled); }
 
 		// one fixed step: OnTriggerEnter for new overlaps, OnTriggerStay for lasting ones, OnTriggerExit for ended ones
 		internal static void Step()
@@ -145,9 +136,9 @@ namespace UnityEngine
 
 		static void Send((Collider, Collider) pair, string message)
 		{
-			PlayerLoop.SendToObject(pair.Item1.gameObject, message, pair.Item2);
+			pair.Item1.gameObject.SendToScripts(message, pair.Item2);
 			if (pair.Item2.Live)
-				PlayerLoop.SendToObject(pair.Item2.gameObject, message, pair.Item1);
+				pair.Item2.gameObject.SendToScripts(message, pair.Item1);
 		}
 
 		internal static void Reset() { s_touching.Clear(); }

@@ -34,7 +34,6 @@ namespace UnityEngine
 		public static void SetScenes(params string[] names)
 		{
 			s_scenes = names ?? new string[0];
-			Application.s_loadedLevelName = Application.s_loadedLevel < s_scenes.Length ? s_scenes[Application.s_loadedLevel] : "";
 		}
 
 		// one frame: fixed steps (FixedUpdate, triggers), Start, Update, Invoke, coroutines, LateUpdate, OnGUI, then the end of the frame
@@ -72,12 +71,7 @@ namespace UnityEngine
 		}
 
 		// the application goes to the background (true) or comes back (false)
-		public static void Pause(bool paused)
-		{
-			foreach (MonoBehaviour mb in Sorted())
-				if (Live(mb) && mb.gameObject.activeInHierarchy)
-					Messages.Call(mb, "OnApplicationPause", paused);
-		}
+		public static void Pause(bool paused) { SendToAll("OnApplicationPause", paused); }
 
 		// destroys everything (no messages), clears time, input and queued presses, reloads PlayerPrefs
 		public static void Reset()
@@ -93,7 +87,6 @@ namespace UnityEngine
 			s_pendingLevel = -1;
 			IsQuit = false;
 			Application.s_loadedLevel = 0;
-			Application.s_loadedLevelName = s_scenes.Length > 0 ? s_scenes[0] : "";
 			Time.Reset();
 			Input.Reset();
 			GUILayout.Reset();
@@ -108,6 +101,19 @@ namespace UnityEngine
 
 		internal static List<GameObject> Objects() { return s_objects.FindAll(o => !o.m_destroyed); }
 
+		// the first active object that matches
+		internal static GameObject FindActive(Predicate<GameObject> match) { return s_objects.Find(go => go.activeInHierarchy && match(go)); }
+
+		// the components of type T on active objects
+		internal static List<T> ActiveComponents<T>()
+		{
+			var list = new List<T>();
+			foreach (GameObject go in Objects())
+				if (go.activeInHierarchy)
+					list.AddRange(go.GetComponents<T>());
+			return list;
+		}
+
 		internal static void Added(MonoBehaviour mb)
 		{
 			Track(mb);
@@ -118,10 +124,10 @@ namespace UnityEngine
 		// the components of a fresh copy made by Instantiate
 		internal static void Instantiated(GameObject root)
 		{
-			foreach (MonoBehaviour mb in root.GetComponentsInChildren<MonoBehaviour>(true))
+			foreach (MonoBehaviour mb in root.InTree<MonoBehaviour>(true))
 				Track(mb);
 			if (root.activeInHierarchy)
-				Wake(ActiveIn(root.transform));
+				Wake(root.InTree<MonoBehaviour>(false));
 		}
 
 		static void Track(MonoBehaviour mb)
@@ -148,30 +154,19 @@ namespace UnityEngine
 			}
 		}
 
-		// the behaviours under t that are active when t is
-		static List<MonoBehaviour> ActiveIn(Transform t)
-		{
-			var list = new List<MonoBehaviour>();
-			foreach (Component c in t.gameObject.m_components)
-				if (c is MonoBehaviour mb)
-					list.Add(mb);
-			foreach (Transform child in t.m_children)
-				if (child.gameObject.m_activeSelf)
-					list.AddRange(ActiveIn(child));
-			return list;
-		}
-
 		internal static void ActiveChanged(GameObject go, bool wasActive)
 		{
 			bool now = go.activeInHierarchy;
 			if (now == wasActive)
 				return;
+			// the scripts that are active when go is
+			List<MonoBehaviour> scripts = go.InTree<MonoBehaviour>(false);
 			if (now)
 			{
-				Wake(ActiveIn(go.transform));
+				Wake(scripts);
 				return;
 			}
-			foreach (MonoBehaviour mb in ActiveIn(go.transform))
+			foreach (MonoBehaviour mb in scripts)
 			{
 				mb.StopAllCoroutines();
 				if (mb.m_awake && mb.m_enabled)
@@ -203,7 +198,7 @@ namespace UnityEngine
 			if (obj is GameObject go)
 			{
 				bool active = go.activeInHierarchy;
-				var scripts = go.GetComponentsInChildren<MonoBehaviour>(true);
+				List<MonoBehaviour> scripts = go.InTree<MonoBehaviour>(true);
 				foreach (MonoBehaviour mb in scripts)
 					if (active && mb.gameObject.activeInHierarchy && mb.m_awake && mb.m_enabled)
 						Messages.Call(mb, "OnDisable");
@@ -280,12 +275,17 @@ namespace UnityEngine
 				if (go.transform.m_parent == null && !go.m_keepOnLoad && !go.m_destroyed)
 					DestroyNow(go);
 			Application.s_loadedLevel = index;
-			Application.s_loadedLevelName = s_scenes[index];
 			if (LevelLoaded != null)
 				LevelLoaded(index);
+			SendToAll("OnLevelWasLoaded", index);
+		}
+
+		// to every script of an active object, disabled ones too
+		static void SendToAll(string message, object arg)
+		{
 			foreach (MonoBehaviour mb in Sorted())
 				if (Live(mb) && mb.gameObject.activeInHierarchy)
-					Messages.Call(mb, "OnLevelWasLoaded", index);
+					Messages.Call(mb, message, arg);
 		}
 
 		// ---- per-frame passes ----
@@ -369,24 +369,17 @@ namespace UnityEngine
 					if (Live(mb) && co.Ready(fixedStep))
 						co.MoveNext();
 		}
-
-		// sends a message to every script on the object (disabled ones too), as the engine's physics does
-		internal static void SendToObject(GameObject go, string message, object arg)
-		{
-			foreach (Component c in go.m_components.ToArray())
-				if (c is MonoBehaviour mb && Live(mb))
-					Messages.Call(mb, message, arg);
-		}
 	}
 
 	// Finds message methods by name on a script and its bases, private ones too; an exception goes to the log.
 	static class Messages
 	{
-		static readonly Dictionary<(Type, string), MethodInfo[]> s_cache = new Dictionary<(Type, string), MethodInfo[]>();
+		static readonly Dictionary<(Type, string, bool), MethodInfo> s_cache = new Dictionary<(Type, string, bool), MethodInfo>();
 
-		static MethodInfo[] Find(Type type, string name)
+		// the overload that takes the argument (or none), else any; null when the script has no such method
+		static MethodInfo Find(Type type, string name, bool hasArg)
 		{
-			if (s_cache.TryGetValue((type, name), out MethodInfo[] found))
+			if (s_cache.TryGetValue((type, name, hasArg), out MethodInfo found))
 				return found;
 			var list = new List<MethodInfo>();
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -394,28 +387,25 @@ namespace UnityEngine
 					if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition
 						&& !list.Exists(o => o.GetBaseDefinition() == m.GetBaseDefinition()))
 						list.Add(m);
-			return s_cache[(type, name)] = list.ToArray();
+			return s_cache[(type, name, hasArg)] = list.Find(m => m.GetParameters().Length == (hasArg ? 1 : 0)) ?? list.FirstOrDefault();
 		}
 
-		internal static object Call(MonoBehaviour mb, string name) { return Invoke(mb, name, false, null); }
-		internal static object Call(MonoBehaviour mb, string name, object arg) { return Invoke(mb, name, true, arg); }
+		internal static object Call(MonoBehaviour mb, string name) { return Invoke(mb, Find(mb.GetType(), name, false), null); }
+		internal static object Call(MonoBehaviour mb, string name, object arg) { return Invoke(mb, Find(mb.GetType(), name, true), arg); }
 
 		internal static bool Send(MonoBehaviour mb, string name, object arg)
 		{
-			if (Find(mb.GetType(), name).Length == 0)
-				return false;
-			Invoke(mb, name, arg != null, arg);
-			return true;
+			MethodInfo m = Find(mb.GetType(), name, arg != null);
+			Invoke(mb, m, arg);
+			return m != null;
 		}
 
-		static object Invoke(MonoBehaviour mb, string name, bool hasArg, object arg)
+		// a value-type parameter left without an argument gets its default
+		static object Invoke(MonoBehaviour mb, MethodInfo m, object arg)
 		{
-			MethodInfo[] methods = Find(mb.GetType(), name);
-			if (methods.Length == 0)
+			if (m == null)
 				return null;
-			MethodInfo m = Array.Find(methods, x => x.GetParameters().Length == (hasArg ? 1 : 0)) ?? methods[0];
-			ParameterInfo[] ps = m.GetParameters();
-			object[] args = ps.Length == 0 ? null : new[] { hasArg ? arg : DefaultOf(ps[0].ParameterType) };
+			object[] args = m.GetParameters().Length == 0 ? null : new[] { arg };
 			try
 			{
 				return m.Invoke(mb, args);
@@ -430,7 +420,5 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		static object DefaultOf(Type t) { return t.IsValueType ? Activator.CreateInstance(t) : null; }
 	}
 }

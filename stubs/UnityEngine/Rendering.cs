@@ -22,14 +22,8 @@ namespace UnityEngine
 		{
 			get
 			{
-				foreach (GameObject go in PlayerLoop.Objects())
-					if (go.tag == "MainCamera" && go.activeInHierarchy)
-					{
-						Camera c = go.GetComponent<Camera>();
-						if (c != null && c.enabled)
-							return c;
-					}
-				return null;
+				GameObject go = PlayerLoop.FindActive(o => o.m_tag == "MainCamera" && o.camera != null && o.camera.enabled);
+				return go == null ? null : go.camera;
 			}
 		}
 

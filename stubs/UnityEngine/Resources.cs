@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: UnityEngine.Resources, TextAsset and ScriptableObject (text assets read from Resources/ beside the assembly).
+// Stands in for the Unity engine: UnityEngine.Resources, TextAsset, AsyncOperation and ScriptableObject (text assets read from Resources/ beside the assembly).
 using System;
 using System.IO;
 

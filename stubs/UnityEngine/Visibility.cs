@@ -16,25 +16,23 @@ namespace UnityEngine
 			{
 				Vector3 c = camera.transform.position;
 				float halfHeight = camera.orthographicSize, halfWidth = halfHeight * camera.aspect;
-				foreach (GameObject go in PlayerLoop.Objects())
-					if (go.activeInHierarchy)
-						foreach (Renderer r in go.GetComponents<Renderer>())
-						{
-							Vector3 p = r.transform.position;
-							if (System.Math.Abs(p.x - c.x) <= halfWidth && System.Math.Abs(p.y - c.y) <= halfHeight)
-								seen.Add(r);
-						}
+				foreach (Renderer r in PlayerLoop.ActiveComponents<Renderer>())
+				{
+					Vector3 p = r.transform.position;
+					if (System.Math.Abs(p.x - c.x) <= halfWidth && System.Math.Abs(p.y - c.y) <= halfHeight)
+						seen.Add(r);
+				}
 			}
 			foreach (Renderer r in new List<Renderer>(s_visible))
 				if (!seen.Contains(r))
 				{
 					s_visible.Remove(r);
 					if (!r.m_destroyed)
-						PlayerLoop.SendToObject(r.gameObject, "OnBecameInvisible", null);
+						r.gameObject.SendToScripts("OnBecameInvisible", null);
 				}
 			foreach (Renderer r in seen)
 				if (s_visible.Add(r))
-					PlayerLoop.SendToObject(r.gameObject, "OnBecameVisible", null);
+					r.gameObject.SendToScripts("OnBecameVisible", null);
 		}
 
 		internal static void Reset() { s_visible.Clear(); }

@@ -17,7 +17,7 @@ public class iTween : MonoBehaviour {
 	object m_from, m_to;
 	float m_time, m_delay, m_elapsed;
 	EaseType m_ease;
-	bool m_started, m_stopped;
+	bool m_begun, m_stopped;
 
 	public static Hashtable Hash(params object[] args) {
 		Hashtable hash = new Hashtable(args.Length / 2);
@@ -89,8 +89,8 @@ public class iTween : MonoBehaviour {
 		m_elapsed += Time.deltaTime;
 		if (m_elapsed < m_delay)
 			return;
-		if (!m_started) {
-			m_started = true;
+		if (!m_begun) {
+			m_begun = true;
 			Begin();
 		}
 		float position = m_time > 0 ? Math.Min(1, (m_elapsed - m_delay) / m_time) : 1;

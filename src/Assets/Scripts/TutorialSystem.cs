@@ -116,7 +116,7 @@ public class TutorialSystem : Singleton<TutorialSystem>
 			}
 		}
 
-		TutorialSystem _system = FindObjectOfType(typeof(TutorialSystem)) as TutorialSystem;
+		TutorialSystem _system = Instance;
 		if(_system != null)
 		{
 			_system.StopTutorial();
@@ -149,7 +149,7 @@ public class TutorialSystem : Singleton<TutorialSystem>
 			return _isLocked;
 		}
 
-		TutorialSystem _system = FindObjectOfType(typeof(TutorialSystem)) as TutorialSystem;
+		TutorialSystem _system = Instance;
 		if(!_isLocked || _system == null || _system.m_touchReceiver == null)
 		{
 			if(onActivateStart != null)

@@ -91,7 +91,6 @@ public class AudioManager : MonoSingleton<AudioManager>
 	[HideInInspector]
 	public bool m_sfxOnOff = true;
 
-	private bool m_isDataLoaded = false;
 	private Dictionary<Audio, AudioSource> m_soundSources;
 	private Dictionary<LoopAudio, AudioSource> m_loopSources;
 	private Dictionary<Music, AudioSource> m_musicSources;
@@ -104,20 +103,6 @@ public class AudioManager : MonoSingleton<AudioManager>
 		base.init();
 		m_bgmOnOff = PlayerPrefs.GetInt(MUSIC_PREF_KEY, 1) == 1;
 		m_sfxOnOff = PlayerPrefs.GetInt(SOUND_PREF_KEY, 1) == 1;
-	}
-
-	public void startLoadData(Action _callback)
-	{
-		loadData();
-		if (_callback != null)
-			_callback();
-	}
-
-	private void loadData()
-	{
-		if (m_isDataLoaded)
-			return;
-		m_isDataLoaded = true;
 
 		m_soundSources = new Dictionary<Audio, AudioSource>();
 		foreach (Audio _sound in Enum.GetValues(typeof(Audio)))
@@ -135,6 +120,12 @@ public class AudioManager : MonoSingleton<AudioManager>
 			m_musicSources[_music] = createSource(_music.ToString(), true);
 	}
 
+	public void startLoadData(Action _callback)
+	{
+		if (_callback != null)
+			_callback();
+	}
+
 	private AudioSource createSource(string _name, bool _loop)
 	{
 		GameObject _go = new GameObject(_name);
@@ -150,7 +141,6 @@ public class AudioManager : MonoSingleton<AudioManager>
 		if (!m_sfxOnOff || _sound == Audio.SFX_NONE)
 			return;
 
-		loadData();
 		AudioSource _source = m_soundSources[_sound];
 		_source.Stop();
 		_source.Play();
@@ -161,7 +151,6 @@ public class AudioManager : MonoSingleton<AudioManager>
 		if (!m_sfxOnOff)
 			return;
 
-		loadData();
 		AudioSource _source = m_loopSources[_loop];
 		if (!_source.isPlaying)
 			_source.Play();
@@ -169,13 +158,11 @@ public class AudioManager : MonoSingleton<AudioManager>
 
 	public void StopLoopSound(LoopAudio _loop)
 	{
-		loadData();
 		m_loopSources[_loop].Stop();
 	}
 
 	public void StopAllLoopSound()
 	{
-		loadData();
 		foreach (AudioSource _source in m_loopSources.Values)
 			_source.Stop();
 	}
@@ -193,7 +180,6 @@ public class AudioManager : MonoSingleton<AudioManager>
 	#region Music
 	public void ChangeBGM(Music _music)
 	{
-		loadData();
 		StopAllCoroutines();
 		foreach (KeyValuePair<Music, AudioSource> _pair in m_musicSources)
 		{
@@ -215,7 +201,6 @@ public class AudioManager : MonoSingleton<AudioManager>
 		if (!m_bgmOnOff || !m_hasMusic)
 			return;
 
-		loadData();
 		StopAllCoroutines();
 		AudioSource _source = m_musicSources[m_currentMusic];
 		if (!_source.isPlaying)
@@ -234,7 +219,6 @@ public class AudioManager : MonoSingleton<AudioManager>
 		if (!m_hasMusic)
 			return;
 
-		loadData();
 		StopAllCoroutines();
 		AudioSource _source = m_musicSources[m_currentMusic];
 		if (_fade && _source.isPlaying)
@@ -249,7 +233,6 @@ public class AudioManager : MonoSingleton<AudioManager>
 		if (!m_hasMusic)
 			return;
 
-		loadData();
 		m_musicSources[m_currentMusic].volume = _volume;
 	}
 

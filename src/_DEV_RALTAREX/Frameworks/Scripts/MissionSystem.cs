@@ -96,10 +96,6 @@ public class MissionSystem
 		m_fishMissions.TryGetValue(_map, out _missions);
 		if(_missions == null)
 		{
-			if(FishManager.Instance == null)
-			{
-				return null;
-			}
 			_missions = new List<FishMissionRecord>();
 			for(int i = 0; i < MISSION_RARITIES.Length; i++)
 			{
@@ -113,10 +109,6 @@ public class MissionSystem
 	private FishMissionRecord GetFishMission(GlobalDefination.GameMap _map, GlobalDefination.FishRarity _rarity)
 	{
 		List<FishMissionRecord> _missions = GetMapMissions(_map);
-		if(_missions == null)
-		{
-			return null;
-		}
 		FishMissionRecord _mission = _missions.Find(ni => ni != null && ni.m_rarity == _rarity);
 		if(_mission == null && Array.IndexOf(MISSION_RARITIES, _rarity) != -1)
 		{
@@ -205,10 +197,6 @@ public class MissionSystem
 	public void ResetMission(GlobalDefination.GameMap _map, GlobalDefination.FishRarity _rarity)
 	{
 		List<FishMissionRecord> _missions = GetMapMissions(_map);
-		if(_missions == null)
-		{
-			return;
-		}
 		_missions.RemoveAll(ni => ni == null || ni.m_rarity == _rarity);
 		_missions.Add(CreateFishMission(_map, _rarity));
 	}
@@ -235,7 +223,7 @@ public class MissionSystem
 
 		List<FishData> _fishPool = new List<FishData>();
 		List<GlobalDefination.GameMap> _fishMaps = new List<GlobalDefination.GameMap>();
-		if(FishManager.Instance != null && GameDataManager.GameMapDataList != null)
+		if(GameDataManager.GameMapDataList != null)
 		{
 			foreach(GlobalDefination.GameMap _map in Enum.GetValues(typeof(GlobalDefination.GameMap)))
 			{
@@ -325,10 +313,6 @@ public class MissionSystem
 		UnlockIAP _popup = Singleton<UnlockSystem>.Instance.OpenPop(UnlockSystem.UnlockWindowType.UNLOCK_IAP_MONEY,
 			_fromMainMenu ? GlobalDefination.PopInsertType.IMMEDIATE : GlobalDefination.PopInsertType.QUEUE,
 			UnlockSystem.UnlockPopupMethod.SCALE_TO_CENTER) as UnlockIAP;
-		if(_popup == null)
-		{
-			return;
-		}
 		if(_isCompleted)
 		{
 			_popup.setMoney(GlobalDefination.MissionRewardType.COIN, DAILY_MISSION_REWARD);
@@ -345,13 +329,10 @@ public class MissionSystem
 		if(_mission.m_type == GlobalDefination.DailyMissionType.FISH)
 		{
 			_target = _mission.m_fishTypeForFishMission;
-			if(FishManager.Instance != null)
+			FishData _fish = FishManager.Instance.getFishDataFrom(_mission.m_fishMapForFishMission, _mission.m_fishTypeForFishMission);
+			if(!string.IsNullOrEmpty(_fish.name))
 			{
-				FishData _fish = FishManager.Instance.getFishDataFrom(_mission.m_fishMapForFishMission, _mission.m_fishTypeForFishMission);
-				if(!string.IsNullOrEmpty(_fish.name))
-				{
-					_target = _fish.name;
-				}
+				_target = _fish.name;
 			}
 		}
 		else

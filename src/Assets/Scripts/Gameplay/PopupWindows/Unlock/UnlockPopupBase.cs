@@ -10,12 +10,10 @@ public class UnlockPopupBase : PopupBase
 	[HideInInspector]
 	public UnlockSystem.UnlockPopupMethod m_unlockMethod = UnlockSystem.UnlockPopupMethod.SCALE_TO_CENTER;
 
-	public static PopupBase OpenWith(PopupStack _popStack, PopupBase _prefab, GlobalDefination.PopInsertType _insertType, UnlockSystem.UnlockPopupMethod _method)
+	public static PopupBase OpenWith(PopupStack _popStack, UnlockPopupBase _prefab, GlobalDefination.PopInsertType _insertType, UnlockSystem.UnlockPopupMethod _method)
 	{
 		return _popStack.Open(_prefab, _insertType, (PopupBase _pop) => {
-			UnlockPopupBase _unlockPop = _pop as UnlockPopupBase;
-			if (_unlockPop != null)
-				_unlockPop.m_unlockMethod = _method;
+			((UnlockPopupBase)_pop).m_unlockMethod = _method;
 			_pop.m_popMethod = GlobalDefination.PopUpMethod.DIRECT;
 			_pop.OpenThePop();
 		});

@@ -60,7 +60,7 @@ public class UnlockSystem : Singleton<UnlockSystem>
 		return UnlockPopupBase.OpenWith(PopStack, GetPrefab(_type), _insertType, _method);
 	}
 
-	private PopupBase GetPrefab(UnlockWindowType _type)
+	private UnlockPopupBase GetPrefab(UnlockWindowType _type)
 	{
 		switch (_type)
 		{

@@ -50,6 +50,7 @@ public class FishCreature : Creature
 		m_identityObj = gameObject.AddComponent<GameObjectIdentity>();
 		
 		CreateColliderDelegate();
+		m_checkChangeDirection = checkChangeDirection;
 		init();
 	}
 	
@@ -78,8 +79,6 @@ public class FishCreature : Creature
 	
 	private void ReadFishRarityFromTextAsset()
 	{		
-		m_checkChangeDirection = checkChangeDirection;
-		
 		m_myInfo = FishManager.Instance.getFishDataFrom( GameSystem.Instance.GetCurrentFishMap(), m_myKeyId );
 		if (m_myInfo.type == GlobalDefination.FishRarity.SPECIAL) {
 			m_checkChangeDirection = checkChangeDirectionBoss;

@@ -367,7 +367,7 @@ public class WeaponTests : GameTest
 		ItemCreature item = prefab.AddComponent<ItemCreature>();
 		item.m_mapId = map;
 		item.m_animator = prefab.AddComponent<tk2dSpriteAnimator>();
-		item.m_range = new RangeFloatClass();
+		item.m_range = new RangeFloatClass { min = 40, max = 40 };	// 2 units a second
 		item.m_dieSFX = Audio.SFX_NONE;
 		BoxCollider collider = Child(prefab, "Collider").AddComponent<BoxCollider>();
 		collider.isTrigger = true;
@@ -377,9 +377,10 @@ public class WeaponTests : GameTest
 
 	// a run in the map, whose fish were all caught in earlier runs if complete; a ZoneItemManager offers the map's item
 	// in zone 4, the one spawned on entering the second area (the first area is entered before the throw). The mine is
-	// thrown and dives.
-	static InGameScene ItemRun(GameMap map, bool complete, Action<InGameScene> wire, out ZoneItemManager items)
+	// thrown and dives. A creature's exception, which the loop logs and goes past, fails the test.
+	InGameScene ItemRun(GameMap map, bool complete, Action<InGameScene> wire, out ZoneItemManager items)
 	{
+		CaptureErrors("NullReferenceException");
 		GameSystem gs = InGameScene.Boot();
 		if (complete)
 		{
@@ -403,6 +404,15 @@ public class WeaponTests : GameTest
 		});
 		items = manager;
 		Assert.True(scene.RunUntil(() => scene.m_player.m_playMode == PlayerPlayMode.DIVE, 2f));
+		if (complete)
+		{
+			// the item, once spawned, swims in view at its speed
+			Assert.True(scene.RunUntil(() => manager.GetComponentsInChildren<ItemCreature>().Length > 0, 2f));
+			Transform item = manager.GetComponentInChildren<ItemCreature>().transform;
+			item.position = scene.MinePosition + new Vector3(0, 3, 0);
+			scene.Run(0.5f);
+			Assert.InRange(Mathf.Abs(item.position.x - scene.MinePosition.x), 0.9f, 1.1f);
+		}
 		return scene;
 	}
 

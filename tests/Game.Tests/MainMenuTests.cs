@@ -244,7 +244,7 @@ public class MainMenuTests : GameTest
 		MainMenuScene menu = LoadMenu(MainMenuState.BOOST);
 
 		Press(menu.launcher.m_item1);
-		Assert.Equal("Launcher unlocks at level 2", menu.boosts.m_itemDescSubtitle.text);
+		Assert.Equal("Launcher unlocks at Engine level 2", menu.boosts.m_itemDescSubtitle.text);
 		Press(menu.shield.m_item2);
 		Assert.Equal("Shield unlocks at level 8", menu.boosts.m_itemDescSubtitle.text);
 

@@ -36,19 +36,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class SphereCollider : Collider
-	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
-
-		internal override Bounds WorldBounds()
-		{
-			Vector3 s = transform.lossyScale;
-			float d = 2f * radius * System.Math.Max(System.Math.Abs(s.x), System.Math.Max(System.Math.Abs(s.y), System.Math.Abs(s.z)));
-			return new Bounds(transform.TransformPoint(center), new Vector3(d, d, d));
-		}
-	}
-
 	public class Rigidbody : Component
 	{
 		public bool isKinematic { get; set; }

@@ -31,8 +31,6 @@ namespace UnityEngine
 
 		public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values, Formatting.Indented)); }
 
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
 		public static int GetInt(string key, int defaultValue)
 		{
 			return Values.TryGetValue(key, out object v) && v is long l ? (int)l : defaultValue;

@@ -96,6 +96,8 @@ public class BootTests : GameTest
 		splash.m_waitForGameSystem = true;
 		tk2dBaseSprite fade = splash.m_fadeSprite;
 
+		PlayerLoop.Step(1f / 60f);
+		Assert.True(fade.color.a < 0.1f);		// fades in
 		PlayerLoop.Run(1f);
 		Assert.True(gs.m_isDataLoaded);
 		Assert.Equal(1f, fade.color.a, 3);

@@ -308,6 +308,8 @@ public class CollectionAndAgentsTests : GameTest
 		Assert.Equal(2, manager.m_buttonMaps[1].PrevClick);
 		Assert.True(manager.m_buttonMaps[1].m_contents[2].activeSelf);
 		Vector3 shown = manager.m_contents[1].transform.localPosition;
+		Assert.True(Vector3.Distance(new Vector3(0, manager.m_navigationYPos, 6), shown) < 1e-3f);		// slid into place
+		Assert.Equal(tk2dToggleButton.ButtonState.OFF, manager.m_btnToggles[0].m_currentState);		// the left tab's lamp is off
 		manager.m_btns[1].SimulateClick();
 		PlayerLoop.Run(1f);
 		Assert.Equal(shown, manager.m_contents[1].transform.localPosition);

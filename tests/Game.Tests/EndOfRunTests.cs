@@ -229,7 +229,10 @@ public class EndOfRunTests : GameTest
 			int banks = GameDataManager.GoldEarnBank + GameDataManager.GemEarnBank;
 			drawer.m_uiItem.SimulateClick();
 			if (GameDataManager.GoldEarnBank + GameDataManager.GemEarnBank != banks)
+			{
 				opened++;
+				Assert.Equal(drawer.m_rewardText.text, (GameDataManager.GoldEarnBank + GameDataManager.GemEarnBank - banks).ToString("N0"));	// banks what it shows
+			}
 		}
 		Assert.Equal(3, opened);
 		window.m_doneButton.GetComponent<tk2dUIItem>().SimulateClick();
@@ -287,7 +290,7 @@ public class EndOfRunTests : GameTest
 		List<string> shown = new List<string>();
 		while (m_unlocks.HasPopStack())
 		{
-			UnlockPopupBase window = Shown<UnlockPopupBase>();
+			UnlockPopupBase window = Assert.Single(GameObject.FindGameObjectWithTag(LayerManager.tk2dUICameraTag).GetComponentsInChildren<UnlockPopupBase>());	// one at a time
 			shown.Add(window is UnlockRankUp ? "rank" : window is UnlockZone ? ((UnlockZone)window).m_zoneName.text : ((UnlockWeapon)window).m_itemName.text);
 			m_unlocks.CloseFirstPopUp();
 			scene.Run(0.5f);

@@ -361,6 +361,6 @@ public class InGameTests : GameTest
 		Assert.Equal(MainMenuState.BOOST, gs.MenuState);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(gold, GameDataManager.getGoldBankSaveData());
-		Assert.False(PlayerPrefs.HasKey("MFSD"));
+		Assert.Equal("", PlayerPrefs.GetString("MFSD", ""));
 	}
 }

@@ -383,6 +383,9 @@ public class MainMenuTests : GameTest
 		Press(buttons.transform.Find("Credit").gameObject);
 		RunUntilScene("Credit");
 		Assert.Equal(GameScene.CREDIT, GameSystem.Instance.CurrentScene);
+
+		PlayerLoop.Reset();		// the next start keeps the switches
+		Assert.False(MonoSingleton<AudioManager>.Instance.m_bgmOnOff || MonoSingleton<AudioManager>.Instance.m_sfxOnOff);
 	}
 
 	[Fact]

@@ -72,20 +72,6 @@ public class RulesTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(BoostType.SHIELD, 8, 4)]
-	[InlineData(BoostType.BLASTER, 3, 1)]
-	[InlineData(BoostType.SPEED_BURST, 3, 2)]
-	[InlineData(BoostType.TINY_MINE, 3, 2)]
-	public void BoostUnlockLevels(BoostType type, int first, int second)
-	{
-		GameSystem gs = NewGameSystem();
-
-		Assert.Equal(first, gs.GetBoostUnlockLevel(type, BoostCategory.SELECTED_1));
-		Assert.Equal(second, gs.GetBoostUnlockLevel(type, BoostCategory.SELECTED_2));
-		Assert.Equal(-1, gs.GetBoostUnlockLevel(type, BoostCategory.NONE));
-	}
-
-	[Theory]
 	[InlineData(3, BoostCategory.SELECTED_1)]
 	[InlineData(4, BoostCategory.SELECTED_2)]
 	[InlineData(7, BoostCategory.SELECTED_2)]

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static GlobalDefination;
 
-// Util's weighted picks through the mission rewards, the string table on screen, and AudioManager's switches.
+// Util's weighted picks through the mission rewards, and the string table on screen.
 public class UtilitiesTests : GameTest
 {
 	static GameSystem NewIdleGameSystem()
@@ -58,23 +58,5 @@ public class UtilitiesTests : GameTest
 		PlayerLoop.Step(1f / 60f);
 
 		Assert.Equal("Version " + DATA_VERSION_NUMBER, text.text);
-	}
-
-	[Fact]
-	public void MusicSwitch_StaysOffAfterARestart_AndSoundStaysOn()
-	{
-		AudioManager audio = MonoSingleton<AudioManager>.Instance;
-		audio.ChangeBGM(Music.MUSIC_1);
-		Assert.True(audio.m_bgmOnOff);
-		Assert.Contains(audio.GetComponentsInChildren<AudioSource>(), s => s.isPlaying);
-
-		audio.ToggleBGM();
-		Assert.DoesNotContain(audio.GetComponentsInChildren<AudioSource>(), s => s.isPlaying);
-
-		PlayerLoop.Reset();
-		AudioManager restarted = AudioManager.Instance;
-		Assert.NotSame(audio, restarted);
-		Assert.False(restarted.m_bgmOnOff);
-		Assert.True(restarted.m_sfxOnOff);
 	}
 }

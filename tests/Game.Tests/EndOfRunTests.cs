@@ -116,10 +116,15 @@ public class EndOfRunTests : GameTest
 		Assert.True(scene.RunUntil(() => scene.m_player.m_playMode == PlayerPlayMode.NONE, 20f));
 	}
 
-	// The window of that kind the UI camera shows
+	// The windows of that kind the UI camera shows
+	static T[] AllShown<T>() where T : Component
+	{
+		return GameObject.FindGameObjectWithTag(LayerManager.tk2dUICameraTag).GetComponentsInChildren<T>();
+	}
+
 	static T Shown<T>() where T : Component
 	{
-		T[] shown = GameObject.FindGameObjectWithTag(LayerManager.tk2dUICameraTag).GetComponentsInChildren<T>();
+		T[] shown = AllShown<T>();
 		return shown.Length > 0 ? shown[0] : null;
 	}
 
@@ -290,7 +295,7 @@ public class EndOfRunTests : GameTest
 		List<string> shown = new List<string>();
 		while (m_unlocks.HasPopStack())
 		{
-			UnlockPopupBase window = Assert.Single(GameObject.FindGameObjectWithTag(LayerManager.tk2dUICameraTag).GetComponentsInChildren<UnlockPopupBase>());	// one at a time
+			UnlockPopupBase window = Assert.Single(AllShown<UnlockPopupBase>());	// one at a time
 			shown.Add(window is UnlockRankUp ? "rank" : window is UnlockZone ? ((UnlockZone)window).m_zoneName.text : ((UnlockWeapon)window).m_itemName.text);
 			m_unlocks.CloseFirstPopUp();
 			scene.Run(0.5f);

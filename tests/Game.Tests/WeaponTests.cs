@@ -416,10 +416,9 @@ public class WeaponTests : GameTest
 		return scene;
 	}
 
-	// the spawned item, put in the mine's way; the mine touches it
+	// the item ItemRun saw spawn, put in the mine's way; the mine touches it
 	static void TouchItem(InGameScene scene, ZoneItemManager items)
 	{
-		Assert.True(scene.RunUntil(() => items.GetComponentsInChildren<ItemCreature>().Length > 0, 2f));
 		ItemCreature[] spawned = items.GetComponentsInChildren<ItemCreature>();
 		Assert.Single(spawned);
 		spawned[0].transform.position = scene.MinePosition + new Vector3(0, -3, 0);

@@ -44,6 +44,16 @@ public class BootTests : GameTest
 	}
 
 	[Fact]
+	public void Boot_OfANewGameSystem_WhileTheShopDataStaysLoaded_EndsWithTheDataLoaded()
+	{
+		UnityEngine.Object.Destroy(Boot().gameObject);
+		PlayerLoop.Step(1f / 60f);
+
+		Assert.True(Boot() == GameSystem.Instance);
+		Assert.Equal(9, MonoSingleton<ShopSystem>.Instance.WeaponShopItemDatas.Length);
+	}
+
+	[Fact]
 	public void Save_IsAllBackAfterARestart_FromTheLocalCopy()
 	{
 		GameSystem gs = Boot();

@@ -430,6 +430,29 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
+	public void FreeGold_FacebookLike_BackInFrontWithoutALike_DoesNotSendThePlayerToThePageAgain()
+	{
+		Scene();
+		GameDataManager.setFreeGoldGived(FreeGoldType.FB_LOGIN);
+		ShopUIManager _shop = Shop();
+		_shop.m_buttons[2].SimulateClick();
+		ShopListPremiumFreeGoldItem _freeGold = Row<ShopListPremiumFreeGoldItem>(_shop, 2, "Free Gold");
+		Press(_freeGold);
+		_freeGold.m_itemParent.GetComponentsInChildren<ShopListFreeGoldItem>()[0].GetComponent<tk2dUIItem>().SimulateClick();
+		System.IO.StringWriter _log = CaptureOutput();
+
+		for (int i = 0; i < 2; i++)
+		{
+			PlayerLoop.Pause(true);
+			PlayerLoop.Pause(false);
+			PlayerLoop.Run(0.5f);
+		}
+		Assert.True(_log.ToString().Split(EVMEVAN_FB_PROFILE_LINK).Length <= 2);		// the page opened once at most
+		Assert.False(GameDataManager.getIsFreeGoldGive(FreeGoldType.FB_LIKE));
+		Assert.False(Blocked());
+	}
+
+	[Fact]
 	public void NotEnoughGems_OpensTheGemPopup_WhosePackGoesToTheStore_AndTheGemToolkitLeadsToTheShopsGemPage()
 	{
 		Scene();

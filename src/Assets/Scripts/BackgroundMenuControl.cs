@@ -213,7 +213,6 @@ public class BackgroundMenuControl : MonoBehaviour {
 	}
 	
 	private void onNotificationDone(){
-		GameDataManager.setFreeGoldGived(GlobalDefination.FreeGoldType.FB_INVITE);
 		UnlockIAP _unlockMsgBox = Singleton<UnlockSystem>.Instance
 			.OpenPop(UnlockSystem.UnlockWindowType.UNLOCK_IAP_MONEY, 
 				GlobalDefination.PopInsertType.IMMEDIATE, 

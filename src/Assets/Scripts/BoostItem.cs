@@ -53,6 +53,7 @@ public class BoostItem : MonoBehaviour {
 
 	void OnPlayBoostUnlockedAnimCompleted (tk2dSpriteAnimator animator, tk2dSpriteAnimationClip animatorClip)
 	{
+		m_shineSpriteAnim.AnimationCompleted -= OnPlayBoostUnlockedAnimCompleted;
 		m_shineSpriteAnim.gameObject.SetActive(false);
 		m_unselectedLayer.SetActive(false);
 		m_selectedFrame.SetActive(true);
@@ -82,6 +83,7 @@ public class BoostItem : MonoBehaviour {
 	
 	void OnShineCompleteAnim (tk2dSpriteAnimator animator, tk2dSpriteAnimationClip animatorClip)
 	{
+		m_shineSpriteAnim.AnimationCompleted -= OnShineCompleteAnim;
 		SetSelected(false);
 		m_shineSpriteAnim.gameObject.SetActive(false);
 	}

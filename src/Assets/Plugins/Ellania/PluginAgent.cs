@@ -7,6 +7,9 @@ public class PluginAgent : MonoBehaviour {
 	protected bool					m_runnable		= false;
 	protected AndroidJavaObject		m_pluginObject	= null;
 
+	protected Action				m_dialogCallback;
+	protected Action<bool>			m_dualDialogCallback;
+
 	public static PluginAgent Instance {
 		get {
 			if(m_instance == null) {
@@ -55,6 +58,7 @@ public class PluginAgent : MonoBehaviour {
 			}
 			return;
 		}
+		m_dialogCallback	= _onDone;
 		m_pluginObject.Call("callSingleDialogBox", _title, _message, _ok, _cancelable);
 	}
 
@@ -66,6 +70,7 @@ public class PluginAgent : MonoBehaviour {
 			}
 			return;
 		}
+		m_dualDialogCallback	= _onDone;
 		m_pluginObject.Call("callDualDialogBox", _title, _message, _ok, _cancel, _cancelable);
 	}
 
@@ -90,5 +95,21 @@ public class PluginAgent : MonoBehaviour {
 			return false;
 		}
 		return m_pluginObject.Call<bool>("hasNotificationAction", _actionKey);
+	}
+
+	private void onDialogReturn() {
+		Action _callback	= m_dialogCallback;
+		m_dialogCallback	= null;
+		if(_callback != null) {
+			_callback();
+		}
+	}
+
+	private void onDualDialogReturn(bool _yes) {
+		Action<bool> _callback	= m_dualDialogCallback;
+		m_dualDialogCallback	= null;
+		if(_callback != null) {
+			_callback(_yes);
+		}
 	}
 }

@@ -1332,6 +1332,7 @@ public class GameSystem : MonoBehaviour
         if (m_uiBlockProcessingLayer == null)
         {        
             GameObject uiBlockGameObject = Instantiate(Singleton<PrefabManager>.Instance.m_uiBlockLayer) as GameObject;
+            m_uiBlockProcessingLayer = uiBlockGameObject;
             GameObject uiCamera = GameObject.FindGameObjectWithTag(LayerManager.tk2dUICameraTag);
             if (uiCamera != null)
             {
@@ -1341,8 +1342,6 @@ public class GameSystem : MonoBehaviour
                 uiBlockGameObject.transform.localPosition = Vector3.zero;
 
                 uiBlockGameObject.transform.SetLocalZ( 0.5f );
-
-                m_uiBlockProcessingLayer = uiBlockGameObject;
             }
         }
     }

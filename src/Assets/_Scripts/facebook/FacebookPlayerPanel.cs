@@ -78,6 +78,7 @@ public class FacebookPlayerPanel : MonoBehaviour
 		FBManager.OnFBScoreDeleted -= FBScoreDeleteCallback;
 		FBManager.OnFBGetRequestsCompleted -= FBRequestsCallback;
 		FBManager.OnFBGetAppUserCountCompleted -= FBUserCountCallback;
+		FBManager.OnFBErrorOccured -= FBErrorOccured;
 	}
 
 	void UpdateFbLogStatus (bool v)

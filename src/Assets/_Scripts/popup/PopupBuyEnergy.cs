@@ -45,6 +45,7 @@ public class PopupBuyEnergy : PopupBase
 		if (AdColony.IsV4VCAvailable (GlobalDefination.ACLIFEZONEID)) 
 		{
 			MonoSingleton<AudioManager>.Instance.StopBGM (true);
+			AdColony.OnV4VCResult -= onV4VCResultBack;
 			AdColony.OnV4VCResult += onV4VCResultBack;
 			AdColony.ShowV4VC (false, GlobalDefination.ACLIFEZONEID);
 		}

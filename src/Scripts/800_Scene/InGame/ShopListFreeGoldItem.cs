@@ -136,7 +136,7 @@ public class ShopListFreeGoldItem : MonoBehaviour
 				else if (!FBPrime31Wrapper.FBManager.Instance.ContainPublishPermissions())
 				{
 					GameSystem.Instance.ShowUIBlockProcessingLayer(true);
-					FBPrime31Wrapper.FBManager.OnFBLoggedIn += onFBReauthorized;
+					FBPrime31Wrapper.FBManager.OnFBReauthorizationCompleted += onFBReauthorized;
 					FBPrime31Wrapper.FBManager.Instance.RequestPublishPermission();
 				}
 				else
@@ -185,6 +185,7 @@ public class ShopListFreeGoldItem : MonoBehaviour
 				if (AdColony.IsV4VCAvailable(GlobalDefination.ACZONEID))
 				{
 					MonoSingleton<AudioManager>.Instance.StopBGM(true);
+					AdColony.OnV4VCResult -= onV4VCResultBack;
 					AdColony.OnV4VCResult += onV4VCResultBack;
 					AdColony.ShowV4VC(false, GlobalDefination.ACZONEID);
 				}
@@ -220,7 +221,7 @@ public class ShopListFreeGoldItem : MonoBehaviour
 
 	void onFBReauthorized(bool success, P31Error _error)
 	{
-		FBPrime31Wrapper.FBManager.OnFBLoggedIn -= onFBReauthorized;
+		FBPrime31Wrapper.FBManager.OnFBReauthorizationCompleted -= onFBReauthorized;
 		if (success)
 		{
 			onFBLoggin();
@@ -252,7 +253,8 @@ public class ShopListFreeGoldItem : MonoBehaviour
 		}
 		else
 		{
-			Application.OpenURL(GlobalDefination.EVMEVAN_FB_PROFILE_LINK);
+			if (m_isClicked)
+				Application.OpenURL(GlobalDefination.EVMEVAN_FB_PROFILE_LINK);
 		}
 	}
 
@@ -315,6 +317,7 @@ public class ShopListFreeGoldItem : MonoBehaviour
 							_iap.setMoney(GlobalDefination.MissionRewardType.COIN, GlobalDefination.FREE_GOLD_TWITTER);
 							break;
 						case GlobalDefination.FreeGoldType.FB_LIKE:
+							m_isClicked = false;
 							FBPrime31Wrapper.FBManager.OnFBUserLikesFetched += onFBLikeChecked;
 							FBPrime31Wrapper.FBManager.Instance.GetUserLike(GlobalDefination.EVMEVAN_FB_PROFILE_ID);
 							return;

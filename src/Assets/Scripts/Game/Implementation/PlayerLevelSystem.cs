@@ -12,7 +12,7 @@ public class PlayerLevelSystem
     public static void AddExp(int exp)
     {
         GameDataManager.PlayerLevelExperience += exp;
-        while (GameDataManager.PlayerLevelExperience > GetExpRequiredByLevel(GameDataManager.PlayerLevel))
+        while (GameDataManager.PlayerLevelExperience >= GetExpRequiredByLevel(GameDataManager.PlayerLevel))
         {
             GameDataManager.PlayerLevelExperience -= GetExpRequiredByLevel(GameDataManager.PlayerLevel);
             GameDataManager.PlayerLevel++;

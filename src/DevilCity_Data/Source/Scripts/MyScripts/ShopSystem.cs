@@ -43,6 +43,9 @@ public class ShopSystem : MonoSingleton<ShopSystem> {
 		m_dataLoadedDone = _loadedFunc;
 		if(!m_isDataLoaded) {
 			StartCoroutine(loadData());
+		} else if(m_dataLoadedDone != null) {
+			m_dataLoadedDone();
+			m_dataLoadedDone = null;
 		}
 	}
 

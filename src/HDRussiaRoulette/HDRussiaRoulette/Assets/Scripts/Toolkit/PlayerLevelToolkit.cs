@@ -135,7 +135,7 @@ public class PlayerLevelToolkit : MonoBehaviour {
 		
 		float _p = 0;
 		//is levelup
-		if(xp > expRequire){
+		if(xp >= expRequire){
 			_p=2;
 			
 			xp-=expRequire;

@@ -74,12 +74,12 @@ public class Dart : MonoBehaviour {
         if (_isDeactive == true)
         {
             MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.SFX_WEAPON_NINJA_DART_BOUNCE);
-            if (transform.localEulerAngles.z > -30f && transform.localEulerAngles.z < 30f)
+            if (transform.localEulerAngles.z > 330f || transform.localEulerAngles.z < 30f)
             {
                 float randomAngle = UnityEngine.Random.Range(40f, 320f);
                 transform.localEulerAngles = new Vector3(0f, 0f, randomAngle);
             }
-            else if (transform.localEulerAngles.z < 180f)
+            else if (transform.localEulerAngles.z <= 180f)
             {
                 transform.localEulerAngles = new Vector3(0f, 0f, UnityEngine.Random.Range(210f, 330f));
             }

@@ -25,7 +25,7 @@ public class FishParallaxScrolling : MonoBehaviour
 			return;
 		}
 		
-		m_transform.Translate( Vector3.down * m_speed * Time.fixedDeltaTime * ( PlayerControlSystem.Instance.YSpeed * 1.2f ) );
+		m_transform.Translate( Vector3.down * m_speed * Time.deltaTime * ( PlayerControlSystem.Instance.YSpeed * 1.2f ) );
 		
 		if( PlayerControlSystem.Instance.m_transform.position.y <= m_startAppearPosY + 40 )
 		{

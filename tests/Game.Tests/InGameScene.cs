@@ -179,7 +179,7 @@ public class InGameScene
 	}
 
 	// a creature prefab: the sprite (named as the map's fish data names it), a renderer, the collider on a child
-	GameObject CreaturePrefab<T>(string spriteName) where T : FishCreature
+	public GameObject CreaturePrefab<T>(string spriteName) where T : FishCreature
 	{
 		GameObject prefab = Prefab(spriteName);
 		prefab.AddComponent<tk2dSprite>().SetSprite(spriteName);

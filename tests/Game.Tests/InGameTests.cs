@@ -168,6 +168,27 @@ public class InGameTests : GameTest
 	}
 
 	[Fact]
+	public void ABabyFish_KilledInTheBurst_CountsOneCombo()
+	{
+		InGameScene.Boot();
+		GameDataManager.BurstTankLevel = PowerLevel.LEVEL_5;
+		GameObject baby = null;
+		InGameScene scene = new InGameScene(s => {
+			baby = s.CreaturePrefab<FishBaby>(s.m_fishPrefabs[0].name);
+			baby.GetComponent<FishBaby>().m_rangeAngle = new RangeFloatClass();
+			s.m_pooling.m_fishPoolingList.Add(new FishPooling { m_fish = baby, m_numToPool = 1 });
+		});
+		Assert.True(scene.RunUntil(() => scene.m_player.m_playMode == PlayerPlayMode.DIVE, 2f));
+		FishBaby fish = scene.Spawn<FishBaby>(baby, scene.MinePosition + new Vector3(0, -4, 0));
+
+		scene.m_touch.SimulateDown();
+		scene.Run(1f);
+
+		Assert.True(fish.isCreatureDie);
+		Assert.Equal(10, GameDataManager.DataCurrentGame.GameScoreCurrentGame);	// combo 1: the point once
+	}
+
+	[Fact]
 	public void EnteringSpawnAreas_SpawnsTheZonesFishFromThePool_AndCreatesTheNextArea()
 	{
 		InGameScene.Boot();
@@ -184,6 +205,44 @@ public class InGameTests : GameTest
 		Assert.Equal(2, fishes.Length);		// zone 4: two fish of type 1
 		Assert.All(fishes, f => Assert.InRange(f.transform.position.y, bounds.min.y, bounds.max.y));
 		Assert.Single(fishes, f => f.IsGoldFishContainCoin);
+	}
+
+	// a custom zone that records its fish section data (ZoneController's heirs fill the records)
+	class RecordingZone : ZoneControlManager
+	{
+		public System.Collections.Generic.List<SpawnAreaFishRecord> Records { get { return m_spawnAreaFishRecord; } }
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void LeavingTheLastInitArea_WithTheZoneRepeating_ReleasesEachRecordedFishOnce_OutOfTheWay(bool recordSections)
+	{
+		InGameScene.Boot();
+		RecordingZone zone = null;
+		InGameScene scene = new InGameScene(s => {
+			zone = Add<RecordingZone>(s.m_zone.transform.parent.gameObject, "RecordingZone");
+			zone.m_typeFishes = s.m_zone.m_typeFishes;
+			zone.m_level = s.m_zone.m_level;
+			zone.m_zoneRepeat = true;
+			zone.m_recordFishSectionData = recordSections;
+		});
+		int exited = -1;
+		scene.m_level.m_onPlayerExitSpawnArea += (collider, index) => exited = index;
+		Assert.True(scene.RunUntil(() => exited == 2, 8f));
+		FishCreature[] fishes = { FishBelow(scene, 20), FishBelow(scene, 25, 1) };
+		foreach (FishCreature fish in fishes)
+		{
+			fish.transform.position += new Vector3(10, 0, 0);	// beside the mine's way down
+			zone.Records.Add(new SpawnAreaFishRecord { m_creaturePrefab = fish.gameObject, m_pos = fish.transform.position });
+		}
+
+		Assert.True(scene.RunUntil(() => exited == LevelControlManager.START_SPAWN_AREA_COLLIDER - 1, 3f));
+		foreach (FishCreature fish in fishes)
+		{
+			Assert.False(fish.gameObject.activeSelf);
+			Assert.Equal(100000f, fish.transform.position.y);	// where the pool keeps what is released out of the way
+		}
 	}
 
 	[Fact]

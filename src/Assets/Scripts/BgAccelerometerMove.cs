@@ -9,7 +9,7 @@ public class BgAccelerometerMove : MonoBehaviour {
 		m_moveVel.x += -Input.acceleration.x * m_gap;
 		
 		float maxMagnitude = 0.1f;
-		if(m_moveVel.sqrMagnitude > maxMagnitude){
+		if(m_moveVel.magnitude > maxMagnitude){
 			m_moveVel = m_moveVel.normalized * maxMagnitude;
 		}
 		

@@ -85,6 +85,7 @@ public class ComboSystem : MonoBehaviour
     {
         if (m_comboCounter > 1)
         {
+            CancelInvoke("StopDisplayCombo");
             m_comboSpriteNumber.Display();
             DisplayCombo();
         }

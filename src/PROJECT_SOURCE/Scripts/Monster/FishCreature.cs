@@ -38,7 +38,6 @@ public class FishBaby : FishCreature
         m_mainCollider.enabled = false;
 
         Singleton<EffectSystem>.Instance.CreateFishDie(this.gameObject.transform.position, IsGoldFishContainCoin, m_size);
-        Singleton<LevelControlManager>.Instance.Combo.AddCombo(m_point);
         
         if (m_dieSFX != Audio.SFX_NONE)
             MonoSingleton<AudioManager>.Instance.PlaySoundEffect(m_dieSFX);

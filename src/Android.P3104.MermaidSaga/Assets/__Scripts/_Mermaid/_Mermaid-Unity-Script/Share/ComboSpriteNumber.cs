@@ -30,14 +30,14 @@ public class ComboSpriteNumber : MonoBehaviour {
 		tempColor.a = alpha;
 		HOTween.To( m_digitAt1 , duration , new TweenParms().Prop("color" , tempColor , false) );
 		
-		Color tempColor2 = m_digitAt1.color;
+		Color tempColor2 = m_digitAt2.color;
 		tempColor2.a = fromAlpha;
 		m_digitAt2.color = tempColor2;
 		
 		tempColor2.a = alpha;
 		HOTween.To( m_digitAt2 , duration , new TweenParms().Prop("color" , tempColor2 , false) );
 		
-		Color tempColor3 = m_digitAt1.color;
+		Color tempColor3 = m_digitAt3.color;
 		tempColor3.a = fromAlpha;
 		m_digitAt3.color = tempColor3;
 		

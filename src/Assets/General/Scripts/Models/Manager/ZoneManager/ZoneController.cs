@@ -136,7 +136,7 @@ public class ZoneController : ZoneBaseManager {
 				        if (m_recordFishSectionData) {	
 							//Destroy init fish		
 							for (int off  = 0; off < LevelControlManager.INIT_SPAWN_AREA_OFFSET; off++) {
-								for (int r  = 0; r < m_spawnAreaFishRecord.Count; r++) {
+								for (int r  = off; r < m_spawnAreaFishRecord.Count; r += LevelControlManager.INIT_SPAWN_AREA_OFFSET) {
 									if (m_spawnAreaFishRecord[r] != null) {
 										GameObject prefab = m_spawnAreaFishRecord[r].m_creaturePrefab;
 							            prefab.transform.localPosition = m_spawnAreaFishRecord[r].m_pos;
@@ -149,7 +149,7 @@ public class ZoneController : ZoneBaseManager {
 				        }
 						else {
 							for (int off  = 0; off < LevelControlManager.INIT_SPAWN_AREA_OFFSET; off++) {
-								for (int r  = 0; r < m_spawnAreaFishRecord.Count; r++) {
+								for (int r  = off; r < m_spawnAreaFishRecord.Count; r += LevelControlManager.INIT_SPAWN_AREA_OFFSET) {
 									if (m_spawnAreaFishRecord[r] != null) {
 										GameObject prefab = m_spawnAreaFishRecord[r].m_creaturePrefab;
 							            prefab.transform.localPosition = m_spawnAreaFishRecord[r].m_pos;
@@ -184,7 +184,7 @@ public class ZoneController : ZoneBaseManager {
 						
 						m_spawnAreaFishRecord.RemoveRange(
 							LevelControlManager.INIT_SPAWN_AREA_FISH_NUM, 
-							totalClearFishNumber);
+							totalClearFishNumber - LevelControlManager.INIT_SPAWN_AREA_FISH_NUM);
 					}					
 		        }
             }

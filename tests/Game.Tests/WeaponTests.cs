@@ -521,6 +521,24 @@ public class WeaponTests : GameTest
 	}
 
 	[Fact]
+	public void ConsumedItem_HandedOutAgainByThePool_StaysInPlayUntilConsumedAgain()
+	{
+		ZoneItemManager items;
+		InGameScene scene = ItemRun(GameMap.CORALBAY, true, null, out items);
+		ItemCreature item = items.GetComponentInChildren<ItemCreature>();
+		TouchItem(scene, items);
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.True(scene.RunUntil(() => !item.gameObject.activeSelf, 0.5f));	// back in the pool
+			Assert.Same(item, scene.Spawn<ItemCreature>(items.m_itemPopulation[0].m_item.gameObject, scene.MinePosition + new Vector3(0, 3, 0)));
+			scene.Run(0.5f);
+			Assert.True(item.gameObject.activeSelf);
+			item.transform.position = scene.MinePosition + new Vector3(0, -3, 0);
+			Assert.True(scene.RunUntil(() => item.isCreatureDie, 0.5f));
+		}
+	}
+
+	[Fact]
 	public void CollectionIncomplete_NoItemSpawns()
 	{
 		ZoneItemManager items;

@@ -644,7 +644,7 @@ public class PlayerControlSystem : Singleton<PlayerControlSystem> {
 
         while (m_ySpeed < m_floatSpeed)
         {
-            m_ySpeed += Time.deltaTime * 1.4f;
+            m_ySpeed += (1.0f / 60.0f) * 1.4f;   // a frame at the game's 60 fps (GameSystem), whatever the device runs at
             yield return new WaitForSeconds(0.1f);
         }
 
@@ -1435,7 +1435,7 @@ public class PlayerControlSystem : Singleton<PlayerControlSystem> {
             }
             if (UnlockSystem.Instance.HasAnyPopAppear ()) {
                 UnlockSystem.Instance.CloseFirstPopUp();
-            } else {
+            } else if (popupEndGame != null) {
                 popupEndGame.onAndroidBack();
             }
         } else if (m_isStartPlaying) {

@@ -22,6 +22,9 @@ public class HazardBullet : MonoBehaviour
 
     void OnTriggerEnter(Collider collider)
     {
+        if (m_trigger)
+            return;
+
         if (collider.gameObject.tag == CameraCollider.m_cameraBulletBoundary)
         {
             m_spawnner.returnCount();

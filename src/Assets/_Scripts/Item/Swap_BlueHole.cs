@@ -49,6 +49,7 @@ public class BlueHoleEletricEel : MonoBehaviour
         {
             HOTween.Kill(m_sprite);
             m_sprite.scale = new Vector3(1.1f, 1.0f, 1);
+            collider.enabled = true;
         }
 
         m_isRunning = true;

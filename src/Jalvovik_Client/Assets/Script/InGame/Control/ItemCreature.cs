@@ -52,6 +52,7 @@ public class ItemCreature : FishCreature
 	
 	private void onAniCompleted(tk2dSpriteAnimator _animator, tk2dSpriteAnimationClip _clip)
 	{
+		m_animator.AnimationCompleted -= onAniCompleted;
 		switch(m_mapId)
 		{
 		case GlobalDefination.GameMap.CORALBAY:

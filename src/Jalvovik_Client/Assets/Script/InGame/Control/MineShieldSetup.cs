@@ -46,6 +46,7 @@ public class MineShieldSetup : MonoBehaviour
 		
 		m_shieldBreakAnimator.Play();
 		
+		m_shieldBreakAnimator.AnimationCompleted -= onShieldDone;
 		m_shieldBreakAnimator.AnimationCompleted += onShieldDone;
 		
 		UpdateShieldSprite();

@@ -307,10 +307,10 @@ public class WeaponTests : GameTest
 		Assert.Equal(2, weapon.GetComponentsInChildren<WingSpike>().Length);
 	}
 
-	[Fact]
-	public void Saw_OfItsLevel_CutsWhileBurstingForTwoSeconds_AndAlwaysWhileFloating()
+	// the saw at level 2, a saw prefab per level
+	static InGameScene SawDive()
 	{
-		InGameScene scene = Dive(PowerType.SAW, PowerLevel.LEVEL_2, s => {
+		return Dive(PowerType.SAW, PowerLevel.LEVEL_2, s => {
 			SawPower saw = Child(s.m_prefabs, "mine_05").AddComponent<SawPower>();
 			GameObject[] levels = new GameObject[5];
 			for (int i = 0; i < 5; i++)
@@ -323,6 +323,12 @@ public class WeaponTests : GameTest
 			saw.m_sawLvl1 = levels[0]; saw.m_sawLvl2 = levels[1]; saw.m_sawLvl3 = levels[2]; saw.m_sawLvl4 = levels[3]; saw.m_sawLvl5 = levels[4];
 			s.m_powers.m_saw = saw.gameObject;
 		});
+	}
+
+	[Fact]
+	public void Saw_OfItsLevel_CutsWhileBurstingForTwoSeconds_AndAlwaysWhileFloating()
+	{
+		InGameScene scene = SawDive();
 		SawSetup diveSaw = scene.m_player.m_minePowerContainer.GetComponentsInChildren<SawSetup>(true)[0];
 		Assert.Equal("Saw2(Clone)", diveSaw.name);
 		Assert.False(diveSaw.m_diveSaw.activeSelf);
@@ -342,6 +348,29 @@ public class WeaponTests : GameTest
 		Target above = Fish(scene, 2.2f, 3);
 		scene.Run(1f);
 		Assert.True(above.Dead);
+	}
+
+	// the repeat that turns the saw off 2 s into a burst does so once, and again 2 s into the next burst
+	[Fact]
+	public void Saw_TurnsOffOnceTwoSecondsIntoEachBurst()
+	{
+		InGameScene scene = SawDive();
+		SawSetup diveSaw = scene.m_player.m_minePowerContainer.GetComponentsInChildren<SawSetup>(true)[0];
+		scene.m_touch.SimulateDown();
+		scene.Run(0.1f);
+		int turnOffs = 0;
+		diveSaw.GetComponent<RepeatCoroutine>().m_onCallback += () => turnOffs++;
+		scene.Run(2.2f);
+		scene.m_touch.SimulateUp();
+		scene.Run(2f);
+		Assert.Equal(1, turnOffs);
+
+		scene.m_touch.SimulateDown();
+		scene.Run(1.8f);
+		Assert.True(diveSaw.m_diveSaw.activeSelf);
+		scene.Run(0.4f);
+		Assert.False(diveSaw.m_diveSaw.activeSelf);
+		Assert.Equal(PlayerPlayMode.DIVE, scene.m_player.m_playMode);
 	}
 
 	[Fact]

@@ -141,7 +141,7 @@ public class SawPower : PowerBase
                 if ( m_repeatCoroutine != null )
                 {
                     m_repeatCoroutine.Init(2f, 2f); 
-                    m_repeatCoroutine.m_onCallback += TurnOffSaw;
+                    m_repeatCoroutine.m_onCallback = TurnOffSaw;
                 }
                 SetSawActive(true);
             }
@@ -156,9 +156,9 @@ public class SawPower : PowerBase
 
     void TurnOffSaw ()
     {
-        if ( m_powerSpike.GetComponent<RepeatCoroutine>() == null )
+        if ( m_powerSpike.GetComponent<RepeatCoroutine>() != null )
         {
-            Destroy(m_powerSpike.GetComponent<RepeatCoroutine>());
+            m_powerSpike.GetComponent<RepeatCoroutine>().SetStop();
         }
 
         SetSawActive(false);

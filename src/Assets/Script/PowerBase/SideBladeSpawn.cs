@@ -53,7 +53,7 @@ public class SideBladeSpawn : MonoBehaviour
         {
             
             if(m_timer > delayToReturn + m_speed)
-                gameObject.SetActive(false);
+                Destroy(gameObject);
             
             Vector3 newLocalScale = new Vector3(defaultScale, defaultScale, 1f);
             HOTween.To(m_leftBlade.transform, m_speed, new TweenParms().Prop("localScale", newLocalScale,false));

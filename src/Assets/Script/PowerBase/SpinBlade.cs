@@ -120,7 +120,7 @@ public class SpinBlade : PowerBase
                 m_infiniteBlade = Init(mode, burstMode);
 
             if(m_infiniteBlade != null)
-                m_infiniteBlade.GetComponent<SpinBladeRotateAround>().m_onRotateCompleteOneRound += OnCompleteRound;
+                m_infiniteBlade.GetComponent<SpinBladeRotateAround>().m_onRotateCompleteOneRound = OnCompleteRound;
 
             MonoSingleton<AudioManager>.Instance.PlayLoopSound(LoopAudio.SFX_LOOP_WEAPON_SPIN_BLADE);
         }

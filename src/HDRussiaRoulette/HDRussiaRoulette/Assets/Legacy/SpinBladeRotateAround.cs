@@ -12,7 +12,7 @@ public class SpinBladeRotateAround : MonoBehaviour {
 	public Action m_onRotateCompleteOneRound;
 	// Use this for initialization
 	void Start () {
-		angle = transform.localEulerAngles.z;
+		angle = 0;
 	}
 	
 	// Update is called once per frame
@@ -43,7 +43,7 @@ public class SpinBladeRotateAround : MonoBehaviour {
 		transform.localPosition = pos;
 		
 		if(angle > 360){
-			angle = 0;
+			angle -= 360;
 			if(m_onRotateCompleteOneRound != null)
 				m_onRotateCompleteOneRound();
 		}

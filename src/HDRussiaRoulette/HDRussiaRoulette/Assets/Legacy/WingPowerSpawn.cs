@@ -63,7 +63,7 @@ public class WingPowerSpawn : MonoBehaviour
 	void Update ()
 	{
 		
-		if (m_destroying == false) {
+		if (m_destroying == false && GameSystem.IsPaused == false) {
 			if(m_isBegin){
 				if (IsEmpty ()) { 
 					m_destroying = true; m_timer = 0;

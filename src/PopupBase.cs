@@ -60,8 +60,10 @@ public class PopupBase : MonoBehaviour {
             HOTween.From( m_popMain.transform, 0.5f, ologoAppearTweenParms );
         }
         
+        if(m_popBlackBg != null) {
         TweenParms tpblackFade = new TweenParms().Prop("color", new Color(0f, 0f, 0f, 0.4f) );
         HOTween.To( m_popBlackBg.GetComponent<tk2dBaseSprite>(), 0.5f, tpblackFade);
+        }
     }
 
     public virtual void CloseThePop()
@@ -103,7 +105,9 @@ public class PopupBase : MonoBehaviour {
         m_onHidepopCallback = callbackOnHide;
         m_isAnimating = true;
         m_popMain.transform.localPosition = m_defaultPos;
-        if(m_popMethod == GlobalDefination.PopUpMethod.MOVE_TOP_CENTER) {
+        if(m_popMethod == GlobalDefination.PopUpMethod.DIRECT) {
+            onHidePop();
+        }else if(m_popMethod == GlobalDefination.PopUpMethod.MOVE_TOP_CENTER) {
             TweenParms ologoAppearTweenParms = new TweenParms().Prop("localPosition", Vector3.up * ScreenManager.Instance.Height).Ease(EaseType.EaseOutBack)
                 .OnComplete(onHidePop)
                 .UpdateType( UpdateType.TimeScaleIndependentUpdate);

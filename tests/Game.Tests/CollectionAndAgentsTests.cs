@@ -194,6 +194,9 @@ public class CollectionAndAgentsTests : GameTest
 		collection.m_uiCamera = uiCamera;
 		collection.m_topUIBg = topUI;
 		collection.m_item = CollectionRow();
+		collection.m_ultimateReward = new GameObject("UltimateReward");
+		collection.m_ultimateReward.SetActive(false);
+		collection.m_ultimateReward.AddComponent<BoxCollider>();
 		collection.m_scrollableArea = Scroll(coralBay);
 		collection.m_itemParent = collection.m_scrollableArea.contentContainer;
 		collection.m_gameMapCollection = GameMap.CORALBAY;
@@ -277,7 +280,9 @@ public class CollectionAndAgentsTests : GameTest
 		CollectionScene scene = m_collection;
 
 		CollectionScrollListItem collection = scene.m_coralBayCollection;
-		Assert.Equal(3, collection.m_itemParent.transform.childCount);		// 9 species, 3 a row
+		Assert.Equal(4, collection.m_itemParent.transform.childCount);		// 9 species, 3 a row, and the ultimate reward
+		Assert.Equal(-2f, collection.m_itemParent.transform.GetChild(2).localPosition.y);	// rows a row's height apart, downward
+		Assert.Equal(-4f, collection.m_itemParent.transform.GetChild(3).localPosition.y);	// the reward below the last row
 		Assert.Equal("Blue Tang", Card(collection, 0, 0).m_mainFishTitle.text);
 		Assert.Equal("Caught: 5", Card(collection, 0, 0).m_totalKill.text);
 		Assert.Equal("Common", Card(collection, 0, 0).m_taggingText.text);

@@ -194,6 +194,20 @@ public class EndOfRunTests : GameTest
 		Assert.Equal(10, GameDataManager.getFishKillDataFromMap(GameMap.CORALBAY)["coral_fish_02"]);
 	}
 
+	[Fact]
+	public void J25_Results_WithNothingNewInTheShop_ShowNoShopBadge()
+	{
+		GameSystem gs = InGameScene.Boot();
+		gs.SetMineSpriteLevel(PowerType.SPIKE, PowerLevel.LEVEL_1);		// level 1's new items, bought
+		gs.SetShopUtilityItem(ShopUtility.ENGINE, PowerLevel.LEVEL_1);
+		InGameScene scene = Scene();
+		DiveAndSurface(scene, 0);
+		PopupEndGame end = Results(scene);
+
+		Assert.Equal(1, GameDataManager.PlayerLevel);
+		Assert.False(end.m_shopBadge.m_badgeObj.activeSelf);
+	}
+
 	[Theory]
 	[InlineData("Play", "MainMenu", MainMenuState.BOOST, false)]
 	[InlineData("Home", "MainMenu", MainMenuState.MAP, true)]

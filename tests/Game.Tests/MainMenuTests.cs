@@ -389,6 +389,24 @@ public class MainMenuTests : GameTest
 	}
 
 	[Fact]
+	public void Popups_OpenWithoutABlackBackground_AndADirectOneHidesAndCallsBack()
+	{
+		MainMenuScene.Boot();
+		LoadMenu();
+		PopupSystem.Instance.m_popupSettings.m_popBlackBg = null;
+
+		PopupBase settings = PopupSystem.Instance.OpenPop(PopupSystem.PopupWindowType.SETTINGS, PopInsertType.IMMEDIATE, PopUpMethod.DIRECT);
+		PlayerLoop.Run(0.5f);
+		Assert.True(settings.gameObject.activeSelf);
+
+		bool hidden = false;
+		settings.HideThePop(() => hidden = true);
+		PlayerLoop.Run(0.5f);
+		Assert.True(hidden);
+		Assert.False(settings.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void J41_BackInTheCredits_GoesHomeToTheMap()
 	{
 		GameSystem gs = MainMenuScene.Boot();

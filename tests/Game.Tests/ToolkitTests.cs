@@ -55,6 +55,39 @@ public class ToolkitTests : GameTest
 	}
 
 	[Fact]
+	public void GoldTextCountsUpToTheGold_AndASmallerAmountBlanksTheHigherDigits()
+	{
+		GoldTextControl gold = Make<GoldTextControl>("gold");
+		gold.m_digit = new List<tk2dTextMesh>();
+		for (int i = 0; i < 4; i++)
+			gold.m_digit.Add(Text(gold.gameObject, "digit" + i));		// ones first
+		Func<string> shown = () => gold.m_digit[3].text + gold.m_digit[2].text + gold.m_digit[1].text + gold.m_digit[0].text;
+
+		gold.SetGold(1234);
+		PlayerLoop.Run(3f);
+		Assert.Equal("1234", shown());
+		gold.SetGold(56);
+		PlayerLoop.Run(3f);
+		Assert.Equal("56", shown());
+	}
+
+	[Fact]
+	public void ColorInterpolatorCallsBackEachFadeOfAChainStartedFromTheCallback()
+	{
+		Customtk2dColorInterpolator fader = Make<Customtk2dColorInterpolator>("fader");
+		fader.m_sprite = fader.gameObject.AddComponent<tk2dSprite>();
+		List<string> done = new List<string>();
+		fader.ChangeColor(new Color(1f, 0f, 0f, 1f), iTween.EaseType.easeInOutSine, 0.5f, () => {
+			done.Add("red");
+			fader.ChangeAlpha(0f, iTween.EaseType.easeInOutSine, 0.5f, () => done.Add("faded"));
+		});
+
+		PlayerLoop.Run(1.5f);
+		Assert.Equal(new[] { "red", "faded" }, done);
+		Assert.Equal(0f, fader.m_sprite.color.a);
+	}
+
+	[Fact]
 	public void ReadyCounterCountsThreeTwoOneWhileTheGameIsPausedThenCallsBack()
 	{
 		tk2dSprite digit = Make<tk2dSprite>("counter");

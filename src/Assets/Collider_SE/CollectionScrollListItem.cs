@@ -117,7 +117,7 @@ public class CollectionScrollListItem : MonoBehaviour
             }
         }
 
-        float offsetY = 0;
+        float offsetY = m_item.transform.localPosition.y;
 		float bs = m_item.GetComponent<BoxCollider>().size.y;
 		for (int i = 1; i < m_collectionItem.Count; i++)
         {
@@ -133,7 +133,7 @@ public class CollectionScrollListItem : MonoBehaviour
             reward.transform.parent = m_itemParent.transform;
 
             Vector2 pos = m_ultimateReward.transform.localPosition;
-            pos.y = offsetY + (bs + m_ultimateReward.GetComponent<BoxCollider>().size.y);
+            pos.y = offsetY - (bs + m_ultimateReward.GetComponent<BoxCollider>().size.y);
             reward.transform.localPosition = pos;
 			reward.gameObject.SetActive(true);
 		}

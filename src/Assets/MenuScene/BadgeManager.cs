@@ -32,10 +32,18 @@ public class BadgeManager : MonoBehaviour
                 }
             }
         }
+        else
+        {
+            m_badgeObj.SetActive(false);
+        }
 
 		if(_isPriority) 
 		{
 			m_shineObj.SetActive(true);
+		}
+		else
+		{
+			m_shineObj.SetActive(false);
 		}
     }
 

@@ -380,8 +380,8 @@ public class MainMenuRingMine : MonoBehaviour {
 		_fromIndex = m_mineNameAssetDict.Keys.ToList().IndexOf(GetCurrentPointerPowerType());
 		_toIndex = m_mineNameAssetDict.Keys.ToList().IndexOf(powerType);
 
-		int _rotateToRight = (_toIndex + m_totalMine + 1) -  _fromIndex;
-		int _rotateToLeft = _fromIndex - _toIndex;
+		int _rotateToRight = ((_toIndex + m_totalMine + 1) -  _fromIndex) % (m_totalMine + 1);
+		int _rotateToLeft = (_fromIndex - _toIndex + m_totalMine + 1) % (m_totalMine + 1);
 		int _toRotate = _rotateToLeft;
 		
 		if(_rotateToRight < _rotateToLeft) {

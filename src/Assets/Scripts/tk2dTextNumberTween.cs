@@ -43,6 +43,8 @@ public class tk2dTextNumberTween : MonoBehaviour {
         m_time = 0;
 
       }
+    }else if(m_fromNumber > m_toNumber){
+      Util.Settk2dTextMesh(m_textMesh, from.ToString("N0"));
     }
   
   }

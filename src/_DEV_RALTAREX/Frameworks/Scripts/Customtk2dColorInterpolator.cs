@@ -50,8 +50,9 @@ public class Customtk2dColorInterpolator : MonoBehaviour
 	{
 		if(m_colorDoneCallback != null)
 		{
-			m_colorDoneCallback();
+			onVoidFunc _callback = m_colorDoneCallback;
 			m_colorDoneCallback = null;
+			_callback();
 		}
 	}
 

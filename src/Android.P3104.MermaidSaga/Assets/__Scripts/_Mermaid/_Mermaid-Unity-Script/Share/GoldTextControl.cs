@@ -18,8 +18,8 @@ public class GoldTextControl : MonoBehaviour {
 	}
 	
 	private void SetString(string text){
-		for(int i = 0 ; i < text.Length ; i++){
-			m_digit[i].text = text.Substring(text.Length-i-1,1);
+		for(int i = 0 ; i < m_digit.Count ; i++){
+			m_digit[i].text = i < text.Length ? text.Substring(text.Length-i-1,1) : "";
 			m_digit[i].Commit();
 		}
 	}

@@ -53,7 +53,10 @@ public class LinkedSpriteManager : SpriteManager
 				tempSprite = (Sprite)playingAnimations[i];
 				
 				if (!tempSprite.StepAnim(animTimeElapsed))
+				{
 					playingAnimations.Remove(tempSprite);
+					i--;
+				}
 				
 			}
 			uvsChanged = true;

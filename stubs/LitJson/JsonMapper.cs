@@ -1,8 +1,8 @@
-// Stands in for LitJson's JsonMapper (namespace EvmeVanLitJson): hands on to Newtonsoft.Json, with public fields and
+// Stands in for LitJson's JsonMapper (namespace LitJson): hands on to Newtonsoft.Json, with public fields and
 // properties, enums as numbers, and lists and dictionaries read into fresh objects, as LitJson does.
 using Newtonsoft.Json;
 
-namespace EvmeVanLitJson
+namespace LitJson
 {
 	public class JsonMapper
 	{

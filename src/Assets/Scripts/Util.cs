@@ -1,5 +1,5 @@
 using UnityEngine;
-using EvmeVanLitJson;
+using LitJson;
 
 public static class Util
 {

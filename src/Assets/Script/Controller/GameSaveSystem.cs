@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using EvmeVanLitJson;
+using LitJson;
 
 public class GameSaveSystem : ScriptableObject
 {

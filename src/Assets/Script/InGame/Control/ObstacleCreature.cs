@@ -28,8 +28,8 @@ public class ObstacleCreature : FishCreature
 		{
 			m_bounceDistance /= 2;
 			Vector3 _pos = transform.position;
-            _pos.x = Mathf.Cos(-angle * 0.0174532924F) * m_bounceDistance;
-            _pos.y = Mathf.Sin(-angle * 0.0174532924F) * m_bounceDistance;
+            _pos.x = Mathf.Cos(-angle * Mathf.Deg2Rad) * m_bounceDistance;
+            _pos.y = Mathf.Sin(-angle * Mathf.Deg2Rad) * m_bounceDistance;
 			
 			Vector3 _curPos = transform.position;
 			_curPos.x += _pos.x;

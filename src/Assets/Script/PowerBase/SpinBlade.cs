@@ -80,7 +80,7 @@ public class SpinBlade : PowerBase
         powerSpike.SetActive(true);
 
         //set position, rotation
-        distance = distance / 20 / 2;
+        distance = distance / LevelControlManager.CAMERA_ASPECT_SCALE_UNIT / 2;
         powerSpike.transform.localPosition = Vector3.zero;
         powerSpike.transform.localScale = Vector3.one * 0.3f;
         HOTween.To(powerSpike.transform, 0.5f, new TweenParms().Prop("localScale", Vector3.one).Prop("localPosition" , new Vector3(distance, 0, 0)));

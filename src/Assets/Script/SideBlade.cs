@@ -108,7 +108,7 @@ public class SideBlade : PowerBase
                 break;
         }
 
-        distance = distance / 20;
+        distance = distance / LevelControlManager.CAMERA_ASPECT_SCALE_UNIT;
         return distance;
     }
 

@@ -14,8 +14,7 @@ public class BestDepthIndicator : MonoBehaviour {
 	
 	public int GetBestDepthMeter(){
 		GlobalDefination.GameMap gameMap = GameSystem.Instance.GetCurrentFishMap();
-		int bestMeter = GameDataManager.getGameMapBestDepthMeterByMapType(gameMap);
-		return bestMeter;
+		return GameDataManager.getGameMapBestDepthMeterByMapType(gameMap);
 	}
 	
 	public void SetBestMeter(int meter){

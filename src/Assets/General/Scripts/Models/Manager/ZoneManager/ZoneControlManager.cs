@@ -46,8 +46,7 @@ public class ZoneControlManager : ZoneController
 		List<Creature> mutableFish = new List<Creature>(fish);
 		for ( int i = 0; i < num; ++i ){
 			int fishting = Random.Range(0, mutableFish.Count);
-			Creature go1 = mutableFish[fishting];
-			tempCreature.Add(go1);
+			tempCreature.Add(mutableFish[fishting]);
 			mutableFish.RemoveAt(fishting);				
 		} 
 	}

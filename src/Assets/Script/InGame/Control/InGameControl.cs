@@ -106,12 +106,12 @@ public class InGameControl : Singleton<InGameControl>
 	{
 		HOTween.From(m_inGameTopUI.transform, 1, new TweenParms().Prop("localPosition", new Vector3(0, ScreenManager.Instance.Height / 2 + 10, 0), true));
 		
-		float _speed = -ScreenManager.Instance.Width/2 - 4;
+		float _offScreenX = -ScreenManager.Instance.Width/2 - 4;
 		if(GameDataManager.BurstTankLevel != GlobalDefination.PowerLevel.LOCKED)
-			HOTween.From(m_burstTank.transform, 1, new TweenParms().Prop("localPosition", new Vector3(_speed, 0, 0), true)
+			HOTween.From(m_burstTank.transform, 1, new TweenParms().Prop("localPosition", new Vector3(_offScreenX, 0, 0), true)
 			             .Delay(.3f).OnComplete(CheckBurstTutorial));
 		else	// puting at same position to avoid fail to tutorial
-			m_burstTank.transform.localPosition = new Vector3(_speed, 0, 0);
+			m_burstTank.transform.localPosition = new Vector3(_offScreenX, 0, 0);
 	}
 	
 	//tutorial

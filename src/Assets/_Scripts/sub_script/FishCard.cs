@@ -36,23 +36,23 @@ public class FishCard : MonoBehaviour
 		{	
 		case GlobalDefination.FishRarity.COMMON:
 			m_tagging.SetSprite ("ui_tag_01");
-			m_taggingText.text = StringTable.GetString (33);
+			m_taggingText.text = StringTable.GetString (StringEnum.CAPTURE_COMMON);
 			break;
 
 		case GlobalDefination.FishRarity.RARE:
 			m_tagging.SetSprite ("ui_tag_03");
-			m_taggingText.text = StringTable.GetString (34);
+			m_taggingText.text = StringTable.GetString (StringEnum.CAPTURE_RARE);
 			m_taggingText.Commit ();
 			break;
 
 		case GlobalDefination.FishRarity.UNIQUE:
 			m_tagging.SetSprite ("ui_tag_04");
-			m_taggingText.text = StringTable.GetString (35);
+			m_taggingText.text = StringTable.GetString (StringEnum.CAPTURE_UNIQUE);
 			break;
 
 		case GlobalDefination.FishRarity.SPECIAL:
 			m_tagging.SetSprite ("ui_tag_02");
-			m_taggingText.text = StringTable.GetString (36);
+			m_taggingText.text = StringTable.GetString (StringEnum.CAPTURE_SPECIAL);
 			break;
 
 		default:

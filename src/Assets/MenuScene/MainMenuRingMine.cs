@@ -86,7 +86,7 @@ public class MainMenuRingMine : MonoBehaviour {
 
 			mineSelect.m_myReference = m_wheelSelectionCollider;
 			SetMineSelectionPowerType(i, SetMineAtRingDisplay(mine, 
-				(GlobalDefination.PowerType)(m_mineNameAssetDict.Keys.ElementAt(Mathf.Min(i, m_mineNameAssetDict.Keys.Count - 1)))));
+				m_mineNameAssetDict.Keys.ElementAt(Mathf.Min(i, m_mineNameAssetDict.Keys.Count - 1))));
 			
 			m_mineIndex.Add(i);
 		}
@@ -452,7 +452,7 @@ public class MainMenuRingMine : MonoBehaviour {
 
 		
 		SetMineSelectionPowerType(_containerIndex, SetMineAtRingDisplay(m_mineContainer[_containerIndex].transform.FindChild(m_mineSprite).gameObject, 
-		                               (GlobalDefination.PowerType)(m_mineNameAssetDict.Keys.ElementAt(Mathf.Min(_newIndex, m_mineNameAssetDict.Keys.Count - 1)))));
+		                               m_mineNameAssetDict.Keys.ElementAt(Mathf.Min(_newIndex, m_mineNameAssetDict.Keys.Count - 1))));
 
 		MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.SFX_GEAR_ROTATE_2);
 	}
@@ -473,7 +473,7 @@ public class MainMenuRingMine : MonoBehaviour {
 		m_mineIndex[_containerIndex] = _newIndex;
 		
 		SetMineSelectionPowerType(_containerIndex, SetMineAtRingDisplay(m_mineContainer[_containerIndex].transform.FindChild(m_mineSprite).gameObject, 
-		                               (GlobalDefination.PowerType)(m_mineNameAssetDict.Keys.ElementAt(Mathf.Min(_newIndex, m_mineNameAssetDict.Keys.Count - 1)))));
+		                               m_mineNameAssetDict.Keys.ElementAt(Mathf.Min(_newIndex, m_mineNameAssetDict.Keys.Count - 1))));
 	}
 
 	private int GetMineContainerIndexOf(GameObject go) {

@@ -66,7 +66,7 @@ public class PlayerLevelToolkit : MonoBehaviour {
 	public void SetSpriteText (int level)
 	{
 		if(m_playerLevelSpriteText != null){
-			m_playerLevelSpriteText.PlayNumber((int)level, false);	
+			m_playerLevelSpriteText.PlayNumber(level, false);	
 		}
 	}
 	
@@ -82,8 +82,7 @@ public class PlayerLevelToolkit : MonoBehaviour {
 		UpdateExpBar(true, playerExp, playerLevel);
 		
 		UpdateText(level);
-		int _cXp = playerExp;
-		xp = _cXp + exp;
+		xp = playerExp + exp;
 		LevelUp();
 	}
 	
@@ -109,7 +108,7 @@ public class PlayerLevelToolkit : MonoBehaviour {
 	
 	public void UpdateExpBar (bool direct, int playerExp, int playerLevel)
 	{
-		int _exp = (int)playerExp;
+		int _exp = playerExp;
 		level = playerLevel;
 		UpdateText(level);
 		int _expNeed = PlayerLevelSystem.GetExpRequiredByLevel(playerLevel);
@@ -162,8 +161,8 @@ public class PlayerLevelToolkit : MonoBehaviour {
 			m_onLevelUpParams(level);
 		}
 		//rankup popup
-	    Component _g = (Component)Singleton<UnlockSystem>.Instance.OpenPop(UnlockSystem.UnlockWindowType.RANK_UP, GlobalDefination.PopInsertType.QUEUE, UnlockSystem.UnlockPopupMethod.SCALE_TO_CENTER);
-        UnlockRankUp _rankPopup = _g.GetComponent<UnlockRankUp>();
+	    Component _popup = Singleton<UnlockSystem>.Instance.OpenPop(UnlockSystem.UnlockWindowType.RANK_UP, GlobalDefination.PopInsertType.QUEUE, UnlockSystem.UnlockPopupMethod.SCALE_TO_CENTER);
+        UnlockRankUp _rankPopup = _popup.GetComponent<UnlockRankUp>();
         _rankPopup.SetRankNumber(level);
 		
 		GameSystem.Instance.CheckBoostUnlock(GlobalDefination.BoostType.SHIELD, level);

@@ -33,8 +33,7 @@ public class LifeToolkit : MonoBehaviour {
 	    SetLifeNumber(m_currentLifeNumber);
 	    GameDataManager.PlayerGameLife.NumberOfLife = m_currentLifeNumber;
 		
-		string temp = newTime.ToBinary().ToString();
-		GameDataManager.PlayerGameLife.LastTimerRecord = temp;
+		GameDataManager.PlayerGameLife.LastTimerRecord = newTime.ToBinary().ToString();
 	
 
 	         
@@ -43,20 +42,20 @@ public class LifeToolkit : MonoBehaviour {
 	
 	System.DateTime UpdateNewTimeAndSave(string sysTime)
 	{
-		long temp = System.DateTime.UtcNow.Ticks;
+		long ticks = System.DateTime.UtcNow.Ticks;
 		System.DateTime now = System.DateTime.UtcNow;
 		
 		if(sysTime != string.Empty){
 			try{
-				temp = System.Convert.ToInt64(sysTime);
+				ticks = System.Convert.ToInt64(sysTime);
 			}
 			catch{
 				Debug.LogError("time tick load failed");
-				temp = now.Ticks;
+				ticks = now.Ticks;
 			}
 		}
 		
-		now = System.DateTime.FromBinary(temp);
+		now = System.DateTime.FromBinary(ticks);
 		
 		float diffInSeconds = (float) System.DateTime.UtcNow.Subtract(now).TotalSeconds;
 		int pulseCount = Mathf.FloorToInt(diffInSeconds/m_timeRegenerateInSeconds);

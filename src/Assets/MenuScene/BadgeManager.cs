@@ -13,13 +13,13 @@ public class BadgeManager : MonoBehaviour
 
     public void updateStatus()
     {
-		int _caseType = 0;
-		bool _isPriority = MonoSingleton<ShopSystem>.Instance.updateShopButton(out _caseType, out m_selection);
+		int _newCount = 0;
+		bool _isPriority = MonoSingleton<ShopSystem>.Instance.updateShopButton(out _newCount, out m_selection);
 		
-        if (_caseType > 0 )
+        if (_newCount > 0 )
         {
 			
-            Util.Settk2dTextMesh(m_badgeText, _caseType.ToString());
+            Util.Settk2dTextMesh(m_badgeText, _newCount.ToString());
 
             if (!m_badgeObj.activeSelf)
             {

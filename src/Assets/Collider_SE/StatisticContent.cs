@@ -48,18 +48,18 @@ public class StatisticContent : MonoBehaviour
                     contentMini = m_FrozenContent;
                     break;
             }
-            GlobalDefination.GameMap m_map = mapdata.MapId;
+            GlobalDefination.GameMap map = mapdata.MapId;
 
-            ulong tempCount =  GameDataManager.getTotalFishKillCountByMap(m_map);
-            ulong tempTotalDepth = mapdata.TotalMeter;
+            ulong killCount =  GameDataManager.getTotalFishKillCountByMap(map);
+            ulong totalDepth = mapdata.TotalMeter;
             int playTime = mapdata.PlayCount;
-            augTotalEaten += tempCount;
-            augTotalDepth += tempTotalDepth;
+            augTotalEaten += killCount;
+            augTotalDepth += totalDepth;
             augTotalPlayTime += playTime;
 
-            contentMini.setFirstPart(MonoSingleton<ShopSystem>.Instance.getMapDataFromType(m_map).name
-                                    , tempCount
-                                    , tempTotalDepth
+            contentMini.setFirstPart(MonoSingleton<ShopSystem>.Instance.getMapDataFromType(map).name
+                                    , killCount
+                                    , totalDepth
                                     , playTime);
             contentMini.setScoreContent(mapdata.BestScores);
 

@@ -118,10 +118,10 @@ public class CollectionScrollListItem : MonoBehaviour
         }
 
         float offsetY = m_item.transform.localPosition.y;
-		float bs = m_item.GetComponent<BoxCollider>().size.y;
+		float rowHeight = m_item.GetComponent<BoxCollider>().size.y;
 		for (int i = 1; i < m_collectionItem.Count; i++)
         {
-			offsetY = m_collectionItem[i - 1].transform.localPosition.y - bs;
+			offsetY = m_collectionItem[i - 1].transform.localPosition.y - rowHeight;
             m_collectionItem[i].transform.localPosition = new Vector3(m_collectionItem[i].transform.localPosition.x, offsetY, m_collectionItem[i].transform.localPosition.z);
         }
 
@@ -133,7 +133,7 @@ public class CollectionScrollListItem : MonoBehaviour
             reward.transform.parent = m_itemParent.transform;
 
             Vector2 pos = m_ultimateReward.transform.localPosition;
-            pos.y = offsetY - (bs + m_ultimateReward.GetComponent<BoxCollider>().size.y);
+            pos.y = offsetY - (rowHeight + m_ultimateReward.GetComponent<BoxCollider>().size.y);
             reward.transform.localPosition = pos;
 			reward.gameObject.SetActive(true);
 		}

@@ -390,7 +390,7 @@ namespace FBPrime31Wrapper
 			{
 				Facebook.instance.fetchCustomFBImageForUserId( userId, index, ( image, userIdO, i ) => {
 					try{
-						Texture2D customImage = image as Texture2D;
+						Texture2D customImage = image;
 						if(	customImage != null)
 						{
 							dict["image"] = customImage;

@@ -27,12 +27,12 @@ public class Dart : MonoBehaviour {
     }
 
     void OnTriggerEnter(Collider collider) {
-        bool _isDeactive = true;
+        bool _isBounce = true;
         if (collider.gameObject.tag == CameraCollider.m_cameraBulletBoundary) {
-            _isDeactive = false;
+            _isBounce = false;
         } else if(collider.tag == CameraCollider.m_cameraColliderTag) {
            if(collider.gameObject.name == CameraCollider.m_topCameraBound || collider.gameObject.name == CameraCollider.m_bottomCameraBound) {
-               _isDeactive = false;
+               _isBounce = false;
             }
         } else {
             FishCollider fishCollideComponent = collider.GetComponent<FishCollider>();
@@ -44,14 +44,14 @@ public class Dart : MonoBehaviour {
                 if (fishCollideComponent.m_fishCreature.m_identityObj.Identity == ObjectIdentity.OBSTACLE)
                 {
                     if(fishCollideComponent.m_fishCreature.Dead()) {
-                        _isDeactive = false;
+                        _isBounce = false;
                     }else {
                         return;
                     }
                 }else if (fishCollideComponent.m_fishCreature.m_identityObj.Identity == ObjectIdentity.FISH)
                 {
                     if(fishCollideComponent.m_fishCreature.Dead()) {
-                        _isDeactive = true;
+                        _isBounce = true;
                     }else {
                         return;
                     }
@@ -63,15 +63,15 @@ public class Dart : MonoBehaviour {
             }
         }
 
-        if(_isDeactive == true) {
+        if(_isBounce == true) {
             m_bounceLimitCount ++;
         }
 
         if(m_bounceLimitCount > m_bounceLimit) {
-            _isDeactive = false;
+            _isBounce = false;
         }
 
-        if (_isDeactive == true)
+        if (_isBounce == true)
         {
             MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.SFX_WEAPON_NINJA_DART_BOUNCE);
             if (transform.localEulerAngles.z > 330f || transform.localEulerAngles.z < 30f)

@@ -205,19 +205,19 @@ public class BurstSinkSwim : MonoBehaviour
         if (GameSystem.IsPaused)
             return;
 
-        bool isWithinCameraView = false;
+        bool isOutOfCameraView = false;
 
         if (Vector3.Distance(Singleton<PlayerControlSystem>.Instance.m_transform.position, transform.position) > ScreenManager.Instance.Height)
         {
-            isWithinCameraView = true;
+            isOutOfCameraView = true;
         }
         if (Singleton<PlayerControlSystem>.Instance.CurrentPlayMode == GlobalDefination.PlayerPlayMode.FLOAT)
         {
             if (transform.position.y - Singleton<PlayerControlSystem>.Instance.m_transform.position.y > ScreenManager.Instance.Height / 2)
-                isWithinCameraView = true;
+                isOutOfCameraView = true;
         }
 
-        if (isWithinCameraView)
+        if (isOutOfCameraView)
         {
             if (m_mySprite.scale != Vector3.one)
                 m_mySprite.scale = Vector3.one;

@@ -229,7 +229,7 @@ public class BurstSinkSwim : MonoBehaviour
         }
 
         m_burstToGo = m_diffBurstToGo + m_lowerLine;
-        Vector3 attr = transform.localPosition;
+        Vector3 newPos = transform.localPosition;
 
         Vector3 angle = transform.localEulerAngles;
         switch (state)
@@ -238,8 +238,8 @@ public class BurstSinkSwim : MonoBehaviour
                 
                 m_burstAcc /= 1.03f;
                 m_burstAcc = Mathf.Max(0.05f, m_burstAcc);
-                attr.x += m_burstTo.x * m_burstAcc;
-                attr.y += m_burstTo.y * m_burstAcc;
+                newPos.x += m_burstTo.x * m_burstAcc;
+                newPos.y += m_burstTo.y * m_burstAcc;
                 float deg = Mathf.Atan2(m_burstTo.y, m_burstTo.x) * Mathf.Rad2Deg;
                 float to = deg - 90;
 
@@ -248,12 +248,12 @@ public class BurstSinkSwim : MonoBehaviour
                 break;
             case BurstSinkState.SINK:
 
-                attr.y -= m_sinkVelocity * Time.fixedDeltaTime;
+                newPos.y -= m_sinkVelocity * Time.fixedDeltaTime;
                 angle.z += Mathf.DeltaAngle(angle.z, 0f) * Time.fixedDeltaTime * 2;
                 break;
         }
-        attr.z = 0.0f;
-        transform.localPosition = attr;
+        newPos.z = 0.0f;
+        transform.localPosition = newPos;
         transform.localEulerAngles = angle;
 
 

@@ -41,9 +41,9 @@ public class FishRandomMove : MonoBehaviour
         if (GameSystem.IsPaused)
             return;
 
-        Vector3 nA = (targetPos - transform.localPosition);
-        nA.Normalize();
-        targetVel += nA * speed;
+        Vector3 toTarget = (targetPos - transform.localPosition);
+        toTarget.Normalize();
+        targetVel += toTarget * speed;
         targetVel.z = 0;
         transform.localPosition += targetVel * Time.fixedDeltaTime;
 
@@ -76,8 +76,8 @@ public class FishRandomMoveFaceAngle : FishRandomMove
 
         base.FixedUpdate();
 
-        Vector3 y = (targetPos - transform.localPosition);
-        float deg = Mathf.Atan2(y.y, y.x) * Mathf.Rad2Deg;
+        Vector3 toTarget = (targetPos - transform.localPosition);
+        float deg = Mathf.Atan2(toTarget.y, toTarget.x) * Mathf.Rad2Deg;
         Vector3 eLocal = transform.localEulerAngles;
 
         float rot;

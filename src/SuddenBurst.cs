@@ -27,10 +27,10 @@ public class SuddenBurst : MonoBehaviour
 	{
 		while( true )
 		{
-			const float scaleMin = 0.2f;
-			Holoville.HOTween.HOTween.To( m_mySprite, scaleMin, "scale", new Vector3( 0.6f, 1.3f, 1.0f ), false );
-			yield return new WaitForSeconds( scaleMin );
-			Holoville.HOTween.HOTween.To( m_mySprite, scaleMin, "scale", Vector3.one, false );
+			const float scaleDuration = 0.2f;
+			Holoville.HOTween.HOTween.To( m_mySprite, scaleDuration, "scale", new Vector3( 0.6f, 1.3f, 1.0f ), false );
+			yield return new WaitForSeconds( scaleDuration );
+			Holoville.HOTween.HOTween.To( m_mySprite, scaleDuration, "scale", Vector3.one, false );
 			
 			m_burstVelocity = m_burstSpeed / LevelControlManager.CAMERA_ASPECT_SCALE_UNIT;
 			m_burstVelocity = m_burstVelocity * -GetComponent<FishCreature>().FaceDirection;

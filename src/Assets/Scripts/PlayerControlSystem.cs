@@ -370,7 +370,7 @@ public class PlayerControlSystem : Singleton<PlayerControlSystem> {
                 break;
         }
 
-        Vector3 localEulerAngle = Vector3.zero;
+        Vector3 moveDir = Vector3.zero;
         Vector3 spriteAffectedAngle = Vector3.zero;
         float numberToCalcDeltaAngle = 0.0f;
         float angularMultiplier = 15.0f;
@@ -397,11 +397,11 @@ public class PlayerControlSystem : Singleton<PlayerControlSystem> {
                     
                 switch (m_mineBehaviorMode) {
                 case GlobalDefination.MineBehaviorMode.NONE:
-                    localEulerAngle = Vector3.zero;
+                    moveDir = Vector3.zero;
                     float moveAmount = 0.0f;
 
                     // Horizontal movement effect
-                    localEulerAngle.x = Input.acceleration.x * 1.5f;
+                    moveDir.x = Input.acceleration.x * 1.5f;
 
                     // Mini obstacle items have a speed and rotation
                     // debuff to the player equal to all minis
@@ -409,13 +409,13 @@ public class PlayerControlSystem : Singleton<PlayerControlSystem> {
                     // with a maximum speed debuff of 70%
 
                     m_miniObstacleCount = m_miniObstacleContainer.transform.childCount;
-                    localEulerAngle.x -= (localEulerAngle.x *
+                    moveDir.x -= (moveDir.x *
                                   Mathf.Min(m_miniObstacleCount * 0.1f, 0.7f));
 
-                    moveAmount = (float)System.Math.Round(localEulerAngle.x, 2);
+                    moveAmount = (float)System.Math.Round(moveDir.x, 2);
 
-                    localEulerAngle.y = m_ySpeed;
-                    localEulerAngle *= Time.deltaTime;
+                    moveDir.y = m_ySpeed;
+                    moveDir *= Time.deltaTime;
                     float targetAngle = 0.0f;
                     if (m_playMode == GlobalDefination.PlayerPlayMode.DIVE || m_playMode == GlobalDefination.PlayerPlayMode.SPEED_BURST) {
                         targetAngle = moveAmount * 45.0f;
@@ -428,20 +428,20 @@ public class PlayerControlSystem : Singleton<PlayerControlSystem> {
                     spriteAffectedAngle.z += numberToCalcDeltaAngle * Time.deltaTime * angularMultiplier;
                     GetCurrentSprite.transform.localEulerAngles = spriteAffectedAngle;
 
-                    MoveWithinBoundary(ref localEulerAngle);
+                    MoveWithinBoundary(ref moveDir);
 
-                    m_transform.Translate(localEulerAngle * m_speedMul);
+                    m_transform.Translate(moveDir * m_speedMul);
 
-                    UpdateCameraMovement(localEulerAngle);
+                    UpdateCameraMovement(moveDir);
                         break;
                     case GlobalDefination.MineBehaviorMode.ON_OBSTACLE_COLLIDE:
                         UpdateCameraMovement (Vector3.zero);
                         break;
                 case GlobalDefination.MineBehaviorMode.ON_SHIELD_COLLIDE:
-                    localEulerAngle = Vector3.zero;
+                    moveDir = Vector3.zero;
 
-                    localEulerAngle.y = m_ySpeed;
-                    localEulerAngle *= Time.deltaTime;
+                    moveDir.y = m_ySpeed;
+                    moveDir *= Time.deltaTime;
 
                     // Lerp toward the upright angle
                     spriteAffectedAngle = GetCurrentSprite.transform.localEulerAngles;
@@ -449,11 +449,11 @@ public class PlayerControlSystem : Singleton<PlayerControlSystem> {
                     spriteAffectedAngle.z += numberToCalcDeltaAngle * Time.deltaTime * angularMultiplier;
                     GetCurrentSprite.transform.localEulerAngles = spriteAffectedAngle;
 
-                    MoveWithinBoundary(ref localEulerAngle);
+                    MoveWithinBoundary(ref moveDir);
 
-                    m_transform.Translate(localEulerAngle * m_speedMul);
+                    m_transform.Translate(moveDir * m_speedMul);
 
-                    UpdateCameraMovement(localEulerAngle);
+                    UpdateCameraMovement(moveDir);
                         break;
                 }
                     

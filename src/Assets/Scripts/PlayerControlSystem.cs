@@ -1080,21 +1080,21 @@ public class PlayerControlSystem : Singleton<PlayerControlSystem> {
         Vector3 newCameraPos = new Vector3(m_transform.position.x, m_transform.position.y, m_followCameraTransform.position.z);
 
         // Vertical offset of the camera from the player.
-        float yValueObject = 12.0f;
+        float cameraOffsetY = 12.0f;
 
         switch (m_playMode)
         {
             case GlobalDefination.PlayerPlayMode.DIVE:
             case GlobalDefination.PlayerPlayMode.SPEED_BURST:
-                newCameraPos.y = m_transform.position.y - yValueObject;
+                newCameraPos.y = m_transform.position.y - cameraOffsetY;
                 if (Mathf.Abs(m_followCameraTransform.position.y) - LevelControlManager.Instance.GetBottomExtendGapForBackground > Mathf.Abs(LevelControlManager.Instance.GetMaxLevelHeight()) - ScreenManager.Instance.Height / 2.0f) 
                 {
                     newCameraPos.y = m_followCameraTransform.position.y;
                 }
                 break;
             default:
-                newCameraPos.y = m_transform.position.y + yValueObject;
-                if (Mathf.Abs(LevelControlManager.Instance.GetMaxLevelHeight()) - Mathf.Abs(m_transform.position.y) + yValueObject < ScreenManager.Instance.Height / 2.0f)
+                newCameraPos.y = m_transform.position.y + cameraOffsetY;
+                if (Mathf.Abs(LevelControlManager.Instance.GetMaxLevelHeight()) - Mathf.Abs(m_transform.position.y) + cameraOffsetY < ScreenManager.Instance.Height / 2.0f)
                 {
                     newCameraPos.y = m_followCameraTransform.position.y;
                 }

@@ -590,7 +590,7 @@ public class PlayerControlSystem : Singleton<PlayerControlSystem> {
 
             SetBubbleEffectActive(true);
             yield return new WaitForSeconds(0.2f);
-            if ((int)GameSystem.Instance.BoostType == 0)
+            if (GameSystem.Instance.BoostType == GlobalDefination.BoostLayer.NONE)
             {
                 UpdateTinyMine ();
             }

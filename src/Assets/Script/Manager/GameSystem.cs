@@ -470,28 +470,28 @@ public class GameSystem : MonoBehaviour
         }
     }
 
-    public void CheckBoostUnlock(BoostType _type, int var)
+    public void CheckBoostUnlock(BoostType _type, int _level)
     {
         switch (_type)
         {
             case GlobalDefination.BoostType.SHIELD:
-                if (var == 4) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
-                else if (var == 8) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
+                if (_level == 4) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
+                else if (_level == 8) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
                 break;
 
             case GlobalDefination.BoostType.BLASTER:
-                if (var == 1) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
-                else if (var == 3) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
+                if (_level == 1) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
+                else if (_level == 3) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
                 break;
 
             case GlobalDefination.BoostType.SPEED_BURST:
-                if (var == 2) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
-                else if (var == 4) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
+                if (_level == 2) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
+                else if (_level == 4) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
                 break;
 
             case GlobalDefination.BoostType.TINY_MINE:
-                if (var == 2) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
-                else if (var == 4) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
+                if (_level == 2) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
+                else if (_level == 4) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
                 break;
 
         }

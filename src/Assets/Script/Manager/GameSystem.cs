@@ -922,10 +922,10 @@ public class GameSystem : MonoBehaviour
         {
             if (lifeToolKit == null)
             {
-                GameObject gemToolkitGameObject = GameObject.FindGameObjectWithTag("LifeUIToolkit");
-                if (gemToolkitGameObject != null)
+                GameObject lifeToolkitGameObject = GameObject.FindGameObjectWithTag("LifeUIToolkit");
+                if (lifeToolkitGameObject != null)
                 {
-                    lifeToolKit = gemToolkitGameObject.GetComponent<LifeToolkit>();
+                    lifeToolKit = lifeToolkitGameObject.GetComponent<LifeToolkit>();
                 }
             }
             return lifeToolKit;

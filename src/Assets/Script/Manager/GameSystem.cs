@@ -1021,9 +1021,7 @@ public class GameSystem : MonoBehaviour
     #region Map
     public GameMap GetCurrentFishMap()
     {
-        GameMap gameMap = GameMap.CORALBAY;
-        gameMap = Instance.m_fishMap;
-        return gameMap;
+        return Instance.m_fishMap;
     }
     #endregion
 

@@ -1318,9 +1318,9 @@ public class GameSystem : MonoBehaviour
     #region UI Blocking Layer
     GameObject m_uiBlockProcessingLayer;
 
-    public void ShowUIBlockProcessingLayer(bool v = true)
+    public void ShowUIBlockProcessingLayer(bool _show = true)
     {
-        if (!v )
+        if (!_show )
         {
             if (m_uiBlockProcessingLayer != null)
                 Destroy(m_uiBlockProcessingLayer);

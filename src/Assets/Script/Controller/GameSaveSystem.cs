@@ -357,7 +357,7 @@ public class GameSaveSystem : ScriptableObject
         GameDataManager.PremiumDoubleCoin       = GlobalDefination.PremiumRewardDoubleCoin.NONE;
 
         GameDataManager.PlayerGameLife.MaxNumberOfLife = GlobalDefination.LIFE_DEDAULT_CAP;
-        GameDataManager.PlayerGameLife.NumberOfLife = 5;
+        GameDataManager.PlayerGameLife.NumberOfLife = GlobalDefination.LIFE_DEDAULT_CAP;
 
 
         // In-Game Data

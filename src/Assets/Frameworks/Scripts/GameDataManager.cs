@@ -369,13 +369,13 @@ public class GameDataManager
 	}
 
 	public static FishCollectionData getFishKillData() {
-		FishCollectionData _temp = new FishCollectionData ();
+		FishCollectionData _data = new FishCollectionData ();
 
-		_temp.FishListDataCoralBay = m_fishListDataCoralBay;
-		_temp.FishListDataBluehole = m_fishListDataBluehole;
-		_temp.FishListDataFrozen = m_fishListDataFrozen;
-		_temp.FishListDataHazard = m_fishListDataHazard;
-		return _temp;
+		_data.FishListDataCoralBay = m_fishListDataCoralBay;
+		_data.FishListDataBluehole = m_fishListDataBluehole;
+		_data.FishListDataFrozen = m_fishListDataFrozen;
+		_data.FishListDataHazard = m_fishListDataHazard;
+		return _data;
 	}
 	
 	public static void setFishKillData (FishCollectionData _data) {
@@ -440,8 +440,8 @@ public class GameDataManager
 		}
 	}
 	
-	public static void setGameMapData (List<GameMapData> _temp) {
-		m_gameMapDataList = _temp;
+	public static void setGameMapData (List<GameMapData> _data) {
+		m_gameMapDataList = _data;
 	}
 
 	public static void InitGameMapDataList (bool debug) {

@@ -470,28 +470,28 @@ public class GameSystem : MonoBehaviour
         }
     }
 
-    public void CheckBoostUnlock(BoostType _type, int var)
+    public void CheckBoostUnlock(BoostType _type, int _level)
     {
         switch (_type)
         {
             case GlobalDefination.BoostType.SHIELD:
-                if (var == 4) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
-                else if (var == 8) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
+                if (_level == 4) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
+                else if (_level == 8) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
                 break;
 
             case GlobalDefination.BoostType.BLASTER:
-                if (var == 1) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
-                else if (var == 3) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
+                if (_level == 1) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
+                else if (_level == 3) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
                 break;
 
             case GlobalDefination.BoostType.SPEED_BURST:
-                if (var == 2) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
-                else if (var == 4) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
+                if (_level == 2) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
+                else if (_level == 4) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
                 break;
 
             case GlobalDefination.BoostType.TINY_MINE:
-                if (var == 2) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
-                else if (var == 4) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
+                if (_level == 2) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_1));
+                else if (_level == 4) addUnlockQueue(new KeyValuePair<BoostType, BoostCategory>(_type, BoostCategory.SELECTED_2));
                 break;
 
         }
@@ -922,10 +922,10 @@ public class GameSystem : MonoBehaviour
         {
             if (lifeToolKit == null)
             {
-                GameObject gemToolkitGameObject = GameObject.FindGameObjectWithTag("LifeUIToolkit");
-                if (gemToolkitGameObject != null)
+                GameObject lifeToolkitGameObject = GameObject.FindGameObjectWithTag("LifeUIToolkit");
+                if (lifeToolkitGameObject != null)
                 {
-                    lifeToolKit = gemToolkitGameObject.GetComponent<LifeToolkit>();
+                    lifeToolKit = lifeToolkitGameObject.GetComponent<LifeToolkit>();
                 }
             }
             return lifeToolKit;
@@ -1021,9 +1021,7 @@ public class GameSystem : MonoBehaviour
     #region Map
     public GameMap GetCurrentFishMap()
     {
-        GameMap gameMap = GameMap.CORALBAY;
-        gameMap = Instance.m_fishMap;
-        return gameMap;
+        return Instance.m_fishMap;
     }
     #endregion
 
@@ -1320,9 +1318,9 @@ public class GameSystem : MonoBehaviour
     #region UI Blocking Layer
     GameObject m_uiBlockProcessingLayer;
 
-    public void ShowUIBlockProcessingLayer(bool v = true)
+    public void ShowUIBlockProcessingLayer(bool _show = true)
     {
-        if (!v )
+        if (!_show )
         {
             if (m_uiBlockProcessingLayer != null)
                 Destroy(m_uiBlockProcessingLayer);

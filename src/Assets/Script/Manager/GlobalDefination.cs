@@ -136,7 +136,6 @@ public static class GlobalDefination
 		LEVEL_5
 	}
 
-	// NONE is 0: PlayerControlSystem tests (int)GameSystem.Instance.BoostType == 0 for "no boost"
 	public enum BoostLayer
 	{
 		NONE,

@@ -27,8 +27,7 @@ public class ZoneController : ZoneBaseManager {
 		StartCoroutine(OnPlayerEnterSAreaCoroutine(collider, areaIndex));
 	}
 	
-	private IEnumerator OnPlayerEnterSAreaCoroutine(Collider collider, int areaIndex) {
-		int spawnAreaIndex = areaIndex;
+	private IEnumerator OnPlayerEnterSAreaCoroutine(Collider collider, int spawnAreaIndex) {
 		if (collider.name.Equals(LevelControlManager.m_spawnAreaColliderName[spawnAreaIndex])) {
 		    if (spawnAreaIndex == 0) {					
 				//Init Zone
@@ -104,8 +103,7 @@ public class ZoneController : ZoneBaseManager {
 		StartCoroutine(OnPlayerExitSAreaCoroutine(collider, areaIndex));
     }
 	
-	private IEnumerator OnPlayerExitSAreaCoroutine(Collider collider, int areaIndex) {
-		int spawnAreaIndex = areaIndex;
+	private IEnumerator OnPlayerExitSAreaCoroutine(Collider collider, int spawnAreaIndex) {
 		if (collider.name.Equals(LevelControlManager.m_spawnAreaColliderName[spawnAreaIndex])) {
 			int recordIndex = spawnAreaIndex - LevelControlManager.FISH_RECORD_OFFSET_AMOUNT;
 			if (recordIndex >= 0 && m_spawnAreaFishRecord.Count > 0) {
